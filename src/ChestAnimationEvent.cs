@@ -1,0 +1,10 @@
+using UnityEngine;
+using DG.Tweening;
+
+public class ChestAnimationEvent : MonoBehaviour
+{
+	public void OnOpenChestFinish()
+	{
+
+	}
+}

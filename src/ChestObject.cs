@@ -1,0 +1,16 @@
+/// <summary>
+/// Chest pickup that runs the base hero-touch handling, then logs code 100.
+/// </summary>
+public class ChestObject : GoodsObject
+{
+    public ChestObject(GoodsModel model, GoodsData data) : base(model, data)
+    {
+    }
+
+    protected override void TreggerEnterWithHero()
+    {
+        base.TreggerEnterWithHero();
+        Logger.Info(100);
+    }
+
+}

@@ -1,0 +1,66 @@
+using UnityEngine;
+using GALNELOR;
+
+public class NinjaFrogObject : HeroObject {
+    public NinjaFrogObject(HeroModel model, Vector3 position)
+        : base(model,position)
+    {
+        ISingleton<GameObjectManager>.Instance().AddAction(this, 0);
+    }
+
+    public override void TriggerEnter2D(Collider2D collider)
+    {
+        base.TriggerEnter2D(collider);
+    }
+
+    public override void TriggerStay2D(Collider2D colloder)
+    {
+    }
+
+    public override void TriggerExit2D(Collider2D collider)
+    {
+    }
+
+    //攻击指令调用
+    public override void StartAttack(HeroStateType stateType)
+    {
+        switch (stateType)
+        {
+            case HeroStateType.AirAttack:
+                {
+                    FSMAirLaunchContext context = new FSMAirLaunchContext();
+                    context.actionName = GALNELOR.ActionHelper.AirIdle;
+                    context.startSequencerName =GALNELOR.SequencerHelper.GetHeroSequencerName(SequencerHeroType.AirAttack);
+                    context.endActionName = GALNELOR.ActionHelper.JumpEnd;
+                    context.interrupt = true;
+                    context.predicate = ()=>{ return CurrentFSMState == FSMStateSet.Jump && !Controller.State.IsGrounded; };
+                    UpdateFSM(FSMStateSet.AirLaunch, context);
+                    break;
+                }
+            case HeroStateType.Attack:
+                {
+                    FSMLaunchingContext context = new FSMLaunchingContext();
+                    context.interrupt = true;
+                    context.sequencerName = SequencerHelper.GetHeroSequencerName(SequencerHeroType.Attack);
+                    context.OnExitDone = () => {
+                        Messenger.Broadcast(SystemEventType.EN_HERO_ATTACK_END);
+                    };          
+                    context.predicate = ()=>{ return (CurrentFSMState == FSMStateSet.Idle || CurrentFSMState ==FSMStateSet.LongIdle ||  CurrentFSMState == FSMStateSet.Jump )&& Controller.State.IsGrounded ; };
+                    UpdateFSM(FSMStateSet.Launching, context);
+                    break;
+                }
+            case HeroStateType.MovingAttack:
+                {
+                    FSMMoveLaunchContext context = new FSMMoveLaunchContext();
+                    context.sequencerName = SequencerHelper.GetHeroSequencerName(SequencerHeroType.MoveAttack);
+                    context.interrupt = true;
+                    context.OnExitDone = () => {
+                        Messenger.Broadcast(SystemEventType.EN_HERO_ATTACK_END);
+                    };                    
+                    context.predicate = ()=>{ return CurrentFSMState == FSMStateSet.Move && Controller.State.IsGrounded ; };
+                    UpdateFSM(FSMStateSet.MoveLaunch, context);
+                    break;
+                }
+        }
+    }
+}

@@ -1,0 +1,88 @@
+using UnityEngine;
+using MovementEffects;
+
+public class NinjaFrogProjectile : MonoBehaviour {
+
+    public float Speed;
+    public LayerMask CollisionMask;
+    public GameObject DestroyedEffect;
+    public float TimeToLive;
+
+    public GameObject Owner { get; private set; }
+
+    public Vector2 Direction { get; private set; }
+
+    public Vector2 InitialVelocity { get; private set; }
+
+    public void Initialize(GameObject owner, Vector2 direction, Vector2 initialVelocity)
+    {
+        transform.right = direction;
+        Owner = owner;
+        Direction = direction;
+        InitialVelocity = initialVelocity;
+        gameObject.SetActive(true);
+    }
+
+    void Update()
+    {
+        if ((TimeToLive -= Time.deltaTime) <= 0)
+        {
+            DestroyProjectile();
+            return;
+        }
+
+        transform.Translate(Direction * (Mathf.Abs(InitialVelocity.x) + Speed) * Time.deltaTime, Space.World);
+    }
+
+    void OnTriggerEnter2D(Collider2D collider)
+    {
+        if((CollisionMask.value & (1 << collider.gameObject.layer)) == 0)
+        {
+            return ;
+        }
+
+        if (collider.gameObject == Owner)
+        {
+            return;
+        }
+
+        if(collider.gameObject.tag == "Enemy")
+        {
+            if (collider.gameObject) {
+                Messenger.Broadcast(SystemEventType.EN_KILL_ENEMY , ISingleton<GameObjectManager>.Instance( ).GetEnemyObject(collider.gameObject), ISingleton<GameDataManager>.Instance().Hero.Obj, GALNELOR.OperationStateCode.ScNormalAttackHit);
+                ISingleton<SoundManager>.Instance().PlayAudio("effect_pussinboots_attack_hit", false, true);
+
+                EnemyPhysicsController ESPhysicsController = collider.gameObject.GetComponent<EnemyPhysicsController>();
+                // 击中成就
+                if (ESPhysicsController != null && ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.IsCanPendulumShooting)
+                {
+                    if (ESPhysicsController.MoveType == Type_Move.JUMPMOVEMENT ||
+                        ESPhysicsController.MoveType == Type_Move.VERTICALMOVEMENT)
+                    {
+                        ISingleton<UserInfoMgr>.Instance().SetAchievementState(40, AchievementGetType.kCanGet);
+                    }
+                }
+            }
+        }
+        else if(collider.gameObject.tag == "Nature")
+        {//roll物体时
+            if (collider.gameObject)
+            {
+                Messenger.Broadcast<NatureObject>(SystemEventType.EN_SEND_AI_COLLISIONEVENT_TO_NATUREOBJECT, ISingleton<GameObjectManager>.Instance().GetNatureObject(collider.gameObject));   
+            }
+        }
+
+        DestroyProjectile();
+    }
+
+    private void DestroyProjectile()
+    {
+        if(DestroyedEffect != null)
+        {
+            GameObject effect = Instantiate(DestroyedEffect, transform.position, transform.rotation) as GameObject;
+            effect.SetActive(true);
+        }
+
+        Destroy(gameObject);
+    }
+}

@@ -1,0 +1,8 @@
+/*
+ * Carries one inspector flag, MoveParallax, which starts true.
+ */
+using UnityEngine;
+
+public class ParallaxCamera : MonoBehaviour {
+	public bool MoveParallax = true;
+}

@@ -1,0 +1,3 @@
+class WitchManager : GALNELOR.MonoSingleton<WitchManager>
+{
+}
