@@ -1,0 +1,91 @@
+// The host: does the Unity player's part for the game. It builds the opening scene (GameScene), runs frames and reads
+// typed commands from standard input:
+//   wait <seconds>      run frames for that much game time
+//   click <object>      press and click an active object (by name or path end), as NGUI's camera does
+//   key <KeyCode>       press a key for one frame (e.g. key Escape)
+//   hold <KeyCode> <s>  hold a key for that many seconds (e.g. hold RightArrow 1)
+//   dump                print the active windows with their labels, sprites and buttons
+//   pause | resume      the application loses or gets back the focus (OnApplicationPause/Focus)
+//   quit                OnApplicationQuit, then exit
+// Options: --lang Chinese|English (GameMain.languageType), --save <folder> (persistentDataPath, default ./save).
+using System;
+using System.IO;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		LanguageType language = LanguageType.Chinese;
+		string save = Path.Combine(Directory.GetCurrentDirectory(), "save");
+		for (int i = 0; i + 1 < args.Length; i += 2)
+		{
+			if (args[i] == "--lang")
+				language = (LanguageType)Enum.Parse(typeof(LanguageType), args[i + 1]);
+			else if (args[i] == "--save")
+				save = Path.GetFullPath(args[i + 1]);
+		}
+		Directory.CreateDirectory(save);
+		GameScene.Build(save, language);
+		EngineHost.Frame();
+
+		string line;
+		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(new char[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0)
+				continue;
+			string arg = words.Length > 1 ? words[1] : "";
+			switch (words[0])
+			{
+			case "wait":
+				EngineHost.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+				break;
+			case "click":
+				GameObject go = GameScene.FindActive(arg);
+				if (go == null)
+					Console.WriteLine("no active object " + arg);
+				else
+				{
+					UICamera.Click(go);
+					EngineHost.Frame();
+				}
+				break;
+			case "key":
+				KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), arg);
+				Input.SetKey(key, true);
+				EngineHost.Frame();
+				Input.SetKey(key, false);
+				EngineHost.Frame();
+				break;
+			case "hold":
+				string[] parts = arg.Split(' ');
+				KeyCode held = (KeyCode)Enum.Parse(typeof(KeyCode), parts[0]);
+				Input.SetKey(held, true);
+				EngineHost.Run(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture));
+				Input.SetKey(held, false);
+				EngineHost.Frame();
+				break;
+			case "dump":
+				Console.Write(GameScene.Dump());
+				break;
+			case "pause":
+				EngineHost.SendPause(true);
+				EngineHost.SendFocus(false);
+				break;
+			case "resume":
+				EngineHost.SendPause(false);
+				EngineHost.SendFocus(true);
+				break;
+			case "quit":
+				EngineHost.Quit();
+				return 0;
+			default:
+				Console.WriteLine("unknown command " + words[0]);
+				break;
+			}
+		}
+		EngineHost.Quit();
+		return 0;
+	}
+}

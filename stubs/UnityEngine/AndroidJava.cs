@@ -1,0 +1,147 @@
+// Stand-in for Unity's Android Java bridge (AndroidJavaObject, AndroidJavaClass) and for the Java side behind it: the
+// UnityPlayer activity of the channel build (its Lenovo, MiGu, HuaWei and generic store calls), the DataEye tracking
+// class and java.util.HashMap. There is no store here: it answers as a store that is never paid. Answers go back the
+// way Java sends them, by GameObject and method name on the next frame (UnitySendMessage), to "AllScene" for
+// SDKController and to "RootManager" for the order flow. The native "sfunityoffline" library answers through the
+// same queue.
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+
+namespace UnityEngine
+{
+	public class AndroidJavaObject : IDisposable
+	{
+		protected string className;
+		Dictionary<string, object> fields = new Dictionary<string, object>();
+
+		public AndroidJavaObject(string className, params object[] args)
+		{
+			this.className = className;
+		}
+
+		public T GetStatic<T>(string fieldName)
+		{
+			if (className == "com.unity3d.player.UnityPlayer" && fieldName == "currentActivity")
+				return (T)(object)new AndroidJavaObject("com.unity3d.player.UnityPlayerActivity");
+			return default(T);
+		}
+
+		public void Call(string methodName, params object[] args)
+		{
+			if (className == "java.util.HashMap" && methodName == "put")
+			{
+				fields[(string)args[0]] = args[1];
+				return;
+			}
+			if (className != "com.unity3d.player.UnityPlayerActivity")
+				return;
+			switch (methodName)
+			{
+			case "onPay":
+				// The channel's pay result: "1" is failure.
+				UnitySendMessage.Send("AllScene", "onLenovoPayResult", "1");
+				UnitySendMessage.Send("AllScene", "onMiGuPayResult", "1");
+				UnitySendMessage.Send("AllScene", "onHuaWeiPayResult", "1");
+				UnitySendMessage.Send("AllScene", "onSDKPayResult", "1");
+				break;
+			case "MyPayStart":
+				UnitySendMessage.Send("RootManager", "OnPayFaled", "1");
+				break;
+			case "MyQueryPayment":
+				// The order was never paid.
+				UnitySendMessage.Send("RootManager", "OnQueryPaySuccessed", "0");
+				break;
+			case "GetPayInfo":
+				UnitySendMessage.Send("RootManager", "OnPayInfo", string.Empty);
+				break;
+			case "onExit":
+			case "onExitGame":
+				// The channel's exit dialog: no dialog here; the player is taken to have confirmed it.
+				UnitySendMessage.Send("AllScene", "OnExitCallBack", "exit");
+				break;
+			}
+		}
+
+		public T Call<T>(string methodName, params object[] args)
+		{
+			// hasExitWindow: this activity has no exit window of its own.
+			return default(T);
+		}
+
+		public void CallStatic(string methodName, params object[] args)
+		{
+			Debug.Log("[Java] " + className + "." + methodName + "(" + string.Join(", ", args) + ")");
+		}
+
+		public IntPtr GetRawObject()
+		{
+			UnitySendMessage.RegisterNative();
+			return IntPtr.Zero;
+		}
+
+		public void Dispose() { }
+
+		public override string ToString()
+		{
+			return className;
+		}
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className) { }
+	}
+
+	// Messages from the Java and native side, delivered on the next frame as Unity does.
+	static class UnitySendMessage
+	{
+		delegate void SendFn(string gameObject, string method, string message);
+
+		[DllImport("sfunityoffline")]
+		static extern void sfstub_set_sender(SendFn sender);
+
+		static SendFn nativeSender = Send;
+		static bool registered;
+		static List<string[]> queue = new List<string[]>();
+		static GameObject runner;
+
+		public static void RegisterNative()
+		{
+			if (registered)
+				return;
+			registered = true;
+			sfstub_set_sender(nativeSender);
+		}
+
+		public static void Send(string gameObject, string method, string message)
+		{
+			queue.Add(new string[] { gameObject, method, message });
+			if (runner == null)
+			{
+				runner = new GameObject("AndroidBridge");
+				runner.AddComponent<UnitySendMessageRunner>();
+			}
+		}
+
+		public static void Deliver()
+		{
+			string[][] pending = queue.ToArray();
+			queue.Clear();
+			foreach (string[] m in pending)
+			{
+				GameObject go = GameObject.Find(m[0]);
+				if (go != null)
+					go.SendMessage(m[1], m[2], SendMessageOptions.DontRequireReceiver);
+			}
+		}
+	}
+
+	class UnitySendMessageRunner : MonoBehaviour
+	{
+		void Update()
+		{
+			UnitySendMessage.Deliver();
+		}
+	}
+}

@@ -1,0 +1,15 @@
+// Stand-in for UnityEngine.Color32 (Unity 5): an RGBA colour of bytes; converts to and from Color (see Color.cs).
+namespace UnityEngine
+{
+    public struct Color32
+    {
+        public byte r;
+        public byte g;
+        public byte b;
+        public byte a;
+
+        public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+
+        public override string ToString() { return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a); }
+    }
+}

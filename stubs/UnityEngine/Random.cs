@@ -1,0 +1,31 @@
+// Stand-in for UnityEngine.Random (Unity 5): Range (float inclusive, int max-exclusive), value and insideUnitCircle.
+using System;
+
+namespace UnityEngine
+{
+    public static class Random
+    {
+        static System.Random rng = new System.Random();
+
+        public static int seed { set { rng = new System.Random(value); } }
+
+        public static float value { get { return (float)rng.NextDouble(); } }
+
+        public static float Range(float min, float max) { return min + (max - min) * (float)rng.NextDouble(); }
+
+        public static int Range(int min, int max)
+        {
+            if (max <= min) return min;
+            return rng.Next(min, max);
+        }
+
+        public static Vector2 insideUnitCircle
+        {
+            get
+            {
+                double a = rng.NextDouble() * Math.PI * 2, r = Math.Sqrt(rng.NextDouble());
+                return new Vector2((float)(Math.Cos(a) * r), (float)(Math.Sin(a) * r));
+            }
+        }
+    }
+}
