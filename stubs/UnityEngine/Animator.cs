@@ -1,0 +1,92 @@
+// Stand-in for UnityEngine.Animator (Unity 5): keeps the current state, its time and the parameters the code sets.
+// No state machine runs: a state changes only by Play/CrossFade. State lengths come from the prefab's m_Clips
+// entries ("Name=seconds"), else 1 s; m_DefaultState is the state it starts in.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+
+namespace UnityEngine
+{
+    public class Animator : Behaviour
+    {
+        [SerializeField] string[] m_Clips = new string[0];
+        [SerializeField] string m_DefaultState = "";
+        [SerializeField] float m_Speed = 1f;
+
+        [NonSerialized] readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
+        [NonSerialized] string m_State;
+        [NonSerialized] float m_Time;
+
+        public float speed { get { return m_Speed; } set { m_Speed = value; } }
+
+        string State { get { return m_State ?? m_DefaultState; } }
+
+        public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
+
+        public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
+
+        // Like Unity: a normalizedTime given starts the state there; otherwise a new state starts at 0 and
+        // the state already playing carries on.
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            string name = StripLayer(stateName);
+            if (!float.IsNegativeInfinity(normalizedTime)) m_Time = normalizedTime * ClipLength(m_Clips, name);
+            else if (name != State) m_Time = 0f;
+            m_State = name;
+        }
+
+        public void CrossFade(string stateName, float transitionDuration) { CrossFade(stateName, transitionDuration, -1, float.NegativeInfinity); }
+
+        public void CrossFade(string stateName, float transitionDuration, int layer) { CrossFade(stateName, transitionDuration, layer, float.NegativeInfinity); }
+
+        public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime)
+        {
+            string name = StripLayer(stateName);
+            m_Time = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * ClipLength(m_Clips, name);
+            m_State = name;
+        }
+
+        public void SetBool(string name, bool value) { m_Parameters[name] = value; }
+        public bool GetBool(string name) { object v; return m_Parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
+        public void SetTrigger(string name) { m_Parameters[name] = true; }
+        public void ResetTrigger(string name) { m_Parameters[name] = false; }
+        public void SetInteger(string name, int value) { m_Parameters[name] = value; }
+        public int GetInteger(string name) { object v; return m_Parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
+        public void SetFloat(string name, float value) { m_Parameters[name] = value; }
+        public float GetFloat(string name) { object v; return m_Parameters.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            float length = ClipLength(m_Clips, State);
+            return new AnimatorStateInfo(State, length, length > 0f ? m_Time / length : 0f, m_Speed);
+        }
+
+        void Update()
+        {
+            if (enabled) m_Time += Time.deltaTime * m_Speed;
+        }
+
+        static string StripLayer(string stateName)
+        {
+            int dot = stateName.LastIndexOf('.');
+            return dot >= 0 ? stateName.Substring(dot + 1) : stateName;
+        }
+
+        // Length of a clip from "Name=seconds" entries; 1 s if not listed.
+        internal static float ClipLength(string[] clips, string name)
+        {
+            if (clips != null)
+            {
+                foreach (string entry in clips)
+                {
+                    int eq = entry.IndexOf('=');
+                    float length;
+                    if (eq > 0 && entry.Substring(0, eq).Trim() == name
+                        && float.TryParse(entry.Substring(eq + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out length))
+                        return length;
+                }
+            }
+            return 1f;
+        }
+    }
+}

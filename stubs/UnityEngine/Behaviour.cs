@@ -1,0 +1,21 @@
+// Stand-in for UnityEngine.Behaviour: a component that can be enabled and disabled (OnEnable/OnDisable on change).
+namespace UnityEngine
+{
+	public class Behaviour : Component
+	{
+		internal bool m_Enabled = true;
+
+		public bool enabled
+		{
+			get { return m_Enabled; }
+			set
+			{
+				if (m_Enabled == value) return;
+				m_Enabled = value;
+				World.RefreshComponent(this);
+			}
+		}
+
+		public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject.activeInHierarchy; } }
+	}
+}

@@ -1,0 +1,35 @@
+// Stand-in for UnityEngine.Collision2D and ContactPoint2D (Unity 5): what OnCollision*2D receives, seen from the
+// receiving side (collider/gameObject/transform are the other object's).
+namespace UnityEngine
+{
+    public struct ContactPoint2D
+    {
+        internal Vector2 m_Point;
+        internal Vector2 m_Normal;
+        internal Collider2D m_Collider;
+        internal Collider2D m_OtherCollider;
+
+        public Vector2 point { get { return m_Point; } }
+        public Vector2 normal { get { return m_Normal; } }
+        public Collider2D collider { get { return m_Collider; } }
+        public Collider2D otherCollider { get { return m_OtherCollider; } }
+    }
+
+    public class Collision2D
+    {
+        internal Collider2D m_Collider;
+        internal Collider2D m_OtherCollider;
+        internal Vector2 m_RelativeVelocity;
+        internal ContactPoint2D[] m_Contacts = new ContactPoint2D[0];
+
+        public Collider2D collider { get { return m_Collider; } }
+        public Collider2D otherCollider { get { return m_OtherCollider; } }
+        public Rigidbody2D rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
+        public Rigidbody2D otherRigidbody { get { return m_OtherCollider != null ? m_OtherCollider.attachedRigidbody : null; } }
+        public GameObject gameObject { get { return m_Collider != null ? m_Collider.gameObject : null; } }
+        public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
+        public Vector2 relativeVelocity { get { return m_RelativeVelocity; } }
+        public ContactPoint2D[] contacts { get { return m_Contacts; } }
+        public bool enabled { get { return true; } }
+    }
+}

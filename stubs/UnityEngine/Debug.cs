@@ -1,0 +1,17 @@
+// Stand-in for UnityEngine.Debug: messages go to the console's error stream (standard output is the host's screen);
+// DrawLine draws nothing.
+using System;
+
+namespace UnityEngine
+{
+	public static class Debug
+	{
+		public static void Log(object message) { Console.Error.WriteLine(message); }
+		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
+		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
+		public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
+
+		public static void DrawLine(Vector3 start, Vector3 end) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+	}
+}

@@ -1,0 +1,12 @@
+// Stand-in for UnityEngine.GUI (Unity 5 immediate-mode GUI): nothing is drawn and no button is ever pressed.
+namespace UnityEngine
+{
+    public static class GUI
+    {
+        public static bool Button(Rect position, string text) { return false; }
+
+        public static void Label(Rect position, string text) { }
+
+        public static void Label(Rect position, string text, GUIStyle style) { }
+    }
+}

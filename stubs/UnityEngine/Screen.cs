@@ -1,0 +1,9 @@
+// Stand-in for UnityEngine.Screen: a fixed landscape phone screen in pixels.
+namespace UnityEngine
+{
+	public static class Screen
+	{
+		public static int width { get { return 1280; } }
+		public static int height { get { return 720; } }
+	}
+}
