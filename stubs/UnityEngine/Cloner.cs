@@ -154,7 +154,8 @@ namespace UnityEngine
 			}
 			if (t.IsDefined(typeof(SerializableAttribute), false) || (stub && t.Assembly == typeof(Object).Assembly))
 			{
-				object copy = Activator.CreateInstance(t, true);
+				object copy = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+					? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 				map[v] = copy;
 				CopyFields(v, copy, map);
 				return copy;
