@@ -30,7 +30,7 @@ public class BaseWindow : MonoBehaviour
     /// 显示或隐藏窗口
     /// </summary>
     /// <param name="bShow">If set to <c>true</c> show.</param>
-    public void ShowWindow(bool bShow,bool bPlayTween =true)
+    public void ShowWindow(bool bShow = true,bool bPlayTween =true)
     {
         if (bShow)
         {

@@ -3,7 +3,6 @@
 /// 敵方角色物理碰撞系統
 /// 使用射線偵測
 /// </summary>
-using FYDebug;
 using UnityEngine;
 using System.Collections.Generic;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using GALNELOR;
-using FYDebug;
 
 public class FrozenOlafSkill : MonoBehaviour 
 {

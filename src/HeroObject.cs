@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using GALNELOR;
-using FYDebug;
 
 /// <summary>
 /// 表示游戏上的角色对象，游戏里的显示对象。是游戏实体的视图层

@@ -42,7 +42,7 @@ public class LevelLinesConfig : ISingleton<LevelLinesConfig>
                 continue;
             JsonData data = JsonMapper.ToObject(UtilityFunction.StringIsNullOrEmpty(line));
 
-            foreach (KeyValuePair<string, JsonData> key in data.Inst_Object)
+            foreach (KeyValuePair<string, JsonData> key in System.Linq.Enumerable.Select(data.Keys, k => new KeyValuePair<string, JsonData>(k, data[k])))
             {
                 // The key must be an integer string, or int.Parse throws, and level 0 is skipped.
                 int nLevel = int.Parse(key.Key);

@@ -1,6 +1,5 @@
 using GALNELOR;
 using UnityEngine;
-using FYDebug;
 
 /// <summary>
 /// 圣光猫鱼类 (实体的数据部分)

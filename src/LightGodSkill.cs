@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using GALNELOR;
-using FYDebug;
 
 /// <summary>
 /// 圣光猫鱼的技能

@@ -1,6 +1,5 @@
 using GALNELOR;
 using UnityEngine;
-using FYDebug;
 
 public class LittleRedCapObject : HeroObject
 {

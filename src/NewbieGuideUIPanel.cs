@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using FYDebug;
 using GALNELOR;
 
 public class NewbieGuideUIPanel : BaseWindow
@@ -664,9 +663,11 @@ public class NewbieGuideUIPanel : BaseWindow
     #endregion
 }
 
+#if false // A second NewbieGuideUIPanelMgr; the one built is in NewbieGuideUIPanelMgr.cs.
 public class NewbieGuideUIPanelMgr : Singleton<NewbieGuideUIPanelMgr>
 {
     #region FIELD
     public int Index = 0;
     #endregion
 }
+#endif

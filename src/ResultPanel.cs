@@ -200,7 +200,7 @@ public class ResultPanel : BaseWindow {
         ISingleton<GameDataManager>.Instance().Revive();
         ISingleton<GameDataManager>.Instance().AddBlood(3);
         this.gameObject.SetActive(false);
-        ISingleton<UIWindowManager>.Instance().ShowWindow(UIWindowID.EN_UIWID_BATTLE_PANEL, true, play:true, back: true);
+        ISingleton<UIWindowManager>.Instance().ShowWindow(UIWindowID.EN_UIWID_BATTLE_PANEL, true, bPlayOpenTween: true, bPlayCloseTween: true);
 
         GALNELOR.MonoSingleton<SDKController>.GetSingleton().LevelBeginDataEye();
     }

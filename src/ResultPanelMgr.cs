@@ -27,7 +27,7 @@ public class ResultPanelMgr : ISingleton<ResultPanelMgr> {
         _nScore     = nScore;
         _nStar      = nStar;
         _eChestType = eChestType;
-        ISingleton<UIWindowManager>.Instance().ShowWindow(UIWindowID.EN_UIWID_RESULT_PANEL, true, play:true, back: true);
+        ISingleton<UIWindowManager>.Instance().ShowWindow(UIWindowID.EN_UIWID_RESULT_PANEL, true, bPlayOpenTween: true, bPlayCloseTween: true);
 
         //达成成就
         if (ISingleton<UserInfoMgr>.Instance().CurrLevelID % 5 == 0 && ISingleton<UserInfoMgr>.Instance().CurrLevelID <= 30) {
@@ -43,6 +43,6 @@ public class ResultPanelMgr : ISingleton<ResultPanelMgr> {
 
     public void ShowLosePanel() {
         _bWin = false;
-        ISingleton<UIWindowManager>.Instance().ShowWindow(UIWindowID.EN_UIWID_RESULT_PANEL, true, play:true, back: true);
+        ISingleton<UIWindowManager>.Instance().ShowWindow(UIWindowID.EN_UIWID_RESULT_PANEL, true, bPlayOpenTween: true, bPlayCloseTween: true);
     }
 }

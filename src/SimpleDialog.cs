@@ -30,7 +30,7 @@ public class SimpleDialog : BaseWindow
 
 	private void Start()
 	{
-		AnimationStart();
+		AnimationStart(true);
 	}
 
     public void ShowDebrisSell(string number, string title)

@@ -218,7 +218,7 @@ public class SusliksMageSkill : GALNELOR.SusliksSkill
         Attackable = false;
         GALNELOR.FSMDefenceContext context = new GALNELOR.FSMDefenceContext();
         context.interrupt = true;
-        context.actionName = ActionHelper.DoubleOut;
+        context.actionName = GALNELOR.ActionHelper.DoubleOut;
         context.OnExitDone = () =>
         {
             transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y - moveDistance, transform.localPosition.z);

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
+using UserPropInfo = PropInfo; // the battle HUD calls the prop record UserPropInfo: it is PropInfo
 
 public class SystemBattleUIManager : BaseWindow
 {

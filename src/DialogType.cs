@@ -1,0 +1,7 @@
+/*
+ * The kind of dialog DialogManager.CreateNormalDialog is asked for. No kind is named by the code
+ * yet.
+ */
+public enum DialogType
+{
+}

@@ -1,0 +1,7 @@
+/*
+ * The callback without arguments used by the skills and the state contexts.
+ */
+namespace GALNELOR
+{
+    public delegate void Action();
+}

@@ -1,0 +1,27 @@
+/*
+ * Context of the MoveLaunch state: an attack while moving.
+ */
+using System;
+
+namespace GALNELOR
+{
+    public struct FSMMoveLaunchContext : IFSMContext
+    {
+        public bool interrupt;
+        public Func<bool> predicate;
+        public string actionName;
+        public string startActionName;
+        public string endActionName;
+        public string sequencerName;
+        public string startSequencerName;
+        public string endSequencerName;
+        public Action OnEnterDone;
+        public Action OnExitDone;
+        public Action OnProcess;
+
+        bool IFSMContext.Interrupt
+        {
+            get { return interrupt; }
+        }
+    }
+}

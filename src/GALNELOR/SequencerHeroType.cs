@@ -1,0 +1,12 @@
+/*
+ * The hero sequences (see SequencerHelper).
+ */
+namespace GALNELOR
+{
+    public enum SequencerHeroType
+    {
+        Attack,
+        AirAttack,
+        MoveAttack,
+    }
+}

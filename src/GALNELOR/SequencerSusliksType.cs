@@ -1,0 +1,13 @@
+/*
+ * The susliks boss sequences (see SequencerHelper).
+ */
+namespace GALNELOR
+{
+    public enum SequencerSusliksType
+    {
+        Out,
+        In,
+        WarriorAttack,
+        Defence,
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * The directions a hero fires in. They are plain ints because the same BehaviorState.FiringDirection
+ * field is also set with the literal numbers.
+ */
+public static class PlayerFiringDirection
+{
+    public const int UP = 1;
+    public const int RIGHTUP = 2;
+    public const int MIDLLE = 3;
+    public const int RIGHTDOWN = 4;
+    public const int DOWN = 5;
+}

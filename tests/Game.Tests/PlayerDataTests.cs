@@ -1,0 +1,181 @@
+// The player's saved data (UserInfoMgr) and the countdowns that drive it (TimesMgr): first-run defaults, saving on
+// quit, power coming back over time, the daily login reward and the free-key countdown.
+using System;
+using System.IO;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+public class PlayerDataTests
+{
+    static string FindAssets()
+    {
+        DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (dir != null && !File.Exists(Path.Combine(dir.FullName, "Game.csproj")))
+            dir = dir.Parent;
+        return Path.Combine(dir.FullName, "Assets");
+    }
+
+    static string NewSaveFolder()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "player-data-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    // A start of the program: a fresh engine world and fresh game singletons, then what GameMain.Start does.
+    static UserInfoMgr Start(string saveFolder)
+    {
+        EngineHost.Init(FindAssets(), saveFolder);
+        ISingleton<UserInfoMgr>.Destroy();
+        ISingleton<TimesMgr>.Destroy();
+        ISingleton<UserInfoMgr>.Instance().CheckData();
+        return ISingleton<UserInfoMgr>.Instance();
+    }
+
+    // What GameMain.OnApplicationQuit does with the player data, then the engine's quit.
+    static void Quit()
+    {
+        ISingleton<UserInfoMgr>.Instance().SaveData();
+        EngineHost.Quit();
+    }
+
+    // Moves a saved time (milliseconds, or a day number) back, as if that much time had passed since.
+    static void MoveSavedTimeBack(string field, long amount)
+    {
+        JsonData data = JsonMapper.ToObject(PlayerPrefs.GetString("UserInfoData"));
+        data[field] = (long)data[field] - amount;
+        PlayerPrefs.SetString("UserInfoData", data.ToJson());
+        PlayerPrefs.Save();
+    }
+
+    [Fact]
+    public void NewPlayerStartsWithChapterOneAndTheFirstHero()
+    {
+        UserInfoMgr user = Start(NewSaveFolder());
+
+        Assert.True(user.GetChapterState(1));
+        Assert.False(user.GetChapterState(2));
+        Assert.True(user.GetLevelCanPlay(1));
+        Assert.False(user.GetLevelPassed(1));
+        Assert.True(user.GetHeroOwnInfo(1001).bGet);
+        Assert.False(user.GetHeroOwnInfo(1002).bGet);
+        Assert.Equal(new[] { 1001, 1001, 1001 }, user.GetUsingHeroArray());
+        Assert.Equal(user.PowerLimit, user.Power);
+        Assert.True(user.CanGetFreeKey);
+        Assert.True(user.NeedShowNewbieGuideUI);
+        Assert.Equal(0, user.Star);
+    }
+
+    [Fact]
+    public void DiamondsSpentBeforeQuitAreStillSpentAfterRestart()
+    {
+        string saveFolder = NewSaveFolder();
+        UserInfoMgr user = Start(saveFolder);
+        int heardDiamondChange = 0;
+        Callback onDiamondChange = () => heardDiamondChange++;
+        Messenger.AddListener(onDiamondChange, UserInfoEventType.EN_DIAMOND_CHANGE);
+        try
+        {
+            user.Diamond += 100;
+            user.Diamond -= 60;
+        }
+        finally
+        {
+            Messenger.RemoveListener(onDiamondChange, UserInfoEventType.EN_DIAMOND_CHANGE);
+        }
+        user.LevelData["1"]["score"] = 1234;
+        Quit();
+
+        user = Start(saveFolder);
+
+        Assert.Equal(2, heardDiamondChange);
+        Assert.Equal(40, user.Diamond);
+        Assert.Equal(1234, user.GetBestScore(1));
+        Assert.True(user.ExitTime > 0);
+    }
+
+    [Fact]
+    public void PowerComesBackOnePointPerRecoverTime()
+    {
+        UserInfoMgr user = Start(NewSaveFolder());
+        int heardPowerChange = 0;
+        Callback onPowerChange = () => heardPowerChange++;
+        user.Power -= 2;
+        Messenger.AddListener(onPowerChange, UserInfoEventType.EN_POWER_CHANGE);
+        try
+        {
+            EngineHost.Run(UserInfoMgr.POWER_RECOVER_TIME / 1000f - 1f);
+            Assert.Equal(user.PowerLimit - 2, user.Power);
+
+            EngineHost.Run(2f);
+            Assert.Equal(user.PowerLimit - 1, user.Power);
+
+            EngineHost.Run(UserInfoMgr.POWER_RECOVER_TIME / 1000f);
+            Assert.Equal(user.PowerLimit, user.Power);
+
+            EngineHost.Run(UserInfoMgr.POWER_RECOVER_TIME / 1000f);
+            Assert.Equal(user.PowerLimit, user.Power);
+        }
+        finally
+        {
+            Messenger.RemoveListener(onPowerChange, UserInfoEventType.EN_POWER_CHANGE);
+        }
+        Assert.Equal(2, heardPowerChange);
+    }
+
+    [Fact]
+    public void LoginRewardCanBeTakenOnceADay()
+    {
+        string saveFolder = NewSaveFolder();
+        UserInfoMgr user = Start(saveFolder);
+        Assert.True(user.CanSignIn());
+        Assert.Equal(LoginRewardGetType.kCanGet, user.GetSignIn(1));
+
+        user.SetSignIn(1);
+
+        Assert.False(user.CanSignIn());
+        Assert.Equal(LoginRewardGetType.kGot, user.GetSignIn(1));
+        Assert.Equal(LoginRewardGetType.kCanNotGet, user.GetSignIn(2));
+
+        Quit();
+        MoveSavedTimeBack("lSignInDay", 1);
+        user = Start(saveFolder);
+
+        Assert.True(user.CanSignIn());
+        Assert.Equal(LoginRewardGetType.kGot, user.GetSignIn(1));
+        Assert.Equal(LoginRewardGetType.kCanGet, user.GetSignIn(2));
+    }
+
+    [Fact]
+    public void FreeKeyCountdownEndsAndTheKeyCanBeTakenAgain()
+    {
+        string saveFolder = NewSaveFolder();
+        UserInfoMgr user = Start(saveFolder);
+        string shown = null;
+        bool finished = false;
+        Action<TimesMgrItemInfo, bool> onKeyCountDown = (info, bFinish) =>
+        {
+            if (bFinish) finished = true;
+            else shown = info.TimeToString(TimesFormatType.kColonNoDayAddZero);
+        };
+
+        user.CanGetFreeKey = false;
+        TimesMgr.Instance().AddEventCallback(CountDownType.kKey, onKeyCountDown);
+        EngineHost.Run(1.5f);
+        Assert.Equal("23:59:59", shown);
+        Quit();
+
+        // Nearly a day later only two seconds are left.
+        MoveSavedTimeBack("lFreeKeyTime", UserInfoMgr.FREE_KEY_TIME - 2000);
+        user = Start(saveFolder);
+        Assert.False(user.CanGetFreeKey);
+        TimesMgr.Instance().AddEventCallback(CountDownType.kKey, onKeyCountDown);
+        Assert.False(finished);
+
+        EngineHost.Run(3f);
+
+        Assert.True(finished);
+        Assert.True(user.CanGetFreeKey);
+    }
+}
