@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Animator (Unity 5): keeps the current state, its time and the parameters the code sets.
 // No state machine runs: a state changes only by Play/CrossFade. State lengths come from the prefab's m_Clips
-// entries ("Name=seconds"), else 1 s; m_DefaultState is the state it starts in.
+// entries ("Name=seconds"), else 1 s; m_DefaultState is the state it starts in. Animation events come from m_Events
+// entries ("State=Method"): the message is sent to the object when that state's clip passes its end.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -12,6 +13,7 @@ namespace UnityEngine
         [SerializeField] string[] m_Clips = new string[0];
         [SerializeField] string m_DefaultState = "";
         [SerializeField] float m_Speed = 1f;
+        [SerializeField] string[] m_Events = new string[0];
 
         [NonSerialized] readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
         [NonSerialized] string m_State;
@@ -63,7 +65,17 @@ namespace UnityEngine
 
         void Update()
         {
-            if (enabled) m_Time += Time.deltaTime * m_Speed;
+            if (!enabled) return;
+            float length = ClipLength(m_Clips, State);
+            bool wasPlaying = m_Time < length;
+            m_Time += Time.deltaTime * m_Speed;
+            if (!wasPlaying || m_Time < length) return;
+            foreach (string entry in m_Events)
+            {
+                int eq = entry.IndexOf('=');
+                if (eq > 0 && entry.Substring(0, eq).Trim() == State)
+                    gameObject.SendMessage(entry.Substring(eq + 1).Trim(), SendMessageOptions.DontRequireReceiver);
+            }
         }
 
         static string StripLayer(string stateName)

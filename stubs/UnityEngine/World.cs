@@ -35,6 +35,12 @@ namespace UnityEngine
 					if (go.activeInHierarchy) yield return go;
 				yield break;
 			}
+			if (type == typeof(Transform))
+			{
+				foreach (GameObject go in LiveObjects())
+					if (go.activeInHierarchy) yield return go.transform;
+				yield break;
+			}
 			foreach (Component c in s_Components.ToArray())
 				if (type.IsInstanceOfType(c) && !c.m_Destroyed && c.m_GameObject.activeInHierarchy && !c.m_GameObject.IsPrefab)
 					yield return c;

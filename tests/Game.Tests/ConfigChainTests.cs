@@ -8,6 +8,14 @@ using Xunit;
 
 public class ConfigChainTests
 {
+    static string FindAssets()
+    {
+        DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (dir != null && !File.Exists(Path.Combine(dir.FullName, "Game.csproj")))
+            dir = dir.Parent;
+        return Path.Combine(dir.FullName, "Assets");
+    }
+
     [Fact]
     public void RepeatedIdInAlbumTableStopsTheChainAtThatTable()
     {
@@ -15,7 +23,7 @@ public class ConfigChainTests
         string assets = Path.Combine(Path.GetTempPath(), "config-chain-" + Guid.NewGuid().ToString("N"));
         string data = Path.Combine(assets, "Resources", "Data");
         Directory.CreateDirectory(data);
-        foreach (string file in Directory.GetFiles(Path.Combine(GameScene.FindAssets(), "Resources", "Data")))
+        foreach (string file in Directory.GetFiles(Path.Combine(FindAssets(), "Resources", "Data")))
             File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
         File.AppendAllText(Path.Combine(data, "AlbumConfig.txt"), "1,9\n");
         string save = Path.Combine(assets, "save");
@@ -47,26 +55,5 @@ public class ConfigChainTests
             "BuyPowerConfigMgr", "LoginRewardConfigMgr", "AchievementConfigMgr", "InstanceConfigMgr", "PathConfigMgr",
             "DropOutConfigMgr" }, loaded);
         Assert.False(allLoaded);
-    }
-
-    [Fact]
-    public void ScratchFullChain()
-    {
-        EngineHost.Init(GameScene.FindAssets(), Path.Combine(Path.GetTempPath(), "cc-" + Guid.NewGuid().ToString("N")));
-        List<string> loaded = new List<string>();
-        Callback<object> onConfigComplete = config => loaded.Add(config.GetType().Name);
-        Messenger.AddListener<object>(onConfigComplete, SystemEventType.EN_CONFIG_COMPLETE);
-        GameInit gameInit = new GameInit();
-        Exception ex = null;
-        try { ISingleton<SceneConfig>.Instance().LoadResource(); } catch (Exception e) { ex = e; }
-        gameInit.RemoveListener();
-        Messenger.RemoveListener<object>(onConfigComplete, SystemEventType.EN_CONFIG_COMPLETE);
-        Assert.True(loaded.Count == 27, string.Join(",", loaded) + " | " + ex);
-        Console.WriteLine("AFTER-ALL exception: " + ex);
-        Assert.Equal(8, ISingleton<SelectLevelConfigMgr>.Instance().GetSelectLevelConfigByCID(1).Count + 3);
-        Assert.Equal(45, ISingleton<SoundConfig>.Instance().GetSoundTable().Count);
-        Assert.Equal(19, ISingleton<AchievementConfigMgr>.Instance().GetAchievementConfig().Count);
-        Assert.NotNull(ISingleton<LevelLinesConfig>.Instance().GetLevelLines(5));
-        Assert.Equal(2, ISingleton<PathConfigMgr>.Instance().GetPathItemInfoListByID(101, 1).Count);
     }
 }

@@ -1,0 +1,44 @@
+/*
+ * Opens the gift-pack popup. GiftType names the pack; its number is the package id that
+ * UserInfoMgr.GetPackageIDState keeps (BuyPowerPanel offers kPlayPackage while package 3 is not
+ * taken). From the main menu the popup opens over the menu; from another popup it opens above
+ * that popup.
+ */
+public class GiftPanelMgr : ISingleton<GiftPanelMgr>
+{
+    public enum GiftType
+    {
+        kPlayPackage = 3,
+    }
+
+    public enum GiftPanelOpenType
+    {
+        kMainMenu,
+        kOtherPanel,
+    }
+
+    public GiftType eGiftType = GiftType.kPlayPackage;
+    public GiftPanelOpenType eOpenType = GiftPanelOpenType.kMainMenu;
+
+    public GiftPanelMgr()
+    { }
+
+    public void ShowGiftPanel()
+    {
+        ShowGiftPanel(GiftType.kPlayPackage, GiftPanelOpenType.kMainMenu);
+    }
+
+    public void ShowGiftPanel(GiftType type, GiftPanelOpenType openType)
+    {
+        eGiftType = type;
+        eOpenType = openType;
+        if (openType == GiftPanelOpenType.kOtherPanel)
+        {
+            ISingleton<UIWindowManager>.Instance().AddShowWindow(UIWindowID.EN_UIWID_GIFT_PANEL, 0, true);
+        }
+        else
+        {
+            ISingleton<UIWindowManager>.Instance().AddShowWindow(UIWindowID.EN_UIWID_GIFT_PANEL);
+        }
+    }
+}

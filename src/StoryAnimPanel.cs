@@ -1,0 +1,42 @@
+/*
+ * Plays the story animation StoryAnimPanelMgr was asked for (animStoryAnim[(int)type]; the others
+ * are hidden). When it has played out the panel broadcasts EN_UI_STORYANIM_FINISH, which the
+ * level's StoryAnimFinish event receivers wait for, and closes.
+ */
+using UnityEngine;
+using System.Collections;
+
+public class StoryAnimPanel : BaseWindow
+{
+    public Animation[] animStoryAnim;
+
+    void OnEnable()
+    {
+        Animation anim = null;
+        for (int i = 0; i < animStoryAnim.Length; i++)
+        {
+            bool bShow = i == (int)ISingleton<StoryAnimPanelMgr>.Instance().eStoryAnimType;
+            animStoryAnim[i].gameObject.SetActive(bShow);
+            if (bShow)
+            {
+                anim = animStoryAnim[i];
+            }
+        }
+        StartCoroutine(PlayStoryAnim(anim));
+    }
+
+    private IEnumerator PlayStoryAnim(Animation anim)
+    {
+        if (anim != null)
+        {
+            anim.Play();
+            while (anim.isPlaying)
+            {
+                yield return null;
+            }
+        }
+
+        ISingleton<UIWindowManager>.Instance().CloseWindow(UIWindowID.EN_UIWID_STORYANIM_PANEL);
+        Messenger.Broadcast(UIEventType.EN_UI_STORYANIM_FINISH);
+    }
+}
