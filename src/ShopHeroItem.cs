@@ -125,6 +125,7 @@ public class ShopHeroItem:MonoBehaviour
     }
     void OnClickBtnShowDetail(GameObject go)
     {
+        ISingleton<HeroDetailPanelMgr>.Instance().ShowChestDetailPanel(_itemInfo);
     }
     #endregion
 

@@ -22,19 +22,20 @@ public class StoryAnimPanel : BaseWindow
                 anim = animStoryAnim[i];
             }
         }
-        StartCoroutine(PlayStoryAnim(anim));
-    }
-
-    private IEnumerator PlayStoryAnim(Animation anim)
-    {
         if (anim != null)
         {
             anim.Play();
-            while (anim.isPlaying)
-            {
-                yield return null;
-            }
         }
+        StartCoroutine(WaitStoryAnimEnd(anim));
+    }
+
+    private IEnumerator WaitStoryAnimEnd(Animation anim)
+    {
+        do
+        {
+            yield return null;
+        }
+        while (anim != null && anim.isPlaying);
 
         ISingleton<UIWindowManager>.Instance().CloseWindow(UIWindowID.EN_UIWID_STORYANIM_PANEL);
         Messenger.Broadcast(UIEventType.EN_UI_STORYANIM_FINISH);
