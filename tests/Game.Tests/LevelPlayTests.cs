@@ -1,0 +1,218 @@
+// Playing a level: loading it (the hero spawns on its spawn point, the battle HUD shows), walking, jumping, falling
+// out of the level (a life lost, back at the spawn point), dying (the lose screen) and reaching the end (the win
+// screen, the level saved as passed). The scene is the host's (GameScene.Build); input goes in as the keyboard's.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class LevelPlayTests
+{
+    // Level 1's layout (Prefabs/Level/Level1): spawn point at x 0 on ground whose top is y 0; a gap from x 300 to
+    // 450; the enemy at x 900 and the end point at x 1500 (SceneConfig).
+    const float GapStart = 300f;
+    const float EndPoint = 1500f;
+
+    // Every game singleton made anew, as at a program start.
+    static void FreshSingletons()
+    {
+        foreach (Type type in typeof(GameControl).Assembly.GetTypes())
+        {
+            Type baseType = type.BaseType;
+            if (!type.IsGenericType && baseType != null && baseType.IsGenericType && baseType.GetGenericTypeDefinition() == typeof(ISingleton<>))
+                baseType.GetMethod("Destroy").Invoke(null, null);
+        }
+    }
+
+    // The game started and past its loading, then level 1-1 entered as its button in the level list does.
+    static HeroObject StartLevelOne()
+    {
+        FreshSingletons();
+        string save = Path.Combine(Path.GetTempPath(), "level-play-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(save);
+        GameScene.Build(save, LanguageType.Chinese);
+        EngineHost.Run(6f);
+        ISingleton<GameControl>.Instance().LoadLevel(1, 1);
+        EngineHost.Run(2f);
+        return ISingleton<GameDataManager>.Instance().Hero;
+    }
+
+    // Leaving the level as the pause panel's Exit does.
+    static void LeaveLevel()
+    {
+        Input.SetKey(KeyCode.RightArrow, false);
+        if (ISingleton<GameControl>.Instance().LevelRoot != null)
+            ISingleton<GameControl>.Instance().EndGame();
+        EngineHost.Frame();
+    }
+
+    static void Press(KeyCode key)
+    {
+        Input.SetKey(key, true);
+        EngineHost.Frame();
+        Input.SetKey(key, false);
+        EngineHost.Frame();
+    }
+
+    static Vector3 Position(HeroObject hero)
+    {
+        return hero.Obj.transform.position;
+    }
+
+    static string Blood()
+    {
+        return GameScene.FindActive("TopLeft/Blood").GetComponent<UILabel>().text;
+    }
+
+    // Walks right from the spawn point into the gap and waits until the hero is back on the spawn point.
+    static void FallIntoTheGap(HeroObject hero)
+    {
+        Input.SetKey(KeyCode.RightArrow, true);
+        for (int i = 0; i < 120 && !hero.Player.BehaviorState.IsDead; i++)
+            EngineHost.Frame();
+        Input.SetKey(KeyCode.RightArrow, false);
+        EngineHost.Run(hero.Player.BehaviorParameters.DeathTime + 0.5f);
+    }
+
+    [Fact]
+    public void LoadingLevelOnePutsTheHeroOnItsSpawnPointWithTheBattleHud()
+    {
+        HeroObject hero = StartLevelOne();
+        try
+        {
+            Assert.NotNull(hero);
+            Assert.Equal(1001, hero.Model.Id);
+            Assert.True(hero.Obj.activeInHierarchy);
+            Assert.Equal(0f, Position(hero).x, 1);
+            Assert.Equal(0f, Position(hero).y, 1);
+            Assert.True(hero.Controller.State.IsGrounded);
+            Assert.NotNull(GameScene.FindActive("prefab_ui_battle_panel(Clone)"));
+            Assert.Equal("×3", Blood());
+            Assert.Equal("battle_hero_1001", GameScene.FindActive("TopLeft/HeroHead").GetComponent<UISprite>().spriteName);
+        }
+        finally
+        {
+            LeaveLevel();
+        }
+    }
+
+    [Fact]
+    public void HoldingRightWalksTheHeroAlongTheGroundAndReleasingStopsIt()
+    {
+        HeroObject hero = StartLevelOne();
+        try
+        {
+            Input.SetKey(KeyCode.RightArrow, true);
+            EngineHost.Run(0.5f);
+            Input.SetKey(KeyCode.RightArrow, false);
+            EngineHost.Run(0.2f);
+            float stoppedAt = Position(hero).x;
+            EngineHost.Run(0.5f);
+
+            Assert.InRange(stoppedAt, 100f, GapStart);
+            Assert.Equal(stoppedAt, Position(hero).x, 1);
+            Assert.Equal(0f, Position(hero).y, 1);
+            Assert.True(hero.Controller.State.IsGrounded);
+            Assert.True(hero.Obj.transform.localScale.x > 0f);
+        }
+        finally
+        {
+            LeaveLevel();
+        }
+    }
+
+    [Fact]
+    public void SpaceMakesTheHeroJumpAndLandAgain()
+    {
+        HeroObject hero = StartLevelOne();
+        try
+        {
+            Press(KeyCode.Space);
+            float highest = 0f;
+            for (int i = 0; i < 60; i++)
+            {
+                EngineHost.Frame();
+                highest = Mathf.Max(highest, Position(hero).y);
+            }
+
+            Assert.InRange(highest, 200f, 300f);
+            Assert.Equal(0f, Position(hero).y, 1);
+            Assert.True(hero.Controller.State.IsGrounded);
+        }
+        finally
+        {
+            LeaveLevel();
+        }
+    }
+
+    [Fact]
+    public void FallingIntoTheGapCostsALifeAndRespawnsTheHero()
+    {
+        HeroObject hero = StartLevelOne();
+        try
+        {
+            FallIntoTheGap(hero);
+
+            Assert.Equal(2, ISingleton<GameDataManager>.Instance().GetBlood());
+            Assert.Equal("×2", Blood());
+            Assert.False(hero.Player.BehaviorState.IsDead);
+            Assert.Equal(0f, Position(hero).x, 1);
+            Assert.Equal(0f, Position(hero).y, 1);
+            Assert.Null(GameScene.FindActive("ResultPanel(Clone)"));
+        }
+        finally
+        {
+            LeaveLevel();
+        }
+    }
+
+    [Fact]
+    public void LosingTheLastLifeShowsTheLoseScreen()
+    {
+        HeroObject hero = StartLevelOne();
+        try
+        {
+            for (int i = 0; i < 3 && GameScene.FindActive("ResultPanel(Clone)") == null; i++)
+                FallIntoTheGap(hero);
+
+            Assert.Equal(0, ISingleton<GameDataManager>.Instance().GetBlood());
+            Assert.NotNull(GameScene.FindActive("ResultPanel(Clone)"));
+            Assert.False(ISingleton<ResultPanelMgr>.Instance().Win);
+            Assert.False(ISingleton<UserInfoMgr>.Instance().GetLevelPassed(1));
+        }
+        finally
+        {
+            LeaveLevel();
+        }
+    }
+
+    [Fact]
+    public void ReachingTheEndPointWinsTheLevel()
+    {
+        HeroObject hero = StartLevelOne();
+        try
+        {
+            // Right all the way, hopping from the gap's edge over the gap and the enemy, then walking into the end point.
+            Input.SetKey(KeyCode.RightArrow, true);
+            for (int i = 0; i < 600 && GameScene.FindActive("ResultPanel(Clone)") == null; i++)
+            {
+                float x = Position(hero).x;
+                if (hero.Controller.State.IsGrounded && x > GapStart - 80f && x < EndPoint - 300f)
+                    Press(KeyCode.Space);
+                else
+                    EngineHost.Frame();
+            }
+            Input.SetKey(KeyCode.RightArrow, false);
+            EngineHost.Run(1f);
+
+            Assert.NotNull(GameScene.FindActive("ResultPanel(Clone)"));
+            Assert.True(ISingleton<ResultPanelMgr>.Instance().Win);
+            Assert.True(ISingleton<UserInfoMgr>.Instance().GetLevelPassed(1));
+            Assert.Null(GameScene.FindActive("prefab_ui_battle_panel(Clone)"));
+        }
+        finally
+        {
+            LeaveLevel();
+        }
+    }
+}

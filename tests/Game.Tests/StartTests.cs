@@ -1,0 +1,37 @@
+// The start: GameMain builds GameInit, the loading panel loads the config tables one after another, then the sounds
+// and the window views, and the title screen opens; the language chosen in the scene picks the strings and tables.
+using UnityEngine;
+using Xunit;
+
+public class StartTests
+{
+	[Fact]
+	public void BootShowsTheLoadingPanelThenTheTitleScreen()
+	{
+		TestGame.ResetStatics();
+		GameScene.Build(TestGame.NewSaveFolder(), LanguageType.Chinese);
+		TestGame.Wait(0.3f);
+		Assert.Contains("window LoadingPanel", TestGame.Screen());
+
+		TestGame.Wait(6f);
+		string screen = TestGame.Screen();
+		Assert.Contains("window MainScenePanel", screen);
+		Assert.DoesNotContain("window LoadingPanel", screen);
+		// The tables, the sounds and the views were all loaded on the way.
+		Assert.NotEmpty(ISingleton<SelectLevelConfigMgr>.Instance().GetSelectLevelConfigByCID(1));
+		Assert.NotNull(ISingleton<GameResourceManager>.Instance().GetAudioAssetBundleObj("music_mainscene"));
+		Assert.NotNull(ISingleton<GameResourceManager>.Instance().GetUIAssetBundleObj("ShopPanel"));
+		Assert.Contains("第1天", screen);
+	}
+
+	[Fact]
+	public void EnglishGivesEnglishStringsAndTables()
+	{
+		TestGame.Boot(LanguageType.English);
+
+		string screen = TestGame.Screen();
+		Assert.Contains("window MainScenePanel", screen);
+		Assert.Contains("Day 1", screen);
+		Assert.DoesNotContain("第1天", screen);
+	}
+}

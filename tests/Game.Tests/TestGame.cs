@@ -1,0 +1,71 @@
+// Starts the game as the host does (GameScene.Build, then frames) with a fresh save folder and fresh static game
+// state, and plays it as a player would: clicks, keys, waits.
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public static class TestGame
+{
+	public static string NewSaveFolder()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	// A new run of the program: what one process start gives, the static singletons and listeners included.
+	public static void ResetStatics()
+	{
+		foreach (Type t in typeof(GameMain).Assembly.GetTypes())
+		{
+			if (t.IsGenericTypeDefinition || t.IsAbstract || t.GetConstructor(Type.EmptyTypes) == null)
+				continue;
+			Type singleton;
+			try { singleton = typeof(ISingleton<>).MakeGenericType(t); }
+			catch (ArgumentException) { continue; }
+			FieldInfo field = singleton.GetField("instance_", BindingFlags.NonPublic | BindingFlags.Static);
+			if (field.GetValue(null) != null)
+				field.SetValue(null, null);
+		}
+		((IDictionary)typeof(Messenger).GetField("eventTable_", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+	}
+
+	// Starts the game and runs it to its first screen.
+	public static string Boot(LanguageType language = LanguageType.Chinese, string saveFolder = null, float seconds = 6f)
+	{
+		saveFolder = saveFolder ?? NewSaveFolder();
+		ResetStatics();
+		GameScene.Build(saveFolder, language);
+		EngineHost.Run(seconds);
+		return saveFolder;
+	}
+
+	public static void Click(string name)
+	{
+		GameObject go = GameScene.FindActive(name);
+		Assert.True(go != null, "no active object " + name + " on screen:\n" + GameScene.Dump());
+		UICamera.Click(go);
+		EngineHost.Frame();
+	}
+
+	public static void Key(KeyCode key)
+	{
+		Input.SetKey(key, true);
+		EngineHost.Frame();
+		Input.SetKey(key, false);
+		EngineHost.Frame();
+	}
+
+	public static void Wait(float seconds)
+	{
+		EngineHost.Run(seconds);
+	}
+
+	public static string Screen()
+	{
+		return GameScene.Dump();
+	}
+}
