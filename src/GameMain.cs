@@ -1,8 +1,9 @@
 /*
  * Entry object that lives across scene loads. Start builds GameInit (which adds its listeners),
  * initialises the modules, caps the frame rate at 30, sets the language, checks the saved player
- * data and then starts loading. OnDestroy undoes this setup. Player data is saved on pause and on
- * quit and checked again when focus returns.
+ * data, asks the store about the orders left pending at the last quit and then starts loading.
+ * OnDestroy undoes this setup. Player data is saved on pause and on quit and checked again when
+ * focus returns.
  */
 using UnityEngine;
 using GALNELOR;
@@ -34,6 +35,9 @@ public class GameMain : MonoBehaviour
 
         //检查玩家数据
         ISingleton<UserInfoMgr>.Instance().CheckData();
+
+		//查询上次退出时留下的漏单
+		MonoSingleton<RootManager>.GetSingleton().StartQueryPay();
 
 		if (gameInit_.Init()) {
 			Logger.i ("游戏初始化成功！");

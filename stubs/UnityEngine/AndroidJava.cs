@@ -116,12 +116,16 @@ namespace UnityEngine
 
 		public static void Send(string gameObject, string method, string message)
 		{
-			queue.Add(new string[] { gameObject, method, message });
 			if (runner == null)
 			{
+				// No runner: the first message, or the world was cleared for a new start (EngineHost.Init), whose
+				// process would not get the answers meant for the last one.
+				queue.Clear();
 				runner = new GameObject("AndroidBridge");
+				Object.DontDestroyOnLoad(runner);
 				runner.AddComponent<UnitySendMessageRunner>();
 			}
+			queue.Add(new string[] { gameObject, method, message });
 		}
 
 		public static void Deliver()

@@ -1,6 +1,7 @@
-// Playing a level: loading it (the hero spawns on its spawn point, the battle HUD shows), walking, jumping, falling
-// out of the level (a life lost, back at the spawn point), dying (the lose screen) and reaching the end (the win
-// screen, the level saved as passed). The scene is the host's (GameScene.Build); input goes in as the keyboard's.
+// Playing a level: loading it (the hero spawns on its spawn point, the battle HUD shows), walking, jumping (keyboard
+// and HUD button), pausing, falling out of the level (a life lost, back at the spawn point or the checkpoint passed),
+// dying (the lose screen) and reaching the end (the win screen, the level saved as passed). The scene is the host's
+// (GameScene.Build).
 using System;
 using System.IO;
 using UnityEngine;
@@ -9,8 +10,9 @@ using Xunit;
 public class LevelPlayTests
 {
     // Level 1's layout (Prefabs/Level/Level1): spawn point at x 0 on ground whose top is y 0; a gap from x 300 to
-    // 450; the enemy at x 900 and the end point at x 1500 (SceneConfig).
+    // 450; the checkpoint (second spawn point) at x 700; the enemy at x 900 and the end point at x 1500 (SceneConfig).
     const float GapStart = 300f;
+    const float Checkpoint = 700f;
     const float EndPoint = 1500f;
 
     // Every game singleton made anew, as at a program start.
@@ -37,13 +39,11 @@ public class LevelPlayTests
         return ISingleton<GameDataManager>.Instance().Hero;
     }
 
-    // Leaving the level as the pause panel's Exit does.
+    // Leaving the level as the pause panel's Exit does (between frames: the next test's engine start clears the rest).
     static void LeaveLevel()
     {
         Input.SetKey(KeyCode.RightArrow, false);
-        if (ISingleton<GameControl>.Instance().LevelRoot != null)
-            ISingleton<GameControl>.Instance().EndGame();
-        EngineHost.Frame();
+        ISingleton<GameControl>.Instance().EndGame();
     }
 
     static void Press(KeyCode key)
@@ -146,6 +146,30 @@ public class LevelPlayTests
     }
 
     [Fact]
+    public void TheHudJumpButtonJumpsAndItsPauseButtonPausesTheLevel()
+    {
+        HeroObject hero = StartLevelOne();
+        try
+        {
+            UICamera.Click(GameScene.FindActive("BottomRight/Jump"));
+            EngineHost.Run(0.3f);
+            Assert.True(Position(hero).y > 100f);
+            EngineHost.Run(1f);
+            Assert.True(hero.Controller.State.IsGrounded);
+
+            UICamera.Click(GameScene.FindActive("TopRight/Pause"));
+            EngineHost.Frame();
+            Assert.NotNull(GameScene.FindActive("PausePanel(Clone)"));
+            Assert.Equal(0f, Time.timeScale);
+        }
+        finally
+        {
+            Time.timeScale = 1f;
+            LeaveLevel();
+        }
+    }
+
+    [Fact]
     public void FallingIntoTheGapCostsALifeAndRespawnsTheHero()
     {
         HeroObject hero = StartLevelOne();
@@ -162,6 +186,38 @@ public class LevelPlayTests
         }
         finally
         {
+            LeaveLevel();
+        }
+    }
+
+    [Fact]
+    public void FallingAfterTheCheckpointRespawnsTheHeroAtTheCheckpoint()
+    {
+        HeroObject hero = StartLevelOne();
+        try
+        {
+            // Over the gap, on to the checkpoint, then back left into the gap.
+            Input.SetKey(KeyCode.RightArrow, true);
+            for (int i = 0; i < 120 && Position(hero).x < GapStart - 60f; i++)
+                EngineHost.Frame();
+            Press(KeyCode.Space);
+            for (int i = 0; i < 120 && !(hero.Controller.State.IsGrounded && Position(hero).x > Checkpoint - 100f); i++)
+                EngineHost.Frame();
+            Input.SetKey(KeyCode.RightArrow, false);
+            Input.SetKey(KeyCode.LeftArrow, true);
+            for (int i = 0; i < 120 && !hero.Player.BehaviorState.IsDead; i++)
+                EngineHost.Frame();
+            Input.SetKey(KeyCode.LeftArrow, false);
+            EngineHost.Run(hero.Player.BehaviorParameters.DeathTime + 0.5f);
+
+            Assert.Equal(2, ISingleton<GameDataManager>.Instance().GetBlood());
+            Assert.Equal(Checkpoint, Position(hero).x, 1);
+            Assert.Equal(0f, Position(hero).y, 1);
+            Assert.False(hero.Player.BehaviorState.IsDead);
+        }
+        finally
+        {
+            Input.SetKey(KeyCode.LeftArrow, false);
             LeaveLevel();
         }
     }
