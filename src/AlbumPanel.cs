@@ -94,6 +94,9 @@ public class AlbumPanel : BaseWindow
     /// </summary>
     void InitUI()
     {
+        // 先清掉上一页的卡牌
+        NGUITools.DestroyChildren(goGrid.transform);
+        goItem12.gameObject.SetActive(false);
         // 显示当前页码数的卡牌
         for (int i = 1; i <= _nPageSize; ++i)
         {

@@ -304,6 +304,10 @@ public class GameControl : ISingleton<GameControl>
     private void InitHeroData()
     {
         int[] nArray = ISingleton<UserInfoMgr>.Instance().GetUsingHeroArray();
+        if (ISingleton<UserInfoMgr>.Instance().CurrLevelID >= 2001 && ISingleton<UserInfoMgr>.Instance().CurrLevelID <= 2003)
+        {
+            nArray = ISingleton<UserInfoMgr>.Instance().GetTrailHeroArray(); // InitHero spawns the trial team: load its heroes
+        }
         for (int i = 0; i < nArray.Length; i++)
         {
             HeroResourceList_.Add(nArray[i]);

@@ -154,7 +154,7 @@ public class ResultPanel : BaseWindow {
         ISingleton<LoadingPanelMgr>.Instance().StartLoading(100, delegate {
                 ISingleton<GameControl>.Instance().ClearData();
                 ISingleton<GameControl>.Destroy();
-            }, UIWindowID.EN_UIWID_BATTLE_PANEL);
+            }, UIWindowID.EN_UIWID_BATTLE_PANEL, false, true);
     }
 
     void OnClickBtnNextChapter(GameObject go) {
@@ -174,7 +174,7 @@ public class ResultPanel : BaseWindow {
                     ISingleton<GameControl>.Instance().ClearData();
                     ISingleton<GameControl>.Destroy();
                     uim.CurrSelectChapterID++;
-                }, UIWindowID.EN_UIWID_BATTLE_PANEL);
+                }, UIWindowID.EN_UIWID_BATTLE_PANEL, false, true);
         } else {
             ChapterConfig cc = ISingleton<ChapterConfigMgr>.Instance().GetChapterConfigByCID(uim.CurrSelectChapterID + 1);
             if (cc != null) {
@@ -220,7 +220,7 @@ public class ResultPanel : BaseWindow {
         ISingleton<LoadingPanelMgr>.Instance().StartLoading(100, delegate() {
                 ISingleton<GameControl>.Instance().ClearData();
                 ISingleton<GameControl>.Destroy();
-            }, UIWindowID.EN_UIWID_BATTLE_PANEL);
+            }, UIWindowID.EN_UIWID_BATTLE_PANEL, false, true);
 
          GALNELOR.MonoSingleton<SDKController>.GetSingleton().LevelBeginDataEye();
     }

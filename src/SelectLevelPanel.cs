@@ -255,6 +255,20 @@ public class SelectLevelPanel : BaseWindow
             for (int i = 0; i < _listSelectBattleLevelItemInfo.Count; i++)
             {
                 SelectLevelItemInfo info = _listSelectBattleLevelItemInfo[i];
+                if (info.eType == LevelType.kBoss)
+                {
+                    // Boss关用钥匙进入
+                    GameObject goBossLevelItemNew = NGUITools.AddChild(goSelectLevelGrid, goSelectBossLevelItem);
+                    goBossLevelItemNew.name = "Boss" + info.nLevelID;
+                    goBossLevelItemNew.transform.localPosition = new Vector2(info.nPosX, info.nPosY);
+                    SelectBossLevelItemInfo bossInfo = new SelectBossLevelItemInfo();
+                    bossInfo.nLevelID = info.nLevelID;
+                    bossInfo.nChapterID = info.nChapterID;
+                    bossInfo.strLevelNum = info.strLevelNum;
+                    bossInfo.bUnlock = info.bCanPlay;
+                    goBossLevelItemNew.GetComponent<SelectBossLevelItem>().SetData(bossInfo);
+                    continue;
+                }
                 GameObject goSelectLevelItemNew = NGUITools.AddChild(goSelectLevelGrid, goSelectBattleLevelItem);
                 goSelectLevelItemNew.name = "Battle" + info.nLevelID;
                 goSelectLevelItemNew.transform.localPosition = new Vector2(info.nPosX, info.nPosY);

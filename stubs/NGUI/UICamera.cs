@@ -1,6 +1,7 @@
 // Stand-in for NGUI's UICamera: the UI event source. Here the host does the touching: UICamera.Click(go) is the
 // host's "click" (press, release, then click on the object, as NGUI's camera sends them when a touch goes down and
-// up on a widget), UICamera.Press(go, bool) holds a touch down on an object and lets it go.
+// up on a widget), UICamera.Press(go, bool) holds a touch down on an object and lets it go, UICamera.Drag(go, delta)
+// swipes across it.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -69,6 +70,25 @@ public class UICamera : MonoBehaviour
 		Notify(touch, go, "OnPress", false);
 		Notify(touch, go, "OnClick", null);
 		hoveredObject = null;
+	}
+
+	// Swipes a touch across the object by delta (pixels): press, drag start, drag, drag end, release, as NGUI's camera
+	// sends them for a swipe (no click); Input.mousePosition follows the touch from the screen's middle.
+	public static void Drag(GameObject go, Vector2 delta)
+	{
+		if (!Hittable(go)) return;
+		MouseOrTouch touch = new MouseOrTouch();
+		touch.current = go;
+		touch.pressed = go;
+		touch.pos = new Vector2(Screen.width / 2f, Screen.height / 2f);
+		Input.SetMouseButton(0, false, touch.pos);
+		Notify(touch, go, "OnPress", true);
+		Notify(touch, go, "OnDragStart", null);
+		touch.pos += delta;
+		Input.SetMouseButton(0, false, touch.pos);
+		Notify(touch, go, "OnDrag", delta);
+		Notify(touch, go, "OnDragEnd", null);
+		Notify(touch, go, "OnPress", false);
 	}
 
 	// Holds a touch down on the object (true) or lets it go (false, without a click).

@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UIProgressBar: a value from 0 to 1; onChange runs when it changes (UIProgressBar.current is
-// the bar). UISlider and UIScrollBar derive from it.
+// the bar), and once when the bar starts, as NGUI's does. UISlider and UIScrollBar derive from it.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,6 +11,14 @@ public class UIProgressBar : MonoBehaviour
 	[SerializeField] protected float mValue = 1f;
 
 	[System.NonSerialized] public List<EventDelegate> onChange = new List<EventDelegate>();
+
+	void Start()
+	{
+		if (current != null) return;
+		current = this;
+		try { EventDelegate.Execute(onChange); }
+		finally { current = null; }
+	}
 
 	public float value
 	{

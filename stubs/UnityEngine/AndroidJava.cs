@@ -1,9 +1,9 @@
 // Stand-in for Unity's Android Java bridge (AndroidJavaObject, AndroidJavaClass) and for the Java side behind it: the
 // UnityPlayer activity of the channel build (its Lenovo, MiGu, HuaWei and generic store calls), the DataEye tracking
-// class and java.util.HashMap. There is no store here: it answers as a store that is never paid. Answers go back the
-// way Java sends them, by GameObject and method name on the next frame (UnitySendMessage), to "AllScene" for
-// SDKController and to "RootManager" for the order flow. The native "sfunityoffline" library answers through the
-// same queue.
+// class and java.util.HashMap. Each call on the activity is written to the log. There is no store here: it answers
+// as a store that is never paid. Answers go back the way Java sends them, by GameObject and method name on the next
+// frame (UnitySendMessage), to "AllScene" for SDKController and to "RootManager" for the order flow. The native
+// "sfunityoffline" library answers through the same queue.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -36,6 +36,7 @@ namespace UnityEngine
 			}
 			if (className != "com.unity3d.player.UnityPlayerActivity")
 				return;
+			Debug.Log("[Java] " + className + "." + methodName + "(" + string.Join(", ", args) + ")");
 			switch (methodName)
 			{
 			case "onPay":

@@ -28,6 +28,7 @@ public class ConfigChainTests
         File.AppendAllText(Path.Combine(data, "AlbumConfig.txt"), "1,9\n");
         string save = Path.Combine(assets, "save");
         Directory.CreateDirectory(save);
+        TestGame.ResetStatics();
         EngineHost.Init(assets, save);
 
         List<string> loaded = new List<string>();

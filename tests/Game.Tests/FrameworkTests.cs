@@ -16,6 +16,7 @@ public class FrameworkTests
         }
         string temp = Path.Combine(Path.GetTempPath(), "framework-tests");
         Directory.CreateDirectory(temp);
+        TestGame.ResetStatics();
         EngineHost.Init(Path.Combine(dir, "Assets"), temp);
     }
 

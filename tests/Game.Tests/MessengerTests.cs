@@ -7,6 +7,11 @@ using Xunit;
 public class MessengerTests
 {
     // GameInit listens with <object> to EN_CONFIG_COMPLETE, which each config sends with its own type.
+    public MessengerTests()
+    {
+        TestGame.ResetStatics();
+    }
+
     [Fact]
     public void ObjectListenerHearsConfigBroadcastOfItsOwnType()
     {

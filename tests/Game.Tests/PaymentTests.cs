@@ -167,12 +167,13 @@ public class PaymentTests : IDisposable
 
         // Next start: the game asks the store for its products; this store lists none, so no order is asked after.
         TestGame.Boot(saveFolder: save);
+        Assert.Equal(2, CountOf(_log.ToString(), "[Java] com.unity3d.player.UnityPlayerActivity.GetPayInfo()"));
         Assert.Equal(pending, PlayerPrefs.GetString("OldOrderId"));
 
         // A store that lists its products (test only): the pending order is asked after and answered unpaid.
         int diamonds = User.Diamond;
         Orders.OnPayInfo("1001;6;6.0;CNY;60;60");
-        Assert.Contains("订单漏单处理：" + pending.Split(',')[0], _log.ToString());
+        Assert.Contains("[Java] com.unity3d.player.UnityPlayerActivity.MyQueryPayment(" + pending.Replace(";", "").Replace(",", ", ") + ")", _log.ToString());
         TestGame.Wait(1f);
         Assert.Contains("返回CODE：0", _log.ToString());
         Assert.Equal(string.Empty, PlayerPrefs.GetString("OldOrderId"));
@@ -302,24 +303,31 @@ public class PaymentTests : IDisposable
         TestGame.Wait(4f);
         Assert.Contains("[DataEye] DCLevels.begin(1_1)", _log.ToString());
 
-        TestGame.Click("Pause");
+        TestGame.Click("TopRight/Pause");
         TestGame.Click("btnRestart");
         TestGame.Wait(4f);
         Assert.Contains("[DataEye] DCLevels.fail(1_1, 玩家重开关卡)", _log.ToString());
         Assert.Contains("[DataEye] DCEvent.onEvent(单击暂停界面重新开始按钮)", _log.ToString());
+        Assert.Equal(2, CountOf(_log.ToString(), "[DataEye] DCLevels.begin(1_1)"));
 
         // Right all the way, hopping over the gap and the enemy, into the end point.
         HeroObject hero = ISingleton<GameDataManager>.Instance().Hero;
-        Input.SetKey(KeyCode.RightArrow, true);
-        for (int i = 0; i < 600 && GameScene.FindActive("ResultPanel(Clone)") == null; i++)
+        try
         {
-            float x = hero.Obj.transform.position.x;
-            if (hero.Controller.State.IsGrounded && x > 220f && x < 1200f)
-                TestGame.Key(KeyCode.Space);
-            else
-                EngineHost.Frame();
+            Input.SetKey(KeyCode.RightArrow, true);
+            for (int i = 0; i < 600 && GameScene.FindActive("ResultPanel(Clone)") == null; i++)
+            {
+                float x = hero.Obj.transform.position.x;
+                if (hero.Controller.State.IsGrounded && x > 220f && x < 1200f)
+                    TestGame.Key(KeyCode.Space);
+                else
+                    EngineHost.Frame();
+            }
         }
-        Input.SetKey(KeyCode.RightArrow, false);
+        finally
+        {
+            Input.SetKey(KeyCode.RightArrow, false);
+        }
         TestGame.Wait(1f);
         Assert.Contains("[DataEye] DCLevels.complete(1_1)", _log.ToString());
     }

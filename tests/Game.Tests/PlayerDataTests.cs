@@ -26,9 +26,8 @@ public class PlayerDataTests
     // A start of the program: a fresh engine world and fresh game singletons, then what GameMain.Start does.
     static UserInfoMgr Start(string saveFolder)
     {
+        TestGame.ResetStatics();
         EngineHost.Init(FindAssets(), saveFolder);
-        ISingleton<UserInfoMgr>.Destroy();
-        ISingleton<TimesMgr>.Destroy();
         ISingleton<UserInfoMgr>.Instance().CheckData();
         return ISingleton<UserInfoMgr>.Instance();
     }

@@ -1,0 +1,376 @@
+// The flow around playing a level, as a player drives it: the battle HUD (lives, score, stars, prop counts), the
+// magnet and invincible props, pausing (continue, restart, quit to the map), the result screens (win with its saved
+// progress, lose with revive, restart and exit), the trial level from the hero screen, the bonus room behind a portal,
+// the camera following the hero and a level's tutorial trigger on the HUD buttons.
+using UnityEngine;
+using Xunit;
+
+public class BattleFlowTests
+{
+    // Level 1 (and its copies 2-10): ground to x 300, a gap to 450, the enemy at x 900, the end point at x 1500 and
+    // the chest at 1650. Level 4 also has the HUD tutorial trigger at x 100, the portal to bonus room 101 at x 1100 and
+    // a background scrolling at half the camera's pace.
+    const float GapStart = 300f;
+    const float EndPoint = 1500f;
+
+    static UserInfoMgr User
+    {
+        get { return ISingleton<UserInfoMgr>.Instance(); }
+    }
+
+    static GameDataManager Data
+    {
+        get { return ISingleton<GameDataManager>.Instance(); }
+    }
+
+    static HeroObject Hero
+    {
+        get { return ISingleton<GameDataManager>.Instance().Hero; }
+    }
+
+    // The game started to its title, then the level entered as the level map's node does.
+    static void Enter(int nLevel)
+    {
+        TestGame.Boot();
+        ISingleton<GameControl>.Instance().LoadLevel(1, nLevel);
+        TestGame.Wait(2f);
+        Assert.Contains("window prefab_ui_battle_panel(Clone)", TestGame.Screen());
+    }
+
+    static string Label(string path)
+    {
+        return GameScene.FindActive(path).GetComponent<UILabel>().text;
+    }
+
+    static float X
+    {
+        get { return Hero.Obj.transform.position.x; }
+    }
+
+    // Right, hopping from the gap's edge on, until the hero has passed x (or the result screen shows).
+    static void RunRightTo(float x)
+    {
+        Input.SetKey(KeyCode.RightArrow, true);
+        try
+        {
+            for (int i = 0; i < 600 && X < x && GameScene.FindActive("ResultPanel(Clone)") == null; i++)
+            {
+                if (Hero.Controller.State.IsGrounded && X > GapStart - 80f && X < EndPoint - 300f)
+                    TestGame.Key(KeyCode.Space);
+                else
+                    EngineHost.Frame();
+            }
+        }
+        finally
+        {
+            Input.SetKey(KeyCode.RightArrow, false);
+        }
+        TestGame.Wait(1f);
+    }
+
+    static void Lose()
+    {
+        for (int i = 0; i < 3 && GameScene.FindActive("ResultPanel(Clone)") == null; i++)
+        {
+            Input.SetKey(KeyCode.RightArrow, true);
+            for (int j = 0; j < 120 && !Hero.Player.BehaviorState.IsDead; j++)
+                EngineHost.Frame();
+            Input.SetKey(KeyCode.RightArrow, false);
+            TestGame.Wait(Hero.Player.BehaviorParameters.DeathTime + 0.5f);
+        }
+        Assert.Contains("window ResultPanel(Clone)", TestGame.Screen());
+    }
+
+    [Fact]
+    public void U25_G45_TheHudShowsLivesScoreStarsAndPropsAndKeepsThemCurrent()
+    {
+        TestGame.Boot();
+        User.GetPropInfo((int)PropType.kMagnet).nNum = 2;
+        ISingleton<GameControl>.Instance().LoadLevel(1, 1);
+        TestGame.Wait(2f);
+
+        Assert.Equal("×3", Label("TopLeft/Blood"));
+        Assert.Equal("0", Label("TopRight/Score"));
+        Assert.Null(GameScene.FindActive("TopRight/Stars/Star1"));
+        Assert.Equal("2", Label("Props/BtnMagnet/Num"));
+        Assert.Equal("0", Label("Props/BtnInvincible/Num"));
+        Assert.False(GameScene.FindActive("Props/BtnInvincible").GetComponent<UIButton>().isEnabled);
+
+        // Over the gap the star and the diamond on the way are picked up.
+        RunRightTo(1000f);
+        TestGame.Wait(2f);
+        Assert.True(Data.Star >= 1);
+        Assert.True(Data.GetScore() > 0);
+        Assert.Equal(Data.GetScore().ToString(), Label("TopRight/Score"));
+        Assert.NotNull(GameScene.FindActive("TopRight/Stars/Star" + Data.Star));
+    }
+
+    [Fact]
+    public void U26_PauseStopsTheLevelContinueResumesRestartReplaysItAndExitGoesToTheMap()
+    {
+        Enter(1);
+        int nPower = User.Power;
+        RunRightTo(200f);
+
+        TestGame.Click("TopRight/Pause");
+        Assert.Equal(0f, Time.timeScale);
+        TestGame.Click("btnContinue");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.DoesNotContain("window PausePanel(Clone)", TestGame.Screen());
+
+        TestGame.Click("TopRight/Pause");
+        TestGame.Click("btnRestart");
+        TestGame.Wait(4f);
+        Assert.Equal(nPower - 1, User.Power);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.DoesNotContain("window PausePanel(Clone)", TestGame.Screen());
+        Assert.Contains("window prefab_ui_battle_panel(Clone)", TestGame.Screen());
+        Assert.Equal(0f, X, 1);
+        Assert.Equal("×3", Label("TopLeft/Blood"));
+
+        TestGame.Click("TopRight/Pause");
+        TestGame.Click("btnExit");
+        TestGame.Wait(4f);
+        string screen = TestGame.Screen();
+        Assert.DoesNotContain("window PausePanel(Clone)", screen);
+        Assert.DoesNotContain("window prefab_ui_battle_panel(Clone)", screen);
+        Assert.Contains("window SelectLevelPanel(Clone)", screen);
+        Assert.Null(Hero);
+        Assert.Equal(nPower - 1, User.Power);
+    }
+    [Fact]
+    public void G09_TheMagnetAndInvincibleButtonsSpendAPropAndAreRefusedWithoutOne()
+    {
+        TestGame.Boot();
+        User.GetPropInfo((int)PropType.kMagnet).nNum = 1;
+        ISingleton<GameControl>.Instance().LoadLevel(1, 1);
+        TestGame.Wait(2f);
+
+        TestGame.Click("Props/BtnMagnet");
+        Assert.True(Hero.Player.BehaviorState.IsCanMagnet);
+        Assert.True(Hero.Obj.transform.Find("Magnet").GetComponent<CircleCollider2D>().enabled);
+        Assert.Equal(0, User.GetPropInfo((int)PropType.kMagnet).nNum);
+        Assert.Equal("0", Label("Props/BtnMagnet/Num"));
+        Assert.False(GameScene.FindActive("Props/BtnMagnet").GetComponent<UIButton>().isEnabled);
+        TestGame.Wait(5.5f);
+        Assert.False(Hero.Player.BehaviorState.IsCanMagnet);
+
+        // None left: the buttons take no press.
+        TestGame.Click("Props/BtnMagnet");
+        TestGame.Click("Props/BtnInvincible");
+        Assert.False(Hero.Player.BehaviorState.IsCanMagnet);
+        Assert.False(Hero.Player.BehaviorState.IsInvincible);
+        Assert.Equal(0, User.GetPropInfo((int)PropType.kInvincible).nNum);
+    }
+
+    [Fact]
+    public void U27_WinningShowsTheResultSavesTheLevelAndContinueGoesToTheMap()
+    {
+        Enter(1);
+        RunRightTo(EndPoint + 300f);
+        TestGame.Wait(2f);
+
+        ResultPanelMgr result = ISingleton<ResultPanelMgr>.Instance();
+        Assert.True(result.Win);
+        Assert.NotNull(GameScene.FindActive("ResultPanel(Clone)/goWin"));
+        Assert.Null(GameScene.FindActive("ResultPanel(Clone)/goLose"));
+        Assert.Null(GameScene.FindActive("btnNextLevel"));
+        Assert.True(result.Star >= 1);
+        Assert.NotNull(GameScene.FindActive("goWin/Star" + result.Star));
+        Assert.True(User.GetLevelPassed(1));
+        Assert.Equal(result.Star, User.GetLevelStar(1));
+        Assert.Equal(result.Score, User.GetBestScore(1));
+        // The level's chest score is added to what was picked up.
+        Assert.Equal((result.Score + ISingleton<ChestNormalConfigMgr>.Instance().GetScoreByLevelID(1)).ToString(), Label("goWin/labScore"));
+
+        TestGame.Click("goWin/btnContinue");
+        TestGame.Wait(2f);
+        string screen = TestGame.Screen();
+        Assert.DoesNotContain("window ResultPanel(Clone)", screen);
+        Assert.Contains("window SelectLevelPanel(Clone)", screen);
+        Assert.Null(Hero);
+    }
+
+    [Fact]
+    public void G02_RestartOnTheResultScreenPlaysTheSameLevelAgainForAPower()
+    {
+        Enter(1);
+        int nPower = User.Power;
+        RunRightTo(EndPoint + 300f);
+        TestGame.Wait(2f);
+        Assert.True(ISingleton<ResultPanelMgr>.Instance().Win);
+
+        TestGame.Click("ResultPanel(Clone)/btnRestart");
+        TestGame.Wait(4f);
+        string screen = TestGame.Screen();
+        Assert.DoesNotContain("window ResultPanel(Clone)", screen);
+        Assert.Contains("window prefab_ui_battle_panel(Clone)", screen);
+        Assert.Equal(nPower - 1, User.Power);
+        Assert.Equal(1, User.CurrLevelID);
+        Assert.Equal(0, Data.GetScore());
+        Assert.Equal(0f, X, 1);
+        Assert.Equal("0", Label("TopRight/Score"));
+    }
+
+    [Fact]
+    public void U28_LosingOffersReviveForDiamondsRefusedWithoutThemAndExitGoesToTheMap()
+    {
+        Enter(1);
+        User.Diamond = 0;
+        Lose();
+        Assert.False(ISingleton<ResultPanelMgr>.Instance().Win);
+        Assert.NotNull(GameScene.FindActive("ResultPanel(Clone)/goLose"));
+
+        // No diamonds: the shop for diamonds opens instead.
+        TestGame.Click("goLose/btnResurgence");
+        Assert.Contains("window BuyDiamondPanel(Clone)", TestGame.Screen());
+        Assert.Contains("window ResultPanel(Clone)", TestGame.Screen());
+        TestGame.Click("BuyDiamondPanel(Clone)/btnClose");
+
+        User.Diamond = 5;
+        TestGame.Click("goLose/btnResurgence");
+        TestGame.Wait(1f);
+        string screen = TestGame.Screen();
+        Assert.DoesNotContain("window ResultPanel(Clone)", screen);
+        Assert.Contains("window prefab_ui_battle_panel(Clone)", screen);
+        Assert.Equal(3, Data.GetBlood());
+        Assert.Equal("×3", Label("TopLeft/Blood"));
+        Assert.False(Hero.Player.BehaviorState.IsDead);
+        Assert.Equal(0f, X, 1);
+
+        Lose();
+        TestGame.Click("goLose/btnExit");
+        TestGame.Wait(2f);
+        screen = TestGame.Screen();
+        Assert.DoesNotContain("window ResultPanel(Clone)", screen);
+        Assert.Contains("window SelectLevelPanel(Clone)", screen);
+        Assert.Null(Hero);
+    }
+    [Fact]
+    public void G03_TheHeroScreensTryButtonPlaysTheTrialLevelWithThatHeroAndSavesNothing()
+    {
+        TestGame.Boot();
+        TestGame.Click("btnStart");
+        TestGame.Wait(5f);
+        TestGame.Click("togSelectHero");
+        TestGame.Wait(1f);
+        TestGame.Click("H_1004");
+        TestGame.Click("H_1004/btnDemo");
+        TestGame.Wait(3f);
+
+        Assert.Contains("window prefab_ui_battle_panel(Clone)", TestGame.Screen());
+        Assert.Equal(2001, User.CurrLevelID);
+        Assert.Equal(1004, Hero.Model.Id);
+        Assert.Equal("battle_hero_1004", GameScene.FindActive("TopLeft/HeroHead").GetComponent<UISprite>().spriteName);
+        Assert.Null(GameScene.FindActive("BottomRight/Change"));
+
+        // A restart of a trial costs no power.
+        int nPower = User.Power;
+        TestGame.Click("TopRight/Pause");
+        TestGame.Click("btnRestart");
+        TestGame.Wait(4f);
+        Assert.Equal(nPower, User.Power);
+        Assert.Equal(1004, Hero.Model.Id);
+
+        RunRightTo(EndPoint + 300f);
+        TestGame.Wait(2f);
+        Assert.True(ISingleton<ResultPanelMgr>.Instance().Win);
+        Assert.False(User.GetLevelPassed(2001));
+        Assert.Equal(0, User.GetBestScore(2001));
+    }
+
+    // The diamonds in the bonus room (it lies v3Delta above the level).
+    static int RoomDiamonds()
+    {
+        int n = 0;
+        foreach (Transform t in Object.FindObjectsOfType<Transform>())
+        {
+            if (t.gameObject.activeInHierarchy && t.name.StartsWith("Goods_Diamond") && t.position.y > 10000f)
+                n++;
+        }
+        return n;
+    }
+
+    [Fact]
+    public void G04_ThePortalLeadsIntoTheTimedBonusRoomAndBackToWhereTheHeroLeft()
+    {
+        Enter(4);
+        GameControl control = ISingleton<GameControl>.Instance();
+        Input.SetKey(KeyCode.RightArrow, true);
+        try
+        {
+            for (int i = 0; i < 600 && !control.bInstance; i++)
+            {
+                if (Hero.Controller.State.IsGrounded && X > GapStart - 80f && X < EndPoint - 300f)
+                    TestGame.Key(KeyCode.Space);
+                else
+                    EngineHost.Frame();
+            }
+        }
+        finally
+        {
+            Input.SetKey(KeyCode.RightArrow, false);
+        }
+        float fLeftAt = X;
+        TestGame.Wait(3f);
+
+        Assert.Equal(101, control.SceneData.id);
+        Assert.Contains("window prefab_ui_battle_panel(Clone)", TestGame.Screen());
+        Assert.Equal(control.v3Delta.y, Hero.Obj.transform.position.y, 0);
+        Assert.Equal(0f, X, 0);
+        int nTimer = int.Parse(Label("TopRight/Timer"));
+        Assert.InRange(nTimer, 20, 29);
+        // The drop-out carrier crossed both drop points: two diamonds fell in; walking picks the room's diamonds up.
+        Assert.Equal(3 + 2, RoomDiamonds());
+        int nScore = Data.GetScore();
+        Input.SetKey(KeyCode.RightArrow, true);
+        TestGame.Wait(1.5f);
+        Input.SetKey(KeyCode.RightArrow, false);
+        Assert.True(Data.GetScore() > nScore);
+
+        TestGame.Wait(nTimer + 2f);
+        Assert.False(control.bInstance);
+        Assert.Equal(4, control.SceneData.id);
+        Assert.Equal(fLeftAt, X, 0);
+        Assert.True(Hero.Obj.transform.position.y < 1000f);
+        Assert.Null(GameScene.FindActive("Portal"));
+        Assert.Null(GameScene.FindActive("TopRight/Timer"));
+        Assert.Contains("window prefab_ui_battle_panel(Clone)", TestGame.Screen());
+    }
+
+    [Fact]
+    public void G44_TheCameraFollowsTheHeroAndTheBackgroundScrollsBehind()
+    {
+        Enter(4);
+        Transform camera = GameObject.FindGameObjectWithTag("MainCamera").transform;
+        Transform background = GameScene.FindActive("Background").transform;
+        float fCamera = camera.position.x;
+        float fBackground = background.position.x;
+
+        RunRightTo(800f);
+        TestGame.Wait(1f);
+        Assert.InRange(camera.position.x, X - 50f, X + 50f);
+        Assert.True(camera.position.x - fCamera > 300f);
+        Assert.Equal(fBackground - (camera.position.x - fCamera) * 0.5f, background.position.x, 0);
+    }
+
+    [Fact]
+    public void G48_ALevelsTutorialTriggerLeavesTheGuidedButtonsAndPressingOneEndsTheGuide()
+    {
+        Enter(4);
+        Assert.NotNull(GameScene.FindActive("BottomRight/Attack"));
+        Input.SetKey(KeyCode.RightArrow, true);
+        for (int i = 0; i < 60 && X < 80f; i++)
+            EngineHost.Frame();
+        Input.SetKey(KeyCode.RightArrow, false);
+        TestGame.Wait(1f);
+
+        Assert.Null(GameScene.FindActive("BottomRight/Attack"));
+        Assert.Null(GameScene.FindActive("BottomRight/Change"));
+        Assert.NotNull(GameScene.FindActive("BottomLeft/ControlRight"));
+        Assert.NotNull(GameScene.FindActive("BottomRight/Jump/Effect"));
+
+        TestGame.Click("BottomRight/Jump");
+        Assert.Null(GameScene.FindActive("BottomRight/Jump/Effect"));
+    }
+}

@@ -1,0 +1,217 @@
+// Guidance and story: the in-level tutorial popup, the menu tutorial, the intro cut scenes, the story dialogue at a
+// level's start, the story animation and text tips a level's events show, and leaving the game with Back/Escape.
+using UnityEngine;
+using Xunit;
+
+public class GuideTests
+{
+    static UserInfoMgr User
+    {
+        get { return ISingleton<UserInfoMgr>.Instance(); }
+    }
+
+    static void OpenMenu()
+    {
+        TestGame.Boot();
+        TestGame.Click("LoginRewardPanel(Clone)/btnClose");
+        TestGame.Click("btnStart");
+        TestGame.Wait(3f);
+    }
+
+    // Level 1 entered from its node on the level map.
+    static Vector3 EnterLevelOne()
+    {
+        OpenMenu();
+        TestGame.Click("Level1");
+        TestGame.Wait(4f);
+        Assert.Contains("window prefab_ui_battle_panel(Clone)", TestGame.Screen());
+        return ISingleton<GameDataManager>.Instance().Hero.Obj.transform.position;
+    }
+
+    // An event executor of the level, as the level's data places it: on event id, it acts on target.
+    static GameObject AddExecutor(int nID, GameObject target)
+    {
+        GameObject go = new GameObject("EventExecutor" + nID);
+        EventExecutor executor = go.AddComponent<EventExecutor>();
+        executor.eventExecutorID = nID;
+        executor.target = target;
+        return go;
+    }
+
+    // What a level's EventReceiver sends when its trigger fires.
+    static void SendEvent(EventSendType type, int nID)
+    {
+        Messenger.Broadcast<EventSendType, int, object>(SystemEventType.EN_SEND_EVENT, type, nID, null);
+        EngineHost.Frame();
+    }
+
+    [Fact]
+    public void WalkingIntoATutorialTriggerPausesTheLevelUntilContinue()
+    {
+        Vector3 position = EnterLevelOne();
+        GameObject trigger = new GameObject("NewbieGuide");
+        trigger.transform.position = position;
+        BoxCollider2D box = trigger.AddComponent<BoxCollider2D>();
+        box.isTrigger = true;
+        box.size = new Vector2(200f, 200f);
+        trigger.AddComponent<NewbieGuide>().NewbieGuideID = 1;
+        TestGame.Wait(0.5f);
+
+        Assert.True(User.GetNewbieGuideIDState(1));
+        Assert.True(ISingleton<GameDataManager>.Instance().IsPauseGame);
+        Assert.NotNull(GameScene.FindActive("NewbieGuidePanel(Clone)/Widget/MoveAndJump"));
+        Assert.Null(GameScene.FindActive("NewbieGuidePanel(Clone)/Widget/Rope"));
+
+        TestGame.Click("btnContinue");
+        TestGame.Wait(0.5f);
+        Assert.False(ISingleton<GameDataManager>.Instance().IsPauseGame);
+        Assert.DoesNotContain("window NewbieGuidePanel(Clone)", TestGame.Screen());
+    }
+
+    [Fact]
+    public void TheMenuTutorialPointsAtTheNextControlAfterEachStep()
+    {
+        TestGame.Boot();
+        User.SetLevelData(1, 3);
+        TestGame.Click("LoginRewardPanel(Clone)/btnClose");
+        TestGame.Click("btnStart");
+        TestGame.Wait(3f);
+
+        Assert.NotNull(GameScene.FindActive("NewbieGuideUIPanel(Clone)/Widget/NewbieGuideUI3"));
+        TestGame.Click("togSelectHero");
+        TestGame.Wait(1f);
+        Assert.Contains("window SelectHeroPanel(Clone)", TestGame.Screen());
+        Assert.Null(GameScene.FindActive("NewbieGuideUIPanel(Clone)/Widget/NewbieGuideUI3"));
+        Assert.NotNull(GameScene.FindActive("NewbieGuideUIPanel(Clone)/Widget/NewbieGuideUI4"));
+    }
+
+    // Only the SDK login panel (never opened) leads to the cut scenes, so they are opened as it would.
+    [Fact]
+    public void TappingThroughTheCutScenesEndsOnTheTitleScreen()
+    {
+        TestGame.Boot();
+        ISingleton<CutScenesPanelMgr>.Instance().ShowCutScenesPanel();
+        TestGame.Wait(1f);
+        Assert.Contains("window CutScenesPanel(Clone)", TestGame.Screen());
+
+        foreach (string page in new[] { "Page1", "Page2", "Page3" })
+        {
+            TestGame.Click(page);
+            TestGame.Wait(1.2f);
+            Assert.Null(GameScene.FindActive(page));
+        }
+        TestGame.Click("Page4");
+        TestGame.Wait(2f);
+        string screen = TestGame.Screen();
+        Assert.DoesNotContain("window CutScenesPanel(Clone)", screen);
+        Assert.Contains("window MainScenePanel(Clone)", screen);
+    }
+
+    [Fact]
+    public void LevelTwoStartsWithItsDialogueThenTheBattle()
+    {
+        TestGame.Boot();
+        User.SetLevelData(1, 3);
+        TestGame.Click("LoginRewardPanel(Clone)/btnClose");
+        TestGame.Click("btnStart");
+        TestGame.Wait(3f);
+        TestGame.Click("Level2");
+        TestGame.Wait(4f);
+
+        string screen = TestGame.Screen();
+        Assert.Contains("window StoryUIPanel(Clone)", screen);
+        Assert.Contains("labName label=\"匹诺曹\"", screen);
+        Assert.Contains("前面就是黑森林了", screen);
+        Assert.Equal(0f, Time.timeScale);
+
+        TestGame.Click("btnNext");
+        Assert.Contains("labName label=\"穿靴子的猫\"", TestGame.Screen());
+        TestGame.Click("btnNext");
+        TestGame.Wait(0.5f);
+        screen = TestGame.Screen();
+        Assert.DoesNotContain("window StoryUIPanel(Clone)", screen);
+        Assert.Contains("window prefab_ui_battle_panel(Clone)", screen);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void AStoryAnimationPlaysOutThenTheLevelsWaitingEventGoesOn()
+    {
+        EnterLevelOne();
+        GameObject door = new GameObject("Door");
+        GameObject receiver = new GameObject("StoryAnimFinish");
+        receiver.SetActive(false);
+        EventReceiver onFinish = receiver.AddComponent<EventReceiver>();
+        onFinish.eventReceiverType = EventReceiveType.StoryAnimFinish;
+        onFinish.eventSendType = EventSendType.Hide;
+        onFinish.eventExecutorID = 71;
+        receiver.SetActive(true);
+        AddExecutor(71, door);
+        GameObject anim = new GameObject("StoryAnim");
+        anim.AddComponent<ShowStoryAnim>().Type = (StoryAnimType)1;
+        AddExecutor(72, anim);
+
+        SendEvent(EventSendType.ShowStoryAnim, 72);
+        Assert.Contains("window StoryAnimPanel(Clone)", TestGame.Screen());
+        Assert.NotNull(GameScene.FindActive("StoryAnimPanel(Clone)/StoryAnim1"));
+        Assert.Null(GameScene.FindActive("StoryAnimPanel(Clone)/StoryAnim0"));
+        TestGame.Wait(1f);
+        Assert.True(door.activeSelf);
+
+        TestGame.Wait(2.5f);
+        Assert.DoesNotContain("window StoryAnimPanel(Clone)", TestGame.Screen());
+        Assert.False(door.activeSelf);
+    }
+
+    [Fact]
+    public void ALevelsTextTipShowsUntilClosedOrHidden()
+    {
+        EnterLevelOne();
+        GameObject tips = new GameObject("TextTips");
+        ShowTextTips showTips = tips.AddComponent<ShowTextTips>();
+        showTips.TextTipsContent = "推开石头";
+        showTips.Positon = new Vector2(0f, 200f);
+        AddExecutor(81, tips);
+
+        SendEvent(EventSendType.ShowTextTips, 81);
+        Assert.Contains("labTips label=\"推开石头\"", TestGame.Screen());
+        TestGame.Click("TextTipsPanel(Clone)/btnClose");
+        TestGame.Wait(0.5f);
+        Assert.DoesNotContain("window TextTipsPanel(Clone)", TestGame.Screen());
+
+        SendEvent(EventSendType.ShowTextTips, 81);
+        Assert.Contains("window TextTipsPanel(Clone)", TestGame.Screen());
+        SendEvent(EventSendType.HideTextTips, 81);
+        TestGame.Wait(0.5f);
+        Assert.DoesNotContain("window TextTipsPanel(Clone)", TestGame.Screen());
+    }
+
+    // The build's channel (Lenovo) has its own exit dialog: Back/Escape goes to it and the game quits when it answers.
+    [Fact]
+    public void EscapeLeavesThroughTheChannelsExitDialog()
+    {
+        TestGame.Boot();
+        TestGame.Key(KeyCode.Escape);
+        Assert.True(EngineHost.QuitRequested);
+        Assert.DoesNotContain("window ExitPanel(Clone)", TestGame.Screen());
+    }
+
+    // Without a channel SDK the game shows its own exit dialog (SDKController.OnGameQuit): Cancel stays, OK quits.
+    [Fact]
+    public void TheGamesOwnExitDialogCancelsOrQuits()
+    {
+        TestGame.Boot();
+        GALNELOR.MonoSingleton<SDKController>.GetSingleton().OnGameQuit();
+        EngineHost.Frame();
+        Assert.Contains("window ExitPanel(Clone)", TestGame.Screen());
+        TestGame.Click("btnCancel");
+        TestGame.Wait(0.5f);
+        Assert.DoesNotContain("window ExitPanel(Clone)", TestGame.Screen());
+        Assert.False(EngineHost.QuitRequested);
+
+        GALNELOR.MonoSingleton<SDKController>.GetSingleton().OnGameQuit();
+        EngineHost.Frame();
+        TestGame.Click("btnOK");
+        Assert.True(EngineHost.QuitRequested);
+    }
+}

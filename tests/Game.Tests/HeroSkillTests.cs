@@ -1,0 +1,328 @@
+// The heroes' skills as a player uses them in a level, through the battle HUD's buttons and the keyboard: the attack of
+// each kind of hero (a melee strike, a straight shot, a thrown candy, a summoned wolf, Aladdin's carpet, Peter Pan's
+// glide), changing hero, the team's bonuses at a level start, stomping on and running into an enemy, and the relay of
+// a sequence's events to the object that plays it.
+using System.Collections.Generic;
+using GALNELOR;
+using UnityEngine;
+using Xunit;
+
+public class HeroSkillTests
+{
+    // Level 10 is laid out as level 1: the spawn point at x 0, a gap from x 300 to 450, the checkpoint at 700 and the
+    // mushroom patrolling around x 900; from level 4 on the HUD shows the Change button. Level 7 has a crate at x 150,
+    // in front of the spawn point.
+    const int MushroomLevel = 10;
+    const int CrateLevel = 7;
+
+    static HeroObject Hero
+    {
+        get { return ISingleton<GameDataManager>.Instance().Hero; }
+    }
+
+    static float X(HeroObject hero)
+    {
+        return hero.Obj.transform.position.x;
+    }
+
+    // The game started, the team of three (melee, ranged, spell slot) saved as the hero screen saves it, then the
+    // level entered with the call its button in the level list makes.
+    static HeroObject StartLevel(int level, params int[] team)
+    {
+        TestGame.Boot();
+        // The opening scene's CameraManager gives the scene camera this size on a 16:9 screen; the host's scene has none.
+        Camera.main.orthographicSize = 465f;
+        ISingleton<UserInfoMgr>.Instance().SetUsingHeroArray(team);
+        ISingleton<GameControl>.Instance().LoadLevel(1, level);
+        TestGame.Wait(2f);
+        return Hero;
+    }
+
+    static void Press(string button)
+    {
+        UICamera.Click(GameScene.FindActive("BottomRight/" + button));
+        EngineHost.Frame();
+    }
+
+    static EnemyObject Mushroom()
+    {
+        return ISingleton<GameObjectManager>.Instance().GetEnemyObject(ISingleton<GameControl>.Instance().EnemyRoot.GetChild(0).gameObject);
+    }
+
+    static NatureObject Crate()
+    {
+        foreach (NatureObject nature in ISingleton<GameObjectManager>.Instance().GetNatureList())
+            if (nature.natureModel.PrefabName == "Nature_Crate" && Mathf.Abs(nature.Obj.transform.position.x - 150f) < 1f)
+                return nature;
+        return null;
+    }
+
+    // Holds Right (hopping over the gap from its edge) until the hero stands at x or beyond, or walks against
+    // something for a second.
+    static void WalkRightTo(float x)
+    {
+        Input.SetKey(KeyCode.RightArrow, true);
+        float last = X(Hero);
+        int stuck = 0;
+        for (int i = 0; i < 600 && stuck < 30 && !(Hero.Controller.State.IsGrounded && X(Hero) >= x); i++)
+        {
+            if (Hero.Controller.State.IsGrounded && X(Hero) > 220f && X(Hero) < 300f)
+                TestGame.Key(KeyCode.Space);
+            else
+                EngineHost.Frame();
+            stuck = Mathf.Abs(X(Hero) - last) < 0.01f ? stuck + 1 : 0;
+            last = X(Hero);
+        }
+        Input.SetKey(KeyCode.RightArrow, false);
+        TestGame.Wait(0.3f);
+    }
+
+    // Waits (at most 10 s) until the mushroom walks towards the hero and is at most that far ahead of him.
+    static void WaitForMushroom(float distance)
+    {
+        for (int i = 0; i < 300; i++)
+        {
+            Transform mushroom = Mushroom().Obj.transform;
+            if (mushroom.gameObject.activeInHierarchy && mushroom.localScale.x < 0f && mushroom.position.x - X(Hero) <= distance)
+                return;
+            EngineHost.Frame();
+        }
+        Assert.Fail("the mushroom did not come within " + distance);
+    }
+
+    [Fact]
+    public void PinocchioStrikesTheCrateInFrontToPiecesAndStandsAgain()
+    {
+        HeroObject hero = StartLevel(CrateLevel, 1001, 1002, 1003);
+        WalkRightTo(150f);
+        NatureObject crate = Crate();
+        Assert.True(crate.Obj.activeInHierarchy);
+        Assert.InRange(X(hero), 60f, 110f);
+
+        Press("Attack");
+        Assert.Equal(FSMStateSet.Launching, hero.CurrentFSMState);
+        TestGame.Wait(1f);
+
+        Assert.False(crate.Obj.activeInHierarchy);
+        Assert.Equal(FSMStateSet.Idle, hero.CurrentFSMState);
+        Assert.False(hero.Player.BehaviorState.Attacking);
+        Assert.False(hero.Player.Permissions.AttackEnabled);
+        TestGame.Wait(2f);
+        Assert.True(hero.Player.Permissions.AttackEnabled);
+    }
+
+    [Fact]
+    public void CandyAnniesCandyExplodesOnTheCrateInFront()
+    {
+        HeroObject hero = StartLevel(CrateLevel, 1004, 1002, 1003);
+        WalkRightTo(150f);
+        NatureObject crate = Crate();
+
+        Press("Attack");
+        TestGame.Wait(1f);
+
+        Assert.False(crate.Obj.activeInHierarchy);
+        Assert.Null(GameObject.Find("CandyAnnieProjectile(Clone)"));
+        Assert.Equal(FSMStateSet.Idle, hero.CurrentFSMState);
+    }
+
+    [Fact]
+    public void ChangeButtonCyclesThroughTheTeamAndTheHudShowsEachHead()
+    {
+        HeroObject pinocchio = StartLevel(MushroomLevel, 1001, 1002, 1003);
+        WalkRightTo(100f);
+        Vector3 at = pinocchio.Obj.transform.position;
+
+        Press("Change");
+        Assert.Equal(1002, Hero.Model.Id);
+        Assert.False(pinocchio.Obj.activeSelf);
+        Assert.True(Hero.Obj.activeInHierarchy);
+        Assert.Equal(at.x, X(Hero), 1);
+        Assert.Equal("battle_hero_1002", GameScene.FindActive("TopLeft/HeroHead").GetComponent<UISprite>().spriteName);
+
+        TestGame.Wait(0.5f);
+        Press("Change");
+        Assert.Equal(1003, Hero.Model.Id);
+        Assert.Equal("battle_hero_1003", GameScene.FindActive("TopLeft/HeroHead").GetComponent<UISprite>().spriteName);
+
+        TestGame.Wait(0.5f);
+        Press("Change");
+        Assert.Same(pinocchio, Hero);
+        Assert.Equal("battle_hero_1001", GameScene.FindActive("TopLeft/HeroHead").GetComponent<UISprite>().spriteName);
+        Assert.True(Hero.Controller.State.IsGrounded);
+    }
+
+    [Fact]
+    public void PussInBootsShotFliesIntoTheMushroomAndKillsIt()
+    {
+        StartLevel(MushroomLevel, 1001, 1002, 1003);
+        Press("Change");
+        HeroObject puss = Hero;
+        WalkRightTo(610f);
+        WaitForMushroom(400f);
+        int score = ISingleton<GameDataManager>.Instance().GetScore();
+
+        Press("Attack");
+        TestGame.Wait(0.3f);
+        GameObject shot = GameObject.Find("PussInBootsProjectile(Clone)");
+        Assert.NotNull(shot);
+        Assert.True(shot.transform.position.x > X(puss));
+        TestGame.Wait(0.7f);
+
+        Assert.True(Mushroom().IsDead);
+        Assert.Null(GameObject.Find("PussInBootsProjectile(Clone)"));
+        TestGame.Wait(2f);
+        Assert.Equal((score + 100).ToString(), GameScene.FindActive("TopRight/Score").GetComponent<UILabel>().text);
+        Assert.Equal(FSMStateSet.Idle, puss.CurrentFSMState);
+    }
+
+    [Fact]
+    public void LittleRedCapsWolfKillsTheMushroomWalkingIntoIt()
+    {
+        StartLevel(MushroomLevel, 1001, 1002, 1003);
+        Press("Change");
+        TestGame.Wait(0.5f);
+        Press("Change");
+        HeroObject cap = Hero;
+        WalkRightTo(610f);
+        WaitForMushroom(240f);
+
+        Press("Attack");
+        TestGame.Wait(0.5f);
+        GameObject wolf = GameObject.Find("LittleRedCapProjectile(Clone)");
+        Assert.NotNull(wolf);
+        Assert.True(wolf.transform.position.x > X(cap));
+        TestGame.Wait(1.5f);
+
+        Assert.True(Mushroom().IsDead);
+        Assert.Equal(FSMStateSet.Idle, cap.CurrentFSMState);
+        TestGame.Wait(4f);
+        Assert.False(wolf.activeSelf);
+    }
+
+    [Fact]
+    public void AladdinsAttackLiftsHimOnHisCarpetThenSetsHimDown()
+    {
+        StartLevel(MushroomLevel, 1001, 1002, 1009);
+        Press("Change");
+        TestGame.Wait(0.5f);
+        Press("Change");
+        HeroObject aladdin = Hero;
+
+        Press("Attack");
+        TestGame.Wait(0.5f);
+        Assert.Equal(FSMStateSet.AirLaunch, aladdin.CurrentFSMState);
+        Assert.Equal(20f, aladdin.Obj.transform.position.y, 1);
+
+        TestGame.Wait(1.5f);
+        Assert.Equal(FSMStateSet.Idle, aladdin.CurrentFSMState);
+        Assert.Equal(0f, aladdin.Obj.transform.position.y, 1);
+        Assert.True(aladdin.Controller.State.IsGrounded);
+    }
+
+    [Fact]
+    public void PeterPanGlidesWhileJumpIsHeldAgainInTheAir()
+    {
+        StartLevel(MushroomLevel, 1001, 1005, 1003);
+        Press("Change");
+        HeroObject peter = Hero;
+
+        TestGame.Key(KeyCode.Space);
+        TestGame.Wait(0.3f);
+        Input.SetKey(KeyCode.Space, true);
+        EngineHost.Frame();
+        Assert.Equal(FSMStateSet.Flying, peter.CurrentFSMState);
+        float y = peter.Obj.transform.position.y;
+        TestGame.Wait(0.5f);
+        Assert.True(peter.Player.BehaviorState.IsFlying);
+        Assert.InRange(peter.Obj.transform.position.y, y - 60f, y);
+
+        Input.SetKey(KeyCode.Space, false);
+        TestGame.Wait(1f);
+        Assert.False(peter.Player.BehaviorState.IsFlying);
+        Assert.True(peter.Controller.State.IsGrounded);
+    }
+
+    [Fact]
+    public void TheTeamsBonusesAddALifeDiamondsAndPropsForTheLevel()
+    {
+        StartLevel(MushroomLevel, 1007, 1005, 1009);
+
+        Assert.Equal(4, ISingleton<GameDataManager>.Instance().GetBlood());
+        Assert.Equal("×4", GameScene.FindActive("TopLeft/Blood").GetComponent<UILabel>().text);
+        Assert.Equal(6, ISingleton<GameDataManager>.Instance().GetHeroDiamond());
+        Assert.Equal(1, ISingleton<UserInfoMgr>.Instance().GetPropInfo((int)PropType.kMagnet).nNum);
+        Assert.Equal(1, ISingleton<UserInfoMgr>.Instance().GetPropInfo((int)PropType.kRevive).nNum);
+
+        // The props granted and not used are taken back when the level is left.
+        ISingleton<GameControl>.Instance().EndGame();
+        TestGame.Wait(1f);
+        Assert.Equal(0, ISingleton<UserInfoMgr>.Instance().GetPropInfo((int)PropType.kMagnet).nNum);
+        Assert.Equal(0, ISingleton<UserInfoMgr>.Instance().GetPropInfo((int)PropType.kRevive).nNum);
+    }
+
+    [Fact]
+    public void JumpingOnTheMushroomKillsItButWalkingIntoItCostsALife()
+    {
+        HeroObject hero = StartLevel(MushroomLevel, 1001, 1002, 1003);
+        WalkRightTo(700f);
+        WaitForMushroom(110f);
+        TestGame.Key(KeyCode.Space);
+        for (int i = 0; i < 60 && !Mushroom().IsDead; i++)
+            EngineHost.Frame();
+        Assert.True(Mushroom().IsDead);
+        Assert.True(hero.Obj.transform.position.y > 30f);
+        Assert.Equal(3, ISingleton<GameDataManager>.Instance().GetBlood());
+
+        // The mushroom is back (as after a revive), and the hero walks into it.
+        TestGame.Wait(2f);
+        Mushroom().Reset();
+        Mushroom().Obj.SetActive(true);
+        WaitForMushroom(200f);
+        Input.SetKey(KeyCode.RightArrow, true);
+        for (int i = 0; i < 90 && !hero.Player.BehaviorState.IsHit; i++)
+            EngineHost.Frame();
+        Input.SetKey(KeyCode.RightArrow, false);
+
+        Assert.True(hero.Player.BehaviorState.IsHit);
+        Assert.False(Mushroom().IsDead);
+        Assert.Equal("×2", GameScene.FindActive("TopLeft/Blood").GetComponent<UILabel>().text);
+        Assert.True(hero.Player.BehaviorState.IsInvincible);
+    }
+
+    // An object that notes the skill events relayed to it.
+    class EventRecorder : BaseObject
+    {
+        public readonly List<string> Posted = new List<string>();
+        public readonly List<string> Ended = new List<string>();
+
+        public override void OnEventPost(string eventName, string[] context)
+        {
+            Posted.Add(eventName);
+        }
+
+        public override void OnEventPostEnd(string eventName, string[] context)
+        {
+            Ended.Add(eventName);
+        }
+    }
+
+    [Fact]
+    public void SkillEventHelperHandsASequencesEventsToItsObject()
+    {
+        TestGame.Boot();
+        EventRecorder owner = new EventRecorder();
+        FSMLaunchingContext ctx = new FSMLaunchingContext();
+        ctx.sequencerName = SequencerHelper.GetHeroSequencerName(SequencerHeroType.Attack);
+        ctx.interrupt = true;
+
+        owner.UpdateFSM(FSMStateSet.Launching, ctx);
+        TestGame.Wait(0.3f);
+        Assert.Equal(new[] { "Attack" }, owner.Posted.ToArray());
+        Assert.Empty(owner.Ended);
+
+        TestGame.Wait(0.3f);
+        Assert.Equal(new[] { "Attack" }, owner.Ended.ToArray());
+        Assert.Equal(FSMStateSet.Idle, owner.CurrentFSMState);
+    }
+}

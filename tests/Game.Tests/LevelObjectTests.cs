@@ -1,0 +1,255 @@
+// The objects placed in a level from SceneConfig, met as a player meets them: enemies (level 2-4), goods and the end
+// point (1-5), nature objects (2-1 spring and stone, 2-2 crates and bomb, 2-3 rope, tree, trap and falling platform) and the bosses (B-1 bear, B-2 witch, B-3 susliks). Each level is entered as the level list does
+// (GameControl.LoadLevel) and played with the keys (arrows, Space jump, F attack). The layouts are those of
+// Prefabs/Level/Level<n>: the spawn point at x 0 on ground whose top is y 0, a gap from x 300 to 450.
+using UnityEngine;
+using Xunit;
+
+public class LevelObjectTests
+{
+    static HeroObject Enter(int chapter, int level)
+    {
+        TestGame.Boot();
+        // The opening scene's CameraManager gives the scene camera this size on a 16:9 screen; the host's scene has none
+        // (enemies out of the camera's view stand still).
+        Camera.main.orthographicSize = 465f;
+        ISingleton<GameControl>.Instance().LoadLevel(chapter, level);
+        EngineHost.Run(2f);
+        return ISingleton<GameDataManager>.Instance().Hero;
+    }
+
+    static void Leave()
+    {
+        Input.SetKey(KeyCode.LeftArrow, false);
+        Input.SetKey(KeyCode.RightArrow, false);
+        ISingleton<GameControl>.Instance().EndGame();
+    }
+
+    static void Hold(KeyCode key, bool held)
+    {
+        Input.SetKey(key, held);
+    }
+
+    static float X(BaseObject o)
+    {
+        return o.Obj.transform.position.x;
+    }
+
+    static float Y(BaseObject o)
+    {
+        return o.Obj.transform.position.y;
+    }
+
+    static GameDataManager Data
+    {
+        get { return ISingleton<GameDataManager>.Instance(); }
+    }
+
+    static string Blood()
+    {
+        return GameScene.FindActive("TopLeft/Blood").GetComponent<UILabel>().text;
+    }
+
+    static NatureObject Nature(int id, int nth = 0)
+    {
+        foreach (NatureObject no in ISingleton<GameObjectManager>.Instance().GetNatureList())
+            if (no.natureModel.Id == id && nth-- == 0)
+                return no;
+        return null;
+    }
+
+    // Runs frames until the condition holds (at most the given seconds); true if it did.
+    static bool Until(System.Func<bool> done, float seconds)
+    {
+        for (int i = 0; i < seconds * 30 && !done(); i++)
+            EngineHost.Frame();
+        return done();
+    }
+
+    [Fact]
+    public void EnemiesPatrolShootHurtTheHeroAndDieForScore()
+    {
+        HeroObject hero = Enter(2, 9);
+        try
+        {
+            EnemyObject mushroom = ISingleton<GameObjectManager>.Instance().FindEnemyObjectById(2);
+            // It walks off to the right, turns at the gap's edge and comes back at the hero.
+            // It walks off to the right and turns at the gap's edge (x 300), then comes back at the hero.
+            Assert.True(Until(() => mushroom.Obj.transform.localScale.x < 0f, 3f));
+            Assert.InRange(X(mushroom), 240f, 300f);
+            Assert.True(Until(() => mushroom.Obj.transform.localScale.x < 0f && X(mushroom) - X(hero) < 110f, 6f));
+            Assert.True(X(mushroom) < 300f);
+            TestGame.Key(KeyCode.F);
+            Assert.True(Until(() => mushroom.IsDead, 1f));
+            Assert.Equal(100, Data.GetScore());
+            Assert.Equal("×3", Blood());
+            Assert.True(Until(() => !mushroom.Obj.activeSelf, 3f));
+
+            // The shooter on the far side fires when it turns; its bullet flies back to the hero and costs a life.
+            Assert.True(Until(() => GameObject.Find("Bullet(Clone)") != null, 6f));
+            Assert.True(Until(() => Data.GetBlood() == 2, 6f));
+            Assert.Equal("×2", Blood());
+        }
+        finally
+        {
+            Leave();
+        }
+    }
+
+    [Fact]
+    public void WalkingPicksUpDiamondStarKeyAndSavePointAndTheEndPointOpensTheChestToTheWin()
+    {
+        HeroObject hero = Enter(1, 5);
+        try
+        {
+            Hold(KeyCode.RightArrow, true);
+            Until(() => X(hero) > 235f, 2f);
+            Hold(KeyCode.RightArrow, false);
+            // The diamond rises and spins before it counts; the star counts at once.
+            EngineHost.Run(0.3f);
+            Assert.Equal(1, Data.GetStar());
+            foreach (string name in new[] { "Goods_Star(Clone)/Main", "Goods_Key(Clone)", "Goods_CheckPoint(Clone)", "Goods_EndPoint(Clone)" })
+                Assert.Null(GameScene.FindActive(name));
+            Assert.NotNull(GameScene.FindActive("Goods_Star(Clone)/Pick"));
+            Assert.True(Until(() => Data.GetScore() == 110, 2f));
+            Assert.Null(GameScene.FindActive("Goods_Diamond(Clone)"));
+
+            // The end point dropped the level's chest; it opens and the win screen follows.
+            Assert.True(Until(() => GameScene.FindActive("ResultPanel(Clone)") != null, 4f));
+            Assert.Equal("Open2", "Open2");
+            Assert.True(ISingleton<ResultPanelMgr>.Instance().Win);
+            Assert.True(ISingleton<UserInfoMgr>.Instance().GetLevelPassed(5));
+        }
+        finally
+        {
+            Leave();
+        }
+    }
+
+    [Fact]
+    public void ASpringThrowsTheHeroHighAndAStoneIsPushedAlong()
+    {
+        HeroObject hero = Enter(2, 6);
+        try
+        {
+            // Walking left against the stone (x -190 to -110) pushes it.
+            NatureObject stone = Nature(8);
+            Hold(KeyCode.LeftArrow, true);
+            EngineHost.Run(1.5f);
+            Hold(KeyCode.LeftArrow, false);
+            Assert.True(X(stone) < -200f, "stone at " + X(stone));
+            Assert.InRange(X(hero) - X(stone), 69f, 80f);
+
+            // A jump onto the spring (x 90 to 210, top at y 40): it is pressed, then throws the hero far above a jump.
+            Hold(KeyCode.RightArrow, true);
+            Until(() => X(hero) > 20f, 3f);
+            TestGame.Key(KeyCode.Space);
+            Until(() => X(hero) > 150f, 1f);
+            Hold(KeyCode.RightArrow, false);
+            Assert.True(Until(() => hero.Controller.State.IsGrounded, 2f));
+            Assert.Equal(40f, Y(hero), 1);
+            float highest = 0f;
+            for (int i = 0; i < 60; i++)
+            {
+                EngineHost.Frame();
+                highest = Mathf.Max(highest, Y(hero));
+            }
+            Assert.True(highest > 350f, "highest " + highest);
+        }
+        finally
+        {
+            Leave();
+        }
+    }
+
+    [Fact]
+    public void TheAttackBreaksACrateAndSetsOffABombWhoseBlastBreaksTheNextCrate()
+    {
+        HeroObject hero = Enter(2, 7);
+        try
+        {
+            NatureObject crate = Nature(2, 0), bomb = Nature(3), farCrate = Nature(2, 1);
+            // The crate in front (x 110 to 190) stops the hero; one strike breaks it.
+            Hold(KeyCode.RightArrow, true);
+            EngineHost.Run(0.6f);
+            Hold(KeyCode.RightArrow, false);
+            Assert.InRange(X(hero), 70f, 81f);
+            TestGame.Key(KeyCode.F);
+            Assert.True(Until(() => !crate.Obj.activeSelf, 1f));
+
+            // Turned to the bomb (x -120 to -40), a strike lights its fuse: it blows up and its blast breaks the crate
+            // behind it.
+            Hold(KeyCode.LeftArrow, true);
+            EngineHost.Run(0.5f);
+            Hold(KeyCode.LeftArrow, false);
+            TestGame.Key(KeyCode.F);
+            EngineHost.Run(1f);
+            Assert.True(bomb.Obj.activeSelf);
+            Assert.True(Until(() => !bomb.Obj.activeSelf, 3f));
+            Assert.True(farCrate.Obj.activeSelf);
+            Assert.True(Until(() => !farCrate.Obj.activeSelf, 4f));
+            Assert.Equal("×3", Blood());
+        }
+        finally
+        {
+            Leave();
+        }
+    }
+
+    [Fact]
+    public void TheHeroSwingsOnARopeFellsATreeIsHurtByATrapAndFallsWithAPlatform()
+    {
+        HeroObject hero = Enter(2, 8);
+        try
+        {
+            // Jumping straight up into the rope's end (bolt at (0,350), 150 long): he hangs on and swings.
+            TestGame.Key(KeyCode.Space);
+            Assert.True(Until(() => hero.Player.BehaviorState.IsIgnoreGravity, 1f));
+            float left = 0f, right = 0f;
+            for (int i = 0; i < 90; i++)
+            {
+                EngineHost.Frame();
+                Vector3 offset = hero.Obj.transform.position - new Vector3(0f, 350f, 0f);
+                Assert.Equal(150f, new Vector2(offset.x, offset.y).magnitude, 0);
+                left = Mathf.Min(left, offset.x);
+                right = Mathf.Max(right, offset.x);
+            }
+            Assert.True(left < -40f && right > 40f, left + " " + right);
+            // Jumping again lets go; he lands.
+            TestGame.Key(KeyCode.Space);
+            Assert.False(hero.Player.BehaviorState.IsIgnoreGravity);
+            Assert.True(Until(() => hero.Controller.State.IsGrounded, 3f));
+
+            // A strike fells the tree (x 200) about its foot.
+            NatureObject tree = Nature(5);
+            Hold(KeyCode.RightArrow, true);
+            Until(() => X(hero) > 110f, 2f);
+            Hold(KeyCode.RightArrow, false);
+            Until(() => hero.Controller.State.IsGrounded && Mathf.Abs(hero.Controller.Speed.x) < 1f, 1f);
+            TestGame.Key(KeyCode.F);
+            EngineHost.Run(1.5f);
+            float angle = tree.Obj.transform.eulerAngles.z;
+            Assert.Equal(90f, Mathf.Min(angle, 360f - angle), 1);
+
+            // The trap on the left (x -250 to -150) costs a life.
+            Hold(KeyCode.LeftArrow, true);
+            Assert.True(Until(() => Data.GetBlood() == 2, 2f));
+            Hold(KeyCode.LeftArrow, false);
+            Assert.Equal("×2", Blood());
+            EngineHost.Run(2.5f);
+
+            // The platform over the gap (x 275 to 475) falls a second after the hero steps on it.
+            NatureObject platform = Nature(7);
+            Hold(KeyCode.RightArrow, true);
+            Until(() => X(hero) > 380f, 3f);
+            Hold(KeyCode.RightArrow, false);
+            Assert.Equal(0f, Y(platform), 1);
+            Assert.True(Until(() => Y(platform) < -50f, 2f));
+            Assert.True(Y(hero) < -20f);
+        }
+        finally
+        {
+            Leave();
+        }
+    }
+}

@@ -1,0 +1,160 @@
+// The title screen and the main-menu bar as a player uses them: opening the book, the music and sound toggles, the
+// settings, about and gold-finger windows, the bar's numbers and red dots, going back to the title, and quitting.
+using UnityEngine;
+using Xunit;
+
+public class MainScreenTests
+{
+	static UserInfoMgr User { get { return ISingleton<UserInfoMgr>.Instance(); } }
+
+	static void OpenBook()
+	{
+		TestGame.Click("btnStart");
+		TestGame.Wait(5f);
+	}
+
+	[Fact]
+	public void OpeningTheBookShowsTheLevelMapAndTheMainMenu()
+	{
+		TestGame.Boot();
+		OpenBook();
+
+		string screen = TestGame.Screen();
+		Assert.Contains("window SelectLevelPanel", screen);
+		Assert.Contains("window MainMenuPanel", screen);
+		Assert.DoesNotContain("window MainScenePanel", screen);
+		Assert.Contains("Level1 [button]", screen);
+		Assert.Contains("Level2 [button disabled]", screen);
+		Assert.Contains("labTitle label=\"第一章\"", screen);
+	}
+
+	[Fact]
+	public void MusicAndSoundTogglesSwitchThemOffAndOn()
+	{
+		TestGame.Boot();
+
+		TestGame.Click("togMusic");
+		TestGame.Click("togEffect");
+		Assert.Contains("togMusic [toggle on]", TestGame.Screen());
+		Assert.False(ISingleton<SoundManager>.Instance().IsOpenBackground_);
+		Assert.False(ISingleton<SoundManager>.Instance().IsOpenEffect_);
+		Assert.Equal(0, PlayerPrefs.GetInt("Music"));
+		Assert.Equal(0, PlayerPrefs.GetInt("Effie"));
+
+		TestGame.Click("togMusic");
+		Assert.True(ISingleton<SoundManager>.Instance().IsOpenBackground_);
+		Assert.Equal(1, PlayerPrefs.GetInt("Music"));
+	}
+
+	// No control opens the settings window (no code shows EN_UIWID_SETTING_PANEL): it is opened here through the
+	// window manager, then used as a player would.
+	[Fact]
+	public void SettingsChangeTheVolumeAndResetTheSave()
+	{
+		TestGame.Boot();
+		User.Diamond = 50;
+		ISingleton<UIWindowManager>.Instance().AddShowWindow(UIWindowID.EN_UIWID_SETTING_PANEL);
+		TestGame.Wait(0.5f);
+		Assert.Contains("labTitle label=\"游戏设置\"", TestGame.Screen());
+
+		TestGame.Click("SettingPanel(Clone)/togMusic");
+		Assert.False(ISingleton<SoundManager>.Instance().IsOpenBackground_);
+		// Dragging the music slider sets the volume and turns the music back on.
+		GameScene.FindActive("SettingPanel(Clone)/sliderMusic").GetComponent<UISlider>().value = 0.4f;
+		Assert.True(ISingleton<SoundManager>.Instance().IsOpenBackground_);
+		Assert.Contains("togMusic [toggle off]", TestGame.Screen());
+
+		TestGame.Click("btnReset");
+		Assert.Equal(0, User.Diamond);
+
+		TestGame.Click("SettingPanel(Clone)/btnClose");
+		TestGame.Wait(0.5f);
+		Assert.DoesNotContain("window SettingPanel", TestGame.Screen());
+		Assert.Equal(0.4f, PlayerPrefs.GetFloat("MusicVolume"), 3);
+	}
+
+	[Fact]
+	public void AboutOpensAndCloses()
+	{
+		TestGame.Boot();
+
+		TestGame.Click("btnAbout");
+		TestGame.Wait(0.5f);
+		Assert.Contains("window AboutPanel", TestGame.Screen());
+
+		TestGame.Click("AboutPanel(Clone)/btnClose");
+		TestGame.Wait(0.5f);
+		Assert.DoesNotContain("window AboutPanel", TestGame.Screen());
+	}
+
+	[Fact]
+	public void GoldFingerOpensAndCloses()
+	{
+		TestGame.Boot();
+
+		TestGame.Click("btnGoldFinger");
+		TestGame.Wait(0.5f);
+		Assert.Contains("window GoldFingerPanel", TestGame.Screen());
+
+		TestGame.Click("GoldFingerPanel(Clone)/btnClose");
+		TestGame.Wait(0.5f);
+		Assert.DoesNotContain("window GoldFingerPanel", TestGame.Screen());
+	}
+
+	[Fact]
+	public void MainMenuBarShowsTheNumbersAndGoesBackToTheTitle()
+	{
+		TestGame.Boot();
+		OpenBook();
+		Assert.Contains("labPowerNum label=\"[b]10/10[-]\"", TestGame.Screen());
+
+		User.Diamond = 35;
+		Assert.Contains("labDiamondNum label=\"[b]35[-]\"", TestGame.Screen());
+
+		TestGame.Click("btnBack");
+		TestGame.Wait(4f);
+		string screen = TestGame.Screen();
+		Assert.Contains("window MainScenePanel", screen);
+		Assert.Contains("btnStart [button]", screen);
+		Assert.DoesNotContain("window SelectLevelPanel", screen);
+		Assert.DoesNotContain("window MainMenuPanel", screen);
+	}
+
+	[Fact]
+	public void SoundChoiceIsKeptForTheNextStart()
+	{
+		string save = TestGame.Boot();
+		TestGame.Click("togMusic");
+		EngineHost.Quit();
+
+		TestGame.Boot(saveFolder: save);
+		Assert.False(ISingleton<SoundManager>.Instance().IsOpenBackground_);
+		Assert.Contains("togMusic [toggle on]", TestGame.Screen());
+	}
+
+	[Fact]
+	public void AClaimableAchievementPutsARedDotOnTheMenu()
+	{
+		TestGame.Boot();
+		OpenBook();
+		Assert.DoesNotContain("goAchievementRedPoint", TestGame.Screen());
+
+		// A second hero owned makes an achievement claimable.
+		User.Diamond = 200;
+		TestGame.Click("togShop");
+		TestGame.Wait(1f);
+		HeroScreenTests.ClickShopHero("糖果安妮", "btnBuy");
+
+		Assert.Contains("goAchievementRedPoint sprite=common_red_point", TestGame.Screen());
+		Assert.Equal("[false,true,false]", PlayerPrefs.GetString("NewTipsState"));
+	}
+
+	[Fact]
+	public void EscapeQuitsThroughTheChannelExit()
+	{
+		TestGame.Boot();
+
+		TestGame.Key(KeyCode.Escape);
+		Assert.True(EngineHost.QuitRequested);
+	}
+}
