@@ -26,9 +26,14 @@ public static class GameScene
 		uiCamera.AddComponent<Camera>();
 		uiCamera.AddComponent<UICamera>();
 
+		// The scene's objects are built inactive and switched on once their fields are set, as a scene loads.
 		GameObject mainCamera = new GameObject("Main Camera");
+		mainCamera.SetActive(false);
 		mainCamera.tag = "MainCamera";
-		mainCamera.AddComponent<Camera>();
+		CameraManager cameraManager = mainCamera.AddComponent<CameraManager>();
+		cameraManager.SceneCamera = mainCamera.AddComponent<Camera>();
+		cameraManager.UICamera = uiCamera.GetComponent<Camera>();
+		mainCamera.SetActive(true);
 
 		new GameObject("GameRoot");
 		GameObject lineTool = new GameObject("LineTool");

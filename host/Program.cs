@@ -2,6 +2,7 @@
 // typed commands from standard input:
 //   wait <seconds>      run frames for that much game time
 //   click <object>      press and click an active object (by name or path end), as NGUI's camera does
+//   drag <object> <dx>  drag an active object sideways by dx pixels (a swipe)
 //   key <KeyCode>       press a key for one frame (e.g. key Escape)
 //   hold <KeyCode> <s>  hold a key for that many seconds (e.g. hold RightArrow 1)
 //   dump                print the active windows with their labels, sprites and buttons
@@ -48,6 +49,17 @@ public static class Program
 				else
 				{
 					UICamera.Click(go);
+					EngineHost.Frame();
+				}
+				break;
+			case "drag":
+				int space = arg.LastIndexOf(' ');
+				GameObject dragged = GameScene.FindActive(arg.Substring(0, space));
+				if (dragged == null)
+					Console.WriteLine("no active object " + arg.Substring(0, space));
+				else
+				{
+					UICamera.Drag(dragged, new Vector2(float.Parse(arg.Substring(space + 1), System.Globalization.CultureInfo.InvariantCulture), 0f));
 					EngineHost.Frame();
 				}
 				break;

@@ -107,11 +107,13 @@ public class GuideTests
         Assert.Contains("window MainScenePanel(Clone)", screen);
     }
 
+    // Level 1 passed and the archer Puss in Boots in use, as the menu tutorial leaves it before level 2.
     [Fact]
     public void LevelTwoStartsWithItsDialogueThenTheBattle()
     {
         TestGame.Boot();
         User.SetLevelData(1, 3);
+        User.SetUsingHeroArray(new int[] { 1001, 1002, 1001 });
         TestGame.Click("LoginRewardPanel(Clone)/btnClose");
         TestGame.Click("btnStart");
         TestGame.Wait(3f);
@@ -132,6 +134,7 @@ public class GuideTests
         Assert.DoesNotContain("window StoryUIPanel(Clone)", screen);
         Assert.Contains("window prefab_ui_battle_panel(Clone)", screen);
         Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(1002, ISingleton<GameDataManager>.Instance().Hero.Model.Id);
     }
 
     [Fact]

@@ -9,9 +9,9 @@ using Xunit;
 
 public class HeroSkillTests
 {
-    // Level 10 is laid out as level 1: the spawn point at x 0, a gap from x 300 to 450, the checkpoint at 700 and the
-    // mushroom patrolling around x 900; from level 4 on the HUD shows the Change button. Level 7 has a crate at x 150,
-    // in front of the spawn point.
+    // Two levels of chapter 2. Level 10 (2-5) is laid out as level 1: the spawn point at x 0, a gap from x 300 to 450,
+    // the checkpoint at 700 and the mushroom patrolling around x 900; from level 4 on the HUD shows the Change button.
+    // Level 7 (2-2) has a crate at x 150, in front of the spawn point.
     const int MushroomLevel = 10;
     const int CrateLevel = 7;
 
@@ -33,7 +33,7 @@ public class HeroSkillTests
         // The opening scene's CameraManager gives the scene camera this size on a 16:9 screen; the host's scene has none.
         Camera.main.orthographicSize = 465f;
         ISingleton<UserInfoMgr>.Instance().SetUsingHeroArray(team);
-        ISingleton<GameControl>.Instance().LoadLevel(1, level);
+        ISingleton<GameControl>.Instance().LoadLevel(2, level);
         TestGame.Wait(2f);
         return Hero;
     }
@@ -109,6 +109,28 @@ public class HeroSkillTests
         Assert.False(hero.Player.Permissions.AttackEnabled);
         TestGame.Wait(2f);
         Assert.True(hero.Player.Permissions.AttackEnabled);
+    }
+
+    [Fact]
+    public void LightGodAttackingOnTheRunDashesIntoTheMushroomAndKillsIt()
+    {
+        HeroObject hero = StartLevel(MushroomLevel, 1007, 1002, 1003);
+        WalkRightTo(500f);
+        WaitForMushroom(300f);
+        Input.SetKey(KeyCode.RightArrow, true);
+        TestGame.Wait(0.2f);
+
+        Press("Attack");
+        Assert.Equal(FSMStateSet.MoveLaunch, hero.CurrentFSMState);
+        TestGame.Wait(0.2f);
+        Input.SetKey(KeyCode.RightArrow, false);
+        Assert.True(hero.Player.BehaviorState.IsBodyState);
+        TestGame.Wait(0.5f);
+
+        Assert.True(Mushroom().IsDead);
+        Assert.Equal(4, ISingleton<GameDataManager>.Instance().GetBlood());
+        Assert.False(hero.Player.BehaviorState.IsBodyState);
+        Assert.Equal(FSMStateSet.Idle, hero.CurrentFSMState);
     }
 
     [Fact]
@@ -262,32 +284,35 @@ public class HeroSkillTests
     }
 
     [Fact]
-    public void JumpingOnTheMushroomKillsItButWalkingIntoItCostsALife()
+    public void WalkingIntoTheMushroomCostsALifeButJumpingOnItKillsIt()
     {
         HeroObject hero = StartLevel(MushroomLevel, 1001, 1002, 1003);
         WalkRightTo(700f);
+        for (int i = 0; i < 300 && !hero.Player.BehaviorState.IsHit; i++)
+            EngineHost.Frame();
+        Assert.True(hero.Player.BehaviorState.IsHit);
+        Assert.True(hero.Player.BehaviorState.IsInvincible);
+        Assert.Equal("×2", GameScene.FindActive("TopLeft/Blood").GetComponent<UILabel>().text);
+        Assert.False(Mushroom().IsDead);
+
+        // Back on the checkpoint once the invincibility is over and the mushroom walks away, then a jump as it comes.
+        TestGame.Wait(2.5f);
+        Assert.False(hero.Player.BehaviorState.IsInvincible);
+        for (int i = 0; i < 300 && !(Mushroom().Obj.transform.localScale.x > 0f && Mushroom().Obj.transform.position.x > 900f); i++)
+            EngineHost.Frame();
+        WalkRightTo(700f);
         WaitForMushroom(110f);
+        int score = ISingleton<GameDataManager>.Instance().GetScore();
         TestGame.Key(KeyCode.Space);
         for (int i = 0; i < 60 && !Mushroom().IsDead; i++)
             EngineHost.Frame();
+
         Assert.True(Mushroom().IsDead);
         Assert.True(hero.Obj.transform.position.y > 30f);
-        Assert.Equal(3, ISingleton<GameDataManager>.Instance().GetBlood());
-
-        // The mushroom is back (as after a revive), and the hero walks into it.
-        TestGame.Wait(2f);
-        Mushroom().Reset();
-        Mushroom().Obj.SetActive(true);
-        WaitForMushroom(200f);
-        Input.SetKey(KeyCode.RightArrow, true);
-        for (int i = 0; i < 90 && !hero.Player.BehaviorState.IsHit; i++)
-            EngineHost.Frame();
-        Input.SetKey(KeyCode.RightArrow, false);
-
-        Assert.True(hero.Player.BehaviorState.IsHit);
-        Assert.False(Mushroom().IsDead);
-        Assert.Equal("×2", GameScene.FindActive("TopLeft/Blood").GetComponent<UILabel>().text);
-        Assert.True(hero.Player.BehaviorState.IsInvincible);
+        Assert.Equal(score + 100, ISingleton<GameDataManager>.Instance().GetScore());
+        Assert.Equal(2, ISingleton<GameDataManager>.Instance().GetBlood());
+        EngineHost.Frame();
+        Assert.True(hero.Controller.Speed.y > 0f);
     }
 
     // An object that notes the skill events relayed to it.

@@ -252,4 +252,108 @@ public class LevelObjectTests
             Leave();
         }
     }
+
+    static int BossBloodShown()
+    {
+        int n = 0;
+        for (int i = 1; i <= 5; i++)
+            if (GameScene.FindActive("TopRight/BossBlood/Blood" + i) != null)
+                n++;
+        return n;
+    }
+
+    // Walks right into the arena until the boss is let in (the camera lock at the second spawn point, x 600).
+    static void WalkIntoTheArena(HeroObject hero, BaseObject boss)
+    {
+        Assert.False(boss.Obj.activeSelf);
+        Hold(KeyCode.RightArrow, true);
+        Assert.True(Until(() => boss.Obj.activeSelf, 3f));
+        Hold(KeyCode.RightArrow, false);
+        Assert.InRange(X(hero), 390f, 420f);
+    }
+
+    [Fact]
+    public void TheBearBossComesOutInItsArenaThrowsAndDashesAndFallsToStrikesWhileDizzy()
+    {
+        HeroObject hero = Enter(7, 201);
+        try
+        {
+            EnemyObject bear = ISingleton<GameObjectManager>.Instance().FindEnemyObjectById(1);
+            WalkIntoTheArena(hero, bear);
+
+            // It throws a bone at the hero, dashes at him, is knocked back and stays dizzy (its guide effect on): the
+            // hero walks up and strikes; two strikes beat it (the HUD's boss bar shows the life left after the first).
+            bool thrown = false, barAfterFirst = false;
+            for (int i = 0; i < 30 * 40 && bear.Obj.activeSelf; i++)
+            {
+                thrown |= GameObject.Find("BearLollipop(Clone)") != null;
+                barAfterFirst |= BossBloodShown() == 1;
+                bool dizzy = GameObject.Find("fx_boss_guide(Clone)") != null && !bear.IsDead;
+                float gap = bear.Obj.GetComponent<Collider2D>().bounds.min.x - (X(hero) + 30f);
+                Hold(KeyCode.RightArrow, dizzy && gap > 60f);
+                Hold(KeyCode.LeftArrow, !dizzy && gap < 150f && X(hero) > -300f);
+                if (dizzy && gap <= 60f && hero.Player.BehaviorState.CanAttack)
+                    TestGame.Key(KeyCode.F);
+                else
+                    EngineHost.Frame();
+            }
+            Hold(KeyCode.RightArrow, false);
+            Hold(KeyCode.LeftArrow, false);
+            Assert.True(thrown);
+            Assert.True(barAfterFirst);
+            Assert.True(bear.IsDead);
+            Assert.False(bear.Obj.activeSelf);
+            Assert.Equal(1000, Data.GetScore());
+            Assert.Equal(0, BossBloodShown());
+
+            // Its death lets the victory point in; passing it wins the level.
+            Hold(KeyCode.RightArrow, true);
+            Assert.True(Until(() => GameScene.FindActive("ResultPanel(Clone)") != null, 5f));
+            Assert.True(ISingleton<ResultPanelMgr>.Instance().Win);
+        }
+        finally
+        {
+            Leave();
+        }
+    }
+
+    [Fact]
+    public void TheSusliksDrillOutAttackAndTheWarriorFallsToTheMeleeHeroOnly()
+    {
+        HeroObject hero = Enter(7, 203);
+        try
+        {
+            SusliksObject warrior = (SusliksObject)ISingleton<GameObjectManager>.Instance().FindEnemyObjectById(7);
+            SusliksObject shooter = (SusliksObject)ISingleton<GameObjectManager>.Instance().FindEnemyObjectById(8);
+            WalkIntoTheArena(hero, warrior);
+            Assert.True(shooter.Obj.activeSelf);
+
+            // The three come out of their holes (x 700, 1000, 1300) and attack: the shooter lobs a can, the mage rains
+            // drops. When the warrior is out and open to a hit, Pinocchio (a melee hero) walks up and strikes it.
+            bool can = false, rain = false; string dbg = "";
+            for (int i = 0; i < 30 * 30 && !warrior.IsDead; i++)
+            {
+                can |= GameObject.Find("Can(Clone)") != null;
+                rain |= GameObject.Find("SusliksMageRain(Clone)") != null;
+                bool open = warrior.susliksSkill.Attackable && Y(warrior) > -1f;
+                if (i % 15 == 0) dbg += X(warrior) + "," + Y(warrior) + " " + warrior.susliksSkill.Attackable + " " + warrior.CurrentFSMState + " " + warrior.Obj.activeSelf + " h" + X(hero) + " b" + Data.GetBlood() + "; ";
+                float gap = warrior.Obj.GetComponent<Collider2D>().bounds.min.x - (X(hero) + 30f);
+                Hold(KeyCode.RightArrow, open && gap > 50f);
+                if (open && gap <= 50f && hero.Player.BehaviorState.CanAttack)
+                    TestGame.Key(KeyCode.F);
+                else
+                    EngineHost.Frame();
+            }
+            Hold(KeyCode.RightArrow, false);
+            Assert.True(warrior.IsDead, dbg);
+            Assert.True(can && rain);
+            Assert.Equal(2, BossBloodShown());
+            Assert.True(Until(() => !warrior.Obj.activeSelf, 2f));
+            Assert.False(shooter.IsDead);
+        }
+        finally
+        {
+            Leave();
+        }
+    }
 }

@@ -6,12 +6,12 @@ using Xunit;
 
 public class MessengerTests
 {
-    // GameInit listens with <object> to EN_CONFIG_COMPLETE, which each config sends with its own type.
     public MessengerTests()
     {
         TestGame.ResetStatics();
     }
 
+    // GameInit listens with <object> to EN_CONFIG_COMPLETE, which each config sends with its own type.
     [Fact]
     public void ObjectListenerHearsConfigBroadcastOfItsOwnType()
     {

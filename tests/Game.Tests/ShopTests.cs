@@ -125,7 +125,9 @@ public class ShopTests
         Assert.False(User.CanGetFreeKey);
         Assert.Contains("goKeyItem sprite=common_key", TestGame.Screen());
         TestGame.Click("GetPanel(Clone)/btnClose");
+        TestGame.Wait(2f);
         Assert.Null(GameScene.FindActive("btnGetKey"));
+        Assert.Contains("labGetKeyCountDown label=\"23:59:5", TestGame.Screen());
 
         TestGame.Click("btnBuyKey");
         TestGame.Wait(0.5f);
