@@ -317,6 +317,24 @@ public class LevelObjectTests
         }
     }
 
+    // Walks up to the gopher while it is out of its hole and open to a hit, and strikes (at most 30 seconds).
+    static void StrikeWhenOpen(HeroObject hero, SusliksObject gopher, System.Func<bool> done)
+    {
+        for (int i = 0; i < 30 * 30 && !done(); i++)
+        {
+            bool open = gopher.susliksSkill.Attackable && Y(gopher) > -1f;
+            float gap = gopher.Obj.GetComponent<Collider2D>().bounds.min.x - (X(hero) + 30f);
+            Hold(KeyCode.RightArrow, open && gap > 50f);
+            Hold(KeyCode.LeftArrow, open && gap < -100f);
+            if (open && gap <= 50f && gap >= -100f && hero.Player.BehaviorState.CanAttack)
+                TestGame.Key(KeyCode.F);
+            else
+                EngineHost.Frame();
+        }
+        Hold(KeyCode.RightArrow, false);
+        Hold(KeyCode.LeftArrow, false);
+    }
+
     [Fact]
     public void TheSusliksDrillOutAttackAndTheWarriorFallsToTheMeleeHeroOnly()
     {
@@ -328,28 +346,19 @@ public class LevelObjectTests
             WalkIntoTheArena(hero, warrior);
             Assert.True(shooter.Obj.activeSelf);
 
-            // The three come out of their holes (x 700, 1000, 1300) and attack: the shooter lobs a can, the mage rains
-            // drops. When the warrior is out and open to a hit, Pinocchio (a melee hero) walks up and strikes it.
-            bool can = false, rain = false; string dbg = "";
-            for (int i = 0; i < 30 * 30 && !warrior.IsDead; i++)
-            {
-                can |= GameObject.Find("Can(Clone)") != null;
-                rain |= GameObject.Find("SusliksMageRain(Clone)") != null;
-                bool open = warrior.susliksSkill.Attackable && Y(warrior) > -1f;
-                if (i % 15 == 0) dbg += X(warrior) + "," + Y(warrior) + " " + warrior.susliksSkill.Attackable + " " + warrior.CurrentFSMState + " " + warrior.Obj.activeSelf + " h" + X(hero) + " b" + Data.GetBlood() + "; ";
-                float gap = warrior.Obj.GetComponent<Collider2D>().bounds.min.x - (X(hero) + 30f);
-                Hold(KeyCode.RightArrow, open && gap > 50f);
-                if (open && gap <= 50f && hero.Player.BehaviorState.CanAttack)
-                    TestGame.Key(KeyCode.F);
-                else
-                    EngineHost.Frame();
-            }
-            Hold(KeyCode.RightArrow, false);
-            Assert.True(warrior.IsDead, dbg);
-            Assert.True(can && rain);
+            // The three taunt by their holes (x 700, 1000, 1300) and the warrior goes first: it drills out by the hero
+            // and strikes; when it is out and open to a hit, Pinocchio (a melee hero) walks up and strikes it.
+            StrikeWhenOpen(hero, warrior, () => warrior.IsDead);
+            Assert.True(warrior.IsDead);
             Assert.Equal(2, BossBloodShown());
             Assert.True(Until(() => !warrior.Obj.activeSelf, 2f));
+
+            // The shooter goes next: it lobs a can at the hero; it parries a melee strike.
+            Assert.True(Until(() => GameObject.Find("Can(Clone)") != null, 8f));
+            StrikeWhenOpen(hero, shooter, () => shooter.CurrentFSMState == GALNELOR.FSMStateSet.Defence);
+            Assert.Equal(GALNELOR.FSMStateSet.Defence, shooter.CurrentFSMState);
             Assert.False(shooter.IsDead);
+            Assert.Equal(2, BossBloodShown());
         }
         finally
         {

@@ -69,26 +69,21 @@ public class PlayerDataTests
     [Fact]
     public void DiamondsSpentBeforeQuitAreStillSpentAfterRestart()
     {
-        string saveFolder = NewSaveFolder();
-        UserInfoMgr user = Start(saveFolder);
+        // The host's start, GameMain checking the data; then the host's quit, GameMain saving it.
+        string saveFolder = TestGame.Boot();
+        UserInfoMgr user = ISingleton<UserInfoMgr>.Instance();
         int heardDiamondChange = 0;
         Callback onDiamondChange = () => heardDiamondChange++;
         Messenger.AddListener(onDiamondChange, UserInfoEventType.EN_DIAMOND_CHANGE);
-        try
-        {
-            user.Diamond += 100;
-            user.Diamond -= 60;
-        }
-        finally
-        {
-            Messenger.RemoveListener(onDiamondChange, UserInfoEventType.EN_DIAMOND_CHANGE);
-        }
+        user.Diamond += 100;
+        user.Diamond -= 60;
         user.LevelData["1"]["score"] = 1234;
-        Quit();
-
-        user = Start(saveFolder);
-
+        EngineHost.Quit();
         Assert.Equal(2, heardDiamondChange);
+
+        TestGame.Boot(LanguageType.Chinese, saveFolder);
+        user = ISingleton<UserInfoMgr>.Instance();
+
         Assert.Equal(40, user.Diamond);
         Assert.Equal(1234, user.GetBestScore(1));
         Assert.True(user.ExitTime > 0);
