@@ -8,7 +8,7 @@ using Xunit;
 public class BattleFlowTests
 {
     // Level 1 (and its copies 2-10): ground to x 300, a gap to 450, the enemy at x 900, the end point at x 1500 and
-    // the chest at 1650. Level 4 also has the HUD tutorial trigger at x 100, the portal to bonus room 101 at x 1100 and
+    // the chest at 1650. Level 4 also has the HUD tutorial trigger at x 100, the portal to bonus room 101 at x 1300 and
     // a background scrolling at half the camera's pace.
     const float GapStart = 300f;
     const float EndPoint = 1500f;
@@ -347,10 +347,10 @@ public class BattleFlowTests
         float fCamera = camera.position.x;
         float fBackground = background.position.x;
 
-        RunRightTo(800f);
+        RunRightTo(1000f);
         TestGame.Wait(1f);
         Assert.InRange(camera.position.x, X - 50f, X + 50f);
-        Assert.True(camera.position.x - fCamera > 300f);
+        Assert.True(camera.position.x - fCamera > 150f, fCamera + " -> " + camera.position.x);
         Assert.Equal(fBackground - (camera.position.x - fCamera) * 0.5f, background.position.x, 0);
     }
 

@@ -318,7 +318,7 @@ public class LevelObjectTests
     }
 
     // Walks up to the gopher while it is out of its hole and open to a hit, and strikes (at most 30 seconds).
-    static void StrikeWhenOpen(HeroObject hero, SusliksObject gopher, System.Func<bool> done)
+    static bool StrikeWhenOpen(HeroObject hero, SusliksObject gopher, System.Func<bool> done)
     {
         for (int i = 0; i < 30 * 30 && !done(); i++)
         {
@@ -331,8 +331,10 @@ public class LevelObjectTests
             else
                 EngineHost.Frame();
         }
+        bool result = done();
         Hold(KeyCode.RightArrow, false);
         Hold(KeyCode.LeftArrow, false);
+        return result;
     }
 
     [Fact]
@@ -348,15 +350,13 @@ public class LevelObjectTests
 
             // The three taunt by their holes (x 700, 1000, 1300) and the warrior goes first: it drills out by the hero
             // and strikes; when it is out and open to a hit, Pinocchio (a melee hero) walks up and strikes it.
-            StrikeWhenOpen(hero, warrior, () => warrior.IsDead);
-            Assert.True(warrior.IsDead);
+            Assert.True(StrikeWhenOpen(hero, warrior, () => warrior.IsDead));
             Assert.Equal(2, BossBloodShown());
             Assert.True(Until(() => !warrior.Obj.activeSelf, 2f));
 
             // The shooter goes next: it lobs a can at the hero; it parries a melee strike.
             Assert.True(Until(() => GameObject.Find("Can(Clone)") != null, 8f));
-            StrikeWhenOpen(hero, shooter, () => shooter.CurrentFSMState == GALNELOR.FSMStateSet.Defence);
-            Assert.Equal(GALNELOR.FSMStateSet.Defence, shooter.CurrentFSMState);
+            Assert.True(StrikeWhenOpen(hero, shooter, () => shooter.CurrentFSMState == GALNELOR.FSMStateSet.Defence));
             Assert.False(shooter.IsDead);
             Assert.Equal(2, BossBloodShown());
         }
