@@ -56,6 +56,11 @@ public class WitchObject : EnemyObject
         Messenger.RemoveListener<int, GameObject>(WitchCrystalHitCallBack, SystemEventType.EN_WITCH_CRYSTAL_HIT);
     }
 
+    // Shown only by OnStartUse, as the bear: EnemyObject.Update would show her before the arena locks.
+    public override void Update()
+    {
+    }
+
     private void OnStartUse()
     {
         Messenger.Broadcast<EnemyBossTrigger, int>(SystemEventType.EN_ON_BOSS_TRIGGER, EnemyBossTrigger.Born, blood);

@@ -1,7 +1,7 @@
 // The heroes' skills as a player uses them in a level, through the battle HUD's buttons and the keyboard: the attack of
-// each kind of hero (a melee strike, a straight shot, a thrown candy, a summoned wolf, Aladdin's carpet, Peter Pan's
-// glide), changing hero, the team's bonuses at a level start, stomping on and running into an enemy, and the relay of
-// a sequence's events to the object that plays it.
+// each kind of hero (a melee strike, a dash on the run, a straight shot, a thrown candy, a summoned wolf, Aladdin's
+// carpet, Peter Pan's glide), changing hero, the team's bonuses at a level start, running into and stomping on an enemy,
+// and the relay of a sequence's events to the object that plays it.
 using System.Collections.Generic;
 using GALNELOR;
 using UnityEngine;
@@ -30,8 +30,6 @@ public class HeroSkillTests
     static HeroObject StartLevel(int level, params int[] team)
     {
         TestGame.Boot();
-        // The opening scene's CameraManager gives the scene camera this size on a 16:9 screen; the host's scene has none.
-        Camera.main.orthographicSize = 465f;
         ISingleton<UserInfoMgr>.Instance().SetUsingHeroArray(team);
         ISingleton<GameControl>.Instance().LoadLevel(2, level);
         TestGame.Wait(2f);
@@ -77,6 +75,23 @@ public class HeroSkillTests
         TestGame.Wait(0.3f);
     }
 
+    // Over the gap, then watches the mushroom (at most 10 s) until it turns at the left end of its walk; gives that x.
+    static float MushroomsLeftTurn()
+    {
+        WalkRightTo(500f);
+        bool walkingLeft = false;
+        for (int i = 0; i < 300; i++)
+        {
+            Transform mushroom = Mushroom().Obj.transform;
+            if (walkingLeft && mushroom.localScale.x > 0f)
+                return mushroom.position.x;
+            walkingLeft = mushroom.gameObject.activeInHierarchy && mushroom.localScale.x < 0f;
+            EngineHost.Frame();
+        }
+        Assert.Fail("the mushroom did not turn");
+        return 0f;
+    }
+
     // Waits (at most 10 s) until the mushroom walks towards the hero and is at most that far ahead of him.
     static void WaitForMushroom(float distance)
     {
@@ -90,6 +105,8 @@ public class HeroSkillTests
         Assert.Fail("the mushroom did not come within " + distance);
     }
 
+    // G07, G11: the HUD's Attack makes the melee hero strike with his hitbox; the state machine plays the attack and
+    // returns to Idle, and the attack is allowed again after the skill's cooldown.
     [Fact]
     public void PinocchioStrikesTheCrateInFrontToPiecesAndStandsAgain()
     {
@@ -111,11 +128,12 @@ public class HeroSkillTests
         Assert.True(hero.Player.Permissions.AttackEnabled);
     }
 
+    // G17 (G20 the same way): attacking while running dashes the hero forward in his body state, which kills on contact.
     [Fact]
     public void LightGodAttackingOnTheRunDashesIntoTheMushroomAndKillsIt()
     {
         HeroObject hero = StartLevel(MushroomLevel, 1007, 1002, 1003);
-        WalkRightTo(500f);
+        WalkRightTo(MushroomsLeftTurn() - 200f);
         WaitForMushroom(300f);
         Input.SetKey(KeyCode.RightArrow, true);
         TestGame.Wait(0.2f);
@@ -133,6 +151,7 @@ public class HeroSkillTests
         Assert.Equal(FSMStateSet.Idle, hero.CurrentFSMState);
     }
 
+    // G14: the thrown candy flies its arc, explodes where it hits and the blast breaks the crate.
     [Fact]
     public void CandyAnniesCandyExplodesOnTheCrateInFront()
     {
@@ -148,6 +167,7 @@ public class HeroSkillTests
         Assert.Equal(FSMStateSet.Idle, hero.CurrentFSMState);
     }
 
+    // G08: each press of Change puts the next hero of the team where the last one stood.
     [Fact]
     public void ChangeButtonCyclesThroughTheTeamAndTheHudShowsEachHead()
     {
@@ -174,13 +194,14 @@ public class HeroSkillTests
         Assert.True(Hero.Controller.State.IsGrounded);
     }
 
+    // G12 (G15 and G18 shoot the same way): the shot flies ahead, kills the enemy for its score and is gone.
     [Fact]
     public void PussInBootsShotFliesIntoTheMushroomAndKillsIt()
     {
         StartLevel(MushroomLevel, 1001, 1002, 1003);
         Press("Change");
         HeroObject puss = Hero;
-        WalkRightTo(610f);
+        WalkRightTo(MushroomsLeftTurn() - 150f);
         WaitForMushroom(400f);
         int score = ISingleton<GameDataManager>.Instance().GetScore();
 
@@ -198,6 +219,8 @@ public class HeroSkillTests
         Assert.Equal(FSMStateSet.Idle, puss.CurrentFSMState);
     }
 
+    // G13 (G16 and G22 summon the same way): the wolf grows in front of her, kills what walks into it while its
+    // time lasts, and shrinks away after its life.
     [Fact]
     public void LittleRedCapsWolfKillsTheMushroomWalkingIntoIt()
     {
@@ -206,7 +229,7 @@ public class HeroSkillTests
         TestGame.Wait(0.5f);
         Press("Change");
         HeroObject cap = Hero;
-        WalkRightTo(610f);
+        WalkRightTo(MushroomsLeftTurn() - 150f);
         WaitForMushroom(240f);
 
         Press("Attack");
@@ -222,6 +245,7 @@ public class HeroSkillTests
         Assert.False(wolf.activeSelf);
     }
 
+    // G19: the attack lifts Aladdin on his carpet, which lets him down when it ends.
     [Fact]
     public void AladdinsAttackLiftsHimOnHisCarpetThenSetsHimDown()
     {
@@ -242,6 +266,7 @@ public class HeroSkillTests
         Assert.True(aladdin.Controller.State.IsGrounded);
     }
 
+    // G15: pressing jump again in the air glides slowly down until it is let go.
     [Fact]
     public void PeterPanGlidesWhileJumpIsHeldAgainInTheAir()
     {
@@ -265,6 +290,7 @@ public class HeroSkillTests
         Assert.True(peter.Controller.State.IsGrounded);
     }
 
+    // G10: Light God gives a life and 2 diamonds, Peter Pan a magnet, Aladdin 4 diamonds and a shield.
     [Fact]
     public void TheTeamsBonusesAddALifeDiamondsAndPropsForTheLevel()
     {
@@ -277,31 +303,44 @@ public class HeroSkillTests
         Assert.Equal(1, ISingleton<UserInfoMgr>.Instance().GetPropInfo((int)PropType.kRevive).nNum);
 
         // The props granted and not used are taken back when the level is left.
-        ISingleton<GameControl>.Instance().EndGame();
-        TestGame.Wait(1f);
+        TestGame.Click("TopRight/Pause");
+        TestGame.Click("btnExit");
+        TestGame.Wait(4f);
+        Assert.Contains("window SelectLevelPanel(Clone)", TestGame.Screen());
         Assert.Equal(0, ISingleton<UserInfoMgr>.Instance().GetPropInfo((int)PropType.kMagnet).nNum);
         Assert.Equal(0, ISingleton<UserInfoMgr>.Instance().GetPropInfo((int)PropType.kRevive).nNum);
     }
 
+    // G23: touching an enemy from the side costs a life and gives a short invincibility; landing on it kills it and
+    // bounces the hero up.
     [Fact]
     public void WalkingIntoTheMushroomCostsALifeButJumpingOnItKillsIt()
     {
         HeroObject hero = StartLevel(MushroomLevel, 1001, 1002, 1003);
-        WalkRightTo(700f);
+        float leftTurn = MushroomsLeftTurn();
+        Input.SetKey(KeyCode.RightArrow, true);
         for (int i = 0; i < 300 && !hero.Player.BehaviorState.IsHit; i++)
             EngineHost.Frame();
+        Input.SetKey(KeyCode.RightArrow, false);
         Assert.True(hero.Player.BehaviorState.IsHit);
         Assert.True(hero.Player.BehaviorState.IsInvincible);
         Assert.Equal("×2", GameScene.FindActive("TopLeft/Blood").GetComponent<UILabel>().text);
         Assert.False(Mushroom().IsDead);
 
-        // Back on the checkpoint once the invincibility is over and the mushroom walks away, then a jump as it comes.
-        TestGame.Wait(2.5f);
-        Assert.False(hero.Player.BehaviorState.IsInvincible);
-        for (int i = 0; i < 300 && !(Mushroom().Obj.transform.localScale.x > 0f && Mushroom().Obj.transform.position.x > 900f); i++)
+        // The hero backs off; once his invincibility is over he steps into the mushroom's way while it walks off, and
+        // jumps as it comes.
+        for (int i = 0; i < 60 && hero.Player.BehaviorState.IsHit; i++)
             EngineHost.Frame();
-        WalkRightTo(700f);
-        WaitForMushroom(110f);
+        Input.SetKey(KeyCode.LeftArrow, true);
+        TestGame.Wait(0.4f);
+        Input.SetKey(KeyCode.LeftArrow, false);
+        for (int i = 0; i < 90 && hero.Player.BehaviorState.IsInvincible; i++)
+            EngineHost.Frame();
+        Assert.Equal(2, ISingleton<GameDataManager>.Instance().GetBlood());
+        for (int i = 0; i < 300 && !(Mushroom().Obj.transform.localScale.x > 0f && Mushroom().Obj.transform.position.x > leftTurn + 150f); i++)
+            EngineHost.Frame();
+        WalkRightTo(leftTurn + 30f);
+        WaitForMushroom(100f);
         int score = ISingleton<GameDataManager>.Instance().GetScore();
         TestGame.Key(KeyCode.Space);
         for (int i = 0; i < 60 && !Mushroom().IsDead; i++)
@@ -332,11 +371,14 @@ public class HeroSkillTests
         }
     }
 
+    // B15: the events a playing sequence posts reach its object's OnEventPost, and their ends OnEventPostEnd.
     [Fact]
     public void SkillEventHelperHandsASequencesEventsToItsObject()
     {
         TestGame.Boot();
         EventRecorder owner = new EventRecorder();
+        owner.actor = new GameObject("EventRecorder").AddComponent<Actor>();
+        owner.actor.Owner = owner;
         FSMLaunchingContext ctx = new FSMLaunchingContext();
         ctx.sequencerName = SequencerHelper.GetHeroSequencerName(SequencerHeroType.Attack);
         ctx.interrupt = true;

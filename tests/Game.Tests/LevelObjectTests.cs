@@ -10,9 +10,6 @@ public class LevelObjectTests
     static HeroObject Enter(int chapter, int level)
     {
         TestGame.Boot();
-        // The opening scene's CameraManager gives the scene camera this size on a 16:9 screen; the host's scene has none
-        // (enemies out of the camera's view stand still).
-        Camera.main.orthographicSize = 465f;
         ISingleton<GameControl>.Instance().LoadLevel(chapter, level);
         EngineHost.Run(2f);
         return ISingleton<GameDataManager>.Instance().Hero;
@@ -97,7 +94,7 @@ public class LevelObjectTests
     }
 
     [Fact]
-    public void WalkingPicksUpDiamondStarKeyAndSavePointAndTheEndPointOpensTheChestToTheWin()
+    public void WalkingPicksUpTheGoodsAndCollectiblesAndTheEndPointOpensTheChestToTheWin()
     {
         HeroObject hero = Enter(1, 5);
         try
@@ -108,7 +105,7 @@ public class LevelObjectTests
             // The diamond rises and spins before it counts; the star counts at once.
             EngineHost.Run(0.3f);
             Assert.Equal(1, Data.GetStar());
-            foreach (string name in new[] { "Goods_Star(Clone)/Main", "Goods_Key(Clone)", "Goods_CheckPoint(Clone)", "Goods_EndPoint(Clone)" })
+            foreach (string name in new[] { "Goods_Star(Clone)/Main", "Goods_Key(Clone)", "Goods_CheckPoint(Clone)", "Goods_EndPoint(Clone)", "Nature_KeyPiece(Clone)" })
                 Assert.Null(GameScene.FindActive(name));
             Assert.NotNull(GameScene.FindActive("Goods_Star(Clone)/Pick"));
             Assert.True(Until(() => Data.GetScore() == 110, 2f));
@@ -116,9 +113,142 @@ public class LevelObjectTests
 
             // The end point dropped the level's chest; it opens and the win screen follows.
             Assert.True(Until(() => GameScene.FindActive("ResultPanel(Clone)") != null, 4f));
-            Assert.Equal("Open2", "Open2");
+            Assert.True(GameScene.FindActive("Chest/Chest1").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Open2"));
             Assert.True(ISingleton<ResultPanelMgr>.Instance().Win);
             Assert.True(ISingleton<UserInfoMgr>.Instance().GetLevelPassed(5));
+            // The album piece (x 135) and the key piece (x 185) among them: the piece is kept with the level's win.
+            Assert.Contains(1, Data.GetKey());
+            Assert.True(ISingleton<UserInfoMgr>.Instance().GetAlbumState(1, 1).bUnlock);
+        }
+        finally
+        {
+            Leave();
+        }
+    }
+
+    [Fact]
+    public void AConveyorCarriesTheHeroAlongAndATeleporterSendsHimAcrossTheLevel()
+    {
+        HeroObject hero = Enter(1, 5);
+        try
+        {
+            // A jump onto the belt (x -300 to -100, top at y 20), then hands off: it carries him left and off its end.
+            Hold(KeyCode.LeftArrow, true);
+            Until(() => X(hero) < -30f, 1f);
+            TestGame.Key(KeyCode.Space);
+            Until(() => X(hero) < -150f, 1f);
+            Hold(KeyCode.LeftArrow, false);
+            Assert.True(Until(() => hero.Controller.State.IsGrounded, 2f));
+            Assert.Equal(20f, Y(hero), 1);
+            float on = X(hero);
+            EngineHost.Run(0.5f);
+            Assert.InRange(X(hero), on - 90f, on - 60f);
+            Assert.True(Until(() => Y(hero) < 1f, 2f));
+
+            // The teleporter at the left end (x -390 to -350) puts him 1000 to the right, past the gap.
+            Hold(KeyCode.LeftArrow, true);
+            Assert.True(Until(() => X(hero) > 500f, 1f));
+            Hold(KeyCode.LeftArrow, false);
+            Assert.InRange(X(hero), 615f, 630f);
+        }
+        finally
+        {
+            Leave();
+        }
+    }
+
+    [Fact]
+    public void ARockFallsOnTheHeroWhoStepsUnderIt()
+    {
+        HeroObject hero = Enter(2, 9);
+        try
+        {
+            // The rock hangs at (-250, 400): the hero stepping under it brings it down on his head; it breaks.
+            NatureObject rock = Nature(13);
+            Hold(KeyCode.LeftArrow, true);
+            Until(() => X(hero) < -200f, 2f);
+            Hold(KeyCode.LeftArrow, false);
+            Assert.True(Until(() => Y(rock) < 390f, 1f));
+            Assert.True(Until(() => Data.GetBlood() == 2, 3f));
+            Assert.Equal("×2", Blood());
+            Assert.True(Y(rock) > 10000f);
+        }
+        finally
+        {
+            Leave();
+        }
+    }
+
+    [Fact]
+    public void SteppingOnAPlateOpensItsDoor()
+    {
+        HeroObject hero = Enter(2, 9);
+        try
+        {
+            // The plate at x -100 is wired to door 1 (x 470, at the gap's far edge).
+            NatureObject plate = Nature(15), door = Nature(16);
+            Animator doorAnimator = door.Obj.transform.Find("Model").GetComponent<Animator>();
+            Assert.False(doorAnimator.GetBool("Open"));
+            Hold(KeyCode.LeftArrow, true);
+            Until(() => X(hero) < -60f, 1f);
+            Hold(KeyCode.LeftArrow, false);
+            Assert.True(plate.Obj.transform.Find("Model").GetComponent<Animator>().GetBool("Open"));
+            Assert.False(doorAnimator.GetBool("Open"));
+            EngineHost.Run(0.5f);
+            Assert.True(doorAnimator.GetBool("Open"));
+        }
+        finally
+        {
+            Leave();
+        }
+    }
+
+    [Fact]
+    public void TheLauncherBehindTheCrateShootsTheHeroOverTheGap()
+    {
+        HeroObject hero = Enter(2, 7);
+        try
+        {
+            Hold(KeyCode.RightArrow, true);
+            EngineHost.Run(0.6f);
+            Hold(KeyCode.RightArrow, false);
+            TestGame.Key(KeyCode.F);
+            EngineHost.Run(1f);
+            // Walking into the launcher (x 250) hides him in it; half a second later it shoots him up and right, over
+            // the gap (x 300 to 450), onto the ground beyond.
+            Hold(KeyCode.RightArrow, true);
+            Assert.True(Until(() => !hero.Obj.activeSelf, 3f));
+            Hold(KeyCode.RightArrow, false);
+            Assert.True(Until(() => hero.Obj.activeSelf, 1f));
+            Assert.Equal(100f, Y(hero), 0);
+            Assert.True(Until(() => Y(hero) > 150f, 1f));
+            Assert.True(Until(() => hero.Controller.State.IsGrounded && X(hero) > 450f, 3f), X(hero) + "," + Y(hero));
+            Assert.Equal(0f, Y(hero), 1);
+            Assert.Equal(3, Data.GetBlood());
+        }
+        finally
+        {
+            Leave();
+        }
+    }
+
+    [Fact]
+    public void APlatformMovesAlongItsPathAndStopsAtItsEnd()
+    {
+        Enter(2, 8);
+        try
+        {
+            // Path 1 of level 2-3 (PathConfig): from (600, 300) right to (900, 300), then up to (900, 500).
+            NatureObject platform = Nature(14);
+            Assert.True(X(platform) > 600f && X(platform) < 900f);
+            Assert.Equal(300f, Y(platform), 0);
+            Assert.True(Until(() => Y(platform) > 400f, 4f));
+            Assert.Equal(900f, X(platform), 0);
+            EngineHost.Run(3f);
+            Assert.InRange(Y(platform), 495f, 505f);
+            float y = Y(platform);
+            EngineHost.Run(0.5f);
+            Assert.Equal(y, Y(platform));
         }
         finally
         {
@@ -155,6 +285,41 @@ public class LevelObjectTests
                 highest = Mathf.Max(highest, Y(hero));
             }
             Assert.True(highest > 350f, "highest " + highest);
+        }
+        finally
+        {
+            Leave();
+        }
+    }
+
+    [Fact]
+    public void ShootingTheRisingBalloonsWinsTheMiniGameAndTakesTheBarrierAway()
+    {
+        TestGame.Boot();
+        // The team as the hero screen saves it: the ranged hero in the second slot.
+        ISingleton<UserInfoMgr>.Instance().SetUsingHeroArray(new[] { 1001, 1002, 1003 });
+        ISingleton<GameControl>.Instance().LoadLevel(2, 6);
+        EngineHost.Run(2f);
+        try
+        {
+            // The hero stands in the game's start trigger: balloons rise in groups of three at x 250 to 280. Puss in
+            // Boots shoots at them; two hits in a group win and the barrier at x 300 goes.
+            TestGame.Key(KeyCode.Q);
+            HeroObject puss = Data.Hero;
+            Assert.Equal(1002, puss.Model.Id);
+            GameObject barrier = GameScene.FindActive("Nature_BalloonGame(Clone)/Barrier");
+            Assert.NotNull(barrier);
+            bool balloons = false;
+            for (int i = 0; i < 30 * 30 && barrier.activeSelf; i++)
+            {
+                balloons |= GameObject.Find("Balloon(Clone)") != null;
+                if (i % 15 == 0 && puss.Player.BehaviorState.CanAttack)
+                    TestGame.Key(KeyCode.F);
+                else
+                    EngineHost.Frame();
+            }
+            Assert.True(balloons);
+            Assert.False(barrier.activeSelf);
         }
         finally
         {
@@ -280,6 +445,10 @@ public class LevelObjectTests
         {
             EnemyObject bear = ISingleton<GameObjectManager>.Instance().FindEnemyObjectById(1);
             WalkIntoTheArena(hero, bear);
+            // The camera leaves the hero for the arena (x 1000, as far as the level's right limit lets it).
+            Transform camera = Camera.main.transform;
+            EngineHost.Run(1f);
+            Assert.InRange(camera.position.x, 900f, 1000f);
 
             // It throws a bone at the hero, dashes at him, is knocked back and stays dizzy (its guide effect on): the
             // hero walks up and strikes; two strikes beat it (the HUD's boss bar shows the life left after the first).
@@ -305,6 +474,8 @@ public class LevelObjectTests
             Assert.False(bear.Obj.activeSelf);
             Assert.Equal(1000, Data.GetScore());
             Assert.Equal(0, BossBloodShown());
+            EngineHost.Run(1f);
+            Assert.InRange(camera.position.x - X(hero), -50f, 50f);
 
             // Its death lets the victory point in; passing it wins the level.
             Hold(KeyCode.RightArrow, true);
@@ -359,6 +530,46 @@ public class LevelObjectTests
             Assert.True(StrikeWhenOpen(hero, shooter, () => shooter.CurrentFSMState == GALNELOR.FSMStateSet.Defence));
             Assert.False(shooter.IsDead);
             Assert.Equal(2, BossBloodShown());
+        }
+        finally
+        {
+            Leave();
+        }
+    }
+
+    [Fact]
+    public void TheWitchFliesInAttacksWithInkAndHerWandAndFallsWhenTheHeroBreaksHerCrystals()
+    {
+        HeroObject hero = Enter(7, 202);
+        try
+        {
+            EnemyObject witch = ISingleton<GameObjectManager>.Instance().FindEnemyObjectById(10);
+            Hold(KeyCode.RightArrow, true);
+            Until(() => X(hero) > 250f, 2f);
+            Assert.False(witch.Obj.activeSelf);
+            Hold(KeyCode.RightArrow, false);
+            WalkIntoTheArena(hero, witch);
+
+            // Born at her place (900, 200), she flies to the middle of the view, lets ink drip down and comes at the
+            // hero with her wand: he loses lives while he stands there.
+            Vector3 born = witch.Obj.transform.position;
+            Assert.True(Until(() => GameObject.Find("WitchDrip(Clone)") != null, 6f));
+            Assert.NotEqual(born, witch.Obj.transform.position);
+            Assert.True(Until(() => Data.GetBlood() < 3, 10f));
+            Assert.False(witch.IsDead);
+
+            // Each crystal in the arena (x 700 to 1500, 200 apart) the hero touches breaks and wounds her: three lives,
+            // and at the last one the two crystals more must break first. Walking through all five beats her.
+            Hold(KeyCode.RightArrow, true);
+            Assert.True(Until(() => X(hero) > 1520f, 8f));
+            Hold(KeyCode.RightArrow, false);
+            Assert.True(Until(() => witch.IsDead, 3f));
+            Assert.True(Until(() => !witch.Obj.activeSelf, 3f));
+            Assert.Equal(1000, Data.GetScore());
+            Assert.True(Data.GetBlood() > 0);
+            // Her death lets the victory point (x 1400) in, which the hero has passed: the level is won.
+            Assert.True(Until(() => GameScene.FindActive("ResultPanel(Clone)") != null, 3f));
+            Assert.True(ISingleton<ResultPanelMgr>.Instance().Win);
         }
         finally
         {
