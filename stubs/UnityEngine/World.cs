@@ -176,7 +176,7 @@ namespace UnityEngine
 				DestroyTree(child.m_GameObject);
 			go.m_Transform.m_Children.Clear();
 			go.m_Destroyed = true;
-			s_Objects.Remove(go);
+			s_Objects.RemoveAll(o => ReferenceEquals(o, go));
 		}
 
 		static void DestroyComponent(Component c)
@@ -195,7 +195,7 @@ namespace UnityEngine
 				Invokes.Cancel((MonoBehaviour)c, null);
 			}
 			c.m_Destroyed = true;
-			s_Components.Remove(c);
+			s_Components.RemoveAll(o => ReferenceEquals(o, c));
 		}
 
 		// Clears the scene: every live object is destroyed (with OnDisable/OnDestroy); prefab templates are left to
@@ -207,8 +207,8 @@ namespace UnityEngine
 				foreach (GameObject go in s_Objects.ToArray())
 					if (!go.m_Destroyed && go.m_Transform.m_Parent == null && !go.IsPrefab)
 						DestroyNow(go);
-			s_Objects.RemoveAll(go => go.IsPrefab);
-			s_Components.RemoveAll(c => c.m_GameObject.IsPrefab);
+			s_Objects.RemoveAll(go => go.m_Destroyed || go.IsPrefab);
+			s_Components.RemoveAll(c => c.m_Destroyed || c.m_GameObject.IsPrefab);
 			s_PendingStart.Clear();
 			s_PendingDestroy.Clear();
 		}

@@ -1,7 +1,11 @@
-// The objects placed in a level from SceneConfig, met as a player meets them: enemies (level 2-4), goods and the end
-// point (1-5), nature objects (2-1 spring and stone, 2-2 crates and bomb, 2-3 rope, tree, trap and falling platform) and the bosses (B-1 bear, B-2 witch, B-3 susliks). Each level is entered as the level list does
-// (GameControl.LoadLevel) and played with the keys (arrows, Space jump, F attack). The layouts are those of
-// Prefabs/Level/Level<n>: the spawn point at x 0 on ground whose top is y 0, a gap from x 300 to 450.
+// The objects placed in a level from SceneConfig's lists, met as a player meets them. Each level is entered as the level
+// list does (GameControl.LoadLevel) and played with the keys (arrows, Space jump, F attack, Q change hero).
+//   1-5: goods (diamond, star, key, save point, end point to the chest and the win), album and key pieces, a conveyor
+//        belt and a teleporter; 2-1: a stone to push, a spring, the balloon mini-game; 2-2: crates, a bomb, a launcher;
+//   2-3: a rope, a tree, a trap, a falling platform, a platform on a path (PathConfig); 2-4: the enemies, a falling rock,
+//        a plate and its door; B-1 the bear, B-2 the witch and her crystals, B-3 the susliks (boss arena prefab Level201).
+// The layouts are those of Prefabs/Level/Level<n>: the spawn point at x 0 on ground whose top is y 0, a gap from x 300
+// to 450, the second spawn point (the boss lock in the arenas) at x 600 or 700.
 using UnityEngine;
 using Xunit;
 

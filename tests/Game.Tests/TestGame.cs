@@ -19,6 +19,8 @@ public static class TestGame
 	// A new run of the program: what one process start gives, the static singletons and listeners included.
 	public static void ResetStatics()
 	{
+		// The last run's objects go first: their OnDestroy still reaches the old singletons.
+		EngineHost.Init(GameScene.FindAssets(), NewSaveFolder());
 		foreach (Type t in typeof(GameMain).Assembly.GetTypes())
 		{
 			if (t.IsGenericTypeDefinition || t.IsAbstract || t.GetConstructor(Type.EmptyTypes) == null)
