@@ -1,5 +1,6 @@
-// A level's scripted events and its seesaw, met as a player meets them (level 1-3: the spawn point at x 0 on ground
-// whose top is y 0, a gap from x 300 to 450): a trigger the hero walks into makes its executor take a wall away.
+// A level's scripted events and its seesaw, met as a player meets them (level 3-1, laid out as 1-1: the spawn point at x 0 on ground
+// whose top is y 0, a gap from x 300 to 450): a trigger the hero walks into makes its executor take a wall away; a
+// box tips a seesaw and the hero jumping onto its raised side levels it.
 using UnityEngine;
 using Xunit;
 
@@ -30,7 +31,7 @@ public class LevelEventTests
     [Fact]
     public void WalkingIntoATriggerTakesTheWallAheadAway()
     {
-        HeroObject hero = Enter(1, 3);
+        HeroObject hero = Enter(3, 11);
         try
         {
             // The trigger at x 100 (an EventReceiver, once) sends Hide to its EventExecutor, whose target is the wall
@@ -38,9 +39,42 @@ public class LevelEventTests
             GameObject wall = GameScene.FindActive("Nature_EventGate(Clone)/Wall");
             Assert.NotNull(wall);
             Input.SetKey(KeyCode.RightArrow, true);
-            Assert.True(Until(() => !wall.activeSelf, 2f), "DBG " + hero.Obj.transform.position + " " + wall.transform.position + " " + wall.transform.parent.GetComponent<Collider2D>().enabled + " " + wall.transform.parent.GetComponent<Collider2D>().bounds);
+            Assert.True(Until(() => !wall.activeSelf, 2f));
             Assert.InRange(hero.Obj.transform.position.x, 40f, 130f);
             Assert.True(Until(() => hero.Obj.transform.position.x > 260f, 2f), "hero at " + hero.Obj.transform.position.x);
+        }
+        finally
+        {
+            Leave();
+        }
+    }
+
+    [Fact]
+    public void ABoxTipsTheSeesawAndTheHeroOnTheRaisedSideLevelsIt()
+    {
+        HeroObject hero = Enter(3, 11);
+        try
+        {
+            // The seesaw's platforms (x -330 and -170) hang with their tops at y 40; the box on the left one weighs it
+            // down to the ground (y 0) and the right one rises to y 80.
+            Transform left = GameScene.FindActive("Nature_Seesaw(Clone)/Left").transform;
+            Transform right = GameScene.FindActive("Nature_Seesaw(Clone)/Right").transform;
+            Transform box = GameScene.FindActive("Nature_Seesaw(Clone)/Box").transform;
+            Assert.InRange(left.position.y, -3f, 1f);
+            Assert.InRange(right.position.y, 79f, 83f);
+            Assert.InRange(box.position.y - left.position.y, 19f, 21f);
+
+            // The hero walks left, jumps onto the raised platform: as heavy as the box, he brings both back level.
+            Input.SetKey(KeyCode.LeftArrow, true);
+            Until(() => hero.Obj.transform.position.x < -90f, 1f);
+            TestGame.Key(KeyCode.Space);
+            Until(() => hero.Obj.transform.position.x < -160f, 1f);
+            Input.SetKey(KeyCode.LeftArrow, false);
+            Assert.True(Until(() => hero.Controller.State.IsGrounded, 2f));
+            Assert.True(hero.Obj.transform.position.y > 45f, "hero at " + hero.Obj.transform.position);
+            Assert.True(Until(() => left.position.y == 40f && right.position.y == 40f, 3f), left.position.y + " " + right.position.y);
+            Assert.InRange(hero.Obj.transform.position.y, 39f, 41f);
+            Assert.InRange(box.position.y, 59f, 61f);
         }
         finally
         {
