@@ -46,6 +46,7 @@ public class SusliksManager : MonoSingleton<SusliksManager>
                 Messenger.Broadcast<EnemyBossTrigger, int>(SystemEventType.EN_ON_BOSS_TRIGGER, EnemyBossTrigger.Dead, objects.Count - index);
                 ISingleton<GameDataManager>.Instance().AddScore(obj.Model.Score);
                 Messenger.Broadcast(SystemEventType.EN_ON_BOSS_RELEASE);
+                Messenger.Broadcast(SystemEventType.EN_ON_BOSS_DEATH);
             }
         });
     }
