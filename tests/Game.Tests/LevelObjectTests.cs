@@ -542,6 +542,45 @@ public class LevelObjectTests
     }
 
     [Fact]
+    public void WithTheWholeTeamAllThreeSusliksFallAndTheVictoryPointWinsTheLevel()
+    {
+        TestGame.Boot();
+        // The team as the hero screen saves it: melee, ranged and spell hero; Q changes to the next one.
+        ISingleton<UserInfoMgr>.Instance().SetUsingHeroArray(new[] { 1001, 1002, 1003 });
+        ISingleton<GameControl>.Instance().LoadLevel(7, 203);
+        EngineHost.Run(2f);
+        try
+        {
+            SusliksObject[] susliks = new SusliksObject[3];
+            for (int i = 0; i < 3; i++)
+                susliks[i] = (SusliksObject)ISingleton<GameObjectManager>.Instance().FindEnemyObjectById(7 + i);
+            WalkIntoTheArena(Data.Hero, susliks[0]);
+
+            // Pinocchio beats the warrior, Puss in Boots the shooter, the spell hero the mage (each parries the others).
+            for (int i = 0; i < 3; i++)
+            {
+                if (i > 0)
+                    Assert.True(Until(() => { TestGame.Key(KeyCode.Q); return Data.Hero.Model.Id == 1001 + i; }, 5f));
+                SusliksObject gopher = susliks[i];
+                Assert.True(StrikeWhenOpen(Data.Hero, gopher, () => gopher.IsDead));
+                Assert.Equal(2 - i, BossBloodShown());
+            }
+            Assert.True(Until(() => !susliks[2].Obj.activeSelf, 2f));
+            Assert.Equal(1000, Data.GetScore());
+
+            // The last one's death lets the victory point in; passing it wins the level.
+            Assert.True(Until(() => GameObject.Find("VictoryPoint") != null, 3f));
+            Hold(KeyCode.RightArrow, true);
+            Assert.True(Until(() => GameScene.FindActive("ResultPanel(Clone)") != null, 8f));
+            Assert.True(ISingleton<ResultPanelMgr>.Instance().Win);
+        }
+        finally
+        {
+            Leave();
+        }
+    }
+
+    [Fact]
     public void TheWitchFliesInAttacksWithInkAndHerWandAndFallsWhenTheHeroBreaksHerCrystals()
     {
         HeroObject hero = Enter(7, 202);
