@@ -560,7 +560,7 @@ public class LevelObjectTests
             for (int i = 0; i < 3; i++)
             {
                 if (i > 0)
-                    Assert.True(Until(() => { TestGame.Key(KeyCode.Q); return Data.Hero.Model.Id == 1001 + i; }, 5f));
+                    Assert.True(Until(() => { TestGame.Key(KeyCode.Q); return Data.Hero.Model.Id == 1001 + i; }, 5f), "hero " + Data.Hero.Model.Id + " tag " + Data.Hero.Obj.tag + " hit " + Data.Hero.Player.BehaviorState.IsCanHit + " g " + Data.Hero.Controller.State.IsGrounded + " att " + Data.Hero.Player.BehaviorState.Attacking + " en " + ISingleton<SystemBattleDataManager>.Instance().EnableChangeBtn + " n " + ISingleton<SystemBattleDataManager>.Instance().HeroList.Count + " blood " + Data.GetBlood());
                 SusliksObject gopher = susliks[i];
                 Assert.True(StrikeWhenOpen(Data.Hero, gopher, () => gopher.IsDead));
                 Assert.Equal(2 - i, BossBloodShown());

@@ -1,5 +1,5 @@
 // The title screen and the main-menu bar as a player uses them: opening the book, the music and sound toggles, the
-// settings, about and gold-finger windows, the bar's numbers and red dots, going back to the title, and quitting.
+// settings, about and gold-finger windows, the bar's numbers and red dots, and going back to the title (quitting with Escape is in GuideTests).
 using UnityEngine;
 using Xunit;
 
@@ -147,14 +147,5 @@ public class MainScreenTests
 
 		Assert.Contains("goAchievementRedPoint sprite=common_red_point", TestGame.Screen());
 		Assert.Equal("[false,true,false]", PlayerPrefs.GetString("NewTipsState"));
-	}
-
-	[Fact]
-	public void EscapeQuitsThroughTheChannelExit()
-	{
-		TestGame.Boot();
-
-		TestGame.Key(KeyCode.Escape);
-		Assert.True(EngineHost.QuitRequested);
 	}
 }
