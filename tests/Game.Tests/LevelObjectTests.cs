@@ -547,6 +547,8 @@ public class LevelObjectTests
         TestGame.Boot();
         // The team as the hero screen saves it: melee, ranged and spell hero; Q changes to the next one.
         ISingleton<UserInfoMgr>.Instance().SetUsingHeroArray(new[] { 1001, 1002, 1003 });
+        // The mage's holes and falling bolts are random; a fixed seed keeps the fight the same from run to run.
+        Random.seed = 1;
         ISingleton<GameControl>.Instance().LoadLevel(7, 203);
         EngineHost.Run(2f);
         try
@@ -560,7 +562,11 @@ public class LevelObjectTests
             for (int i = 0; i < 3; i++)
             {
                 if (i > 0)
-                    Assert.True(Until(() => { TestGame.Key(KeyCode.Q); return Data.Hero.Model.Id == 1001 + i; }, 5f), "hero " + Data.Hero.Model.Id + " tag " + Data.Hero.Obj.tag + " hit " + Data.Hero.Player.BehaviorState.IsCanHit + " g " + Data.Hero.Controller.State.IsGrounded + " att " + Data.Hero.Player.BehaviorState.Attacking + " en " + ISingleton<SystemBattleDataManager>.Instance().EnableChangeBtn + " n " + ISingleton<SystemBattleDataManager>.Instance().HeroList.Count + " blood " + Data.GetBlood());
+                {
+                    Until(() => Data.Hero.Controller.State.IsGrounded && !Data.Hero.Player.BehaviorState.Attacking, 2f);
+                    TestGame.Key(KeyCode.Q);
+                    Assert.Equal(1001 + i, Data.Hero.Model.Id);
+                }
                 SusliksObject gopher = susliks[i];
                 Assert.True(StrikeWhenOpen(Data.Hero, gopher, () => gopher.IsDead));
                 Assert.Equal(2 - i, BossBloodShown());
