@@ -566,10 +566,17 @@ public class CharacterBehavior : MonoBehaviour
 
         BehaviorState.Initialize();
         Permissions.ResetInitBehavior();
+        AnimationSpeed = 1f;
+        StandStill();
+    }
+
+    /// <summary>
+    /// 停下、恢复物理参数并站立
+    /// </summary>
+    void StandStill()
+    {
         _normalizedHorizontalSpeed = 0f;
         _movementSpeed = -1f;
-        AnimationSpeed = 1f;
-
         if (Controller != null)
         {
             Controller.ResetObjSpeed();
@@ -585,17 +592,7 @@ public class CharacterBehavior : MonoBehaviour
     /// </summary>
     public void OnChangeHero()
     {
-        _normalizedHorizontalSpeed = 0f;
-        _movementSpeed = -1f;
-        if (Controller != null)
-        {
-            Controller.ResetObjSpeed();
-            Controller.OtherSpeed = Vector2.zero;
-            Controller.ResetParameters();
-            Controller.CollisionsOn();
-        }
-        PlayIdle();
-
+        StandStill();
         Messenger.Broadcast(SystemEventType.EN_HERO_CHANGE);
     }
 

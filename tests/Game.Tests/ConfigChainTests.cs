@@ -8,14 +8,6 @@ using Xunit;
 
 public class ConfigChainTests
 {
-    static string FindAssets()
-    {
-        DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (dir != null && !File.Exists(Path.Combine(dir.FullName, "Game.csproj")))
-            dir = dir.Parent;
-        return Path.Combine(dir.FullName, "Assets");
-    }
-
     [Fact]
     public void RepeatedIdInAlbumTableStopsTheChainAtThatTable()
     {
@@ -23,7 +15,7 @@ public class ConfigChainTests
         string assets = Path.Combine(Path.GetTempPath(), "config-chain-" + Guid.NewGuid().ToString("N"));
         string data = Path.Combine(assets, "Resources", "Data");
         Directory.CreateDirectory(data);
-        foreach (string file in Directory.GetFiles(Path.Combine(FindAssets(), "Resources", "Data")))
+        foreach (string file in Directory.GetFiles(Path.Combine(GameScene.FindAssets(), "Resources", "Data")))
             File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
         File.AppendAllText(Path.Combine(data, "AlbumConfig.txt"), "1,9\n");
         string save = Path.Combine(assets, "save");

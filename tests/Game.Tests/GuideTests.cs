@@ -10,18 +10,10 @@ public class GuideTests
         get { return ISingleton<UserInfoMgr>.Instance(); }
     }
 
-    static void OpenMenu()
-    {
-        TestGame.Boot();
-        TestGame.Click("LoginRewardPanel(Clone)/btnClose");
-        TestGame.Click("btnStart");
-        TestGame.Wait(3f);
-    }
-
     // Level 1 entered from its node on the level map.
     static Vector3 EnterLevelOne()
     {
-        OpenMenu();
+        TestGame.OpenMenu();
         TestGame.Click("Level1");
         TestGame.Wait(4f);
         Assert.Contains("window prefab_ui_battle_panel(Clone)", TestGame.Screen());

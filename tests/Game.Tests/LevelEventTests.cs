@@ -6,32 +6,11 @@ using Xunit;
 
 public class LevelEventTests
 {
-    static HeroObject Enter(int chapter, int level)
-    {
-        TestGame.Boot();
-        ISingleton<GameControl>.Instance().LoadLevel(chapter, level);
-        EngineHost.Run(2f);
-        return ISingleton<GameDataManager>.Instance().Hero;
-    }
-
-    static void Leave()
-    {
-        Input.SetKey(KeyCode.LeftArrow, false);
-        Input.SetKey(KeyCode.RightArrow, false);
-        ISingleton<GameControl>.Instance().EndGame();
-    }
-
-    static bool Until(System.Func<bool> done, float seconds)
-    {
-        for (int i = 0; i < seconds * 30 && !done(); i++)
-            EngineHost.Frame();
-        return done();
-    }
 
     [Fact]
     public void WalkingIntoATriggerTakesTheWallAheadAway()
     {
-        HeroObject hero = Enter(3, 11);
+        HeroObject hero = TestGame.EnterLevel(3, 11);
         try
         {
             // The trigger at x 100 (an EventReceiver, once) sends Hide to its EventExecutor, whose target is the wall
@@ -39,20 +18,20 @@ public class LevelEventTests
             GameObject wall = GameScene.FindActive("Nature_EventGate(Clone)/Wall");
             Assert.NotNull(wall);
             Input.SetKey(KeyCode.RightArrow, true);
-            Assert.True(Until(() => !wall.activeSelf, 2f));
+            Assert.True(TestGame.Until(() => !wall.activeSelf, 2f));
             Assert.InRange(hero.Obj.transform.position.x, 40f, 130f);
-            Assert.True(Until(() => hero.Obj.transform.position.x > 260f, 2f), "hero at " + hero.Obj.transform.position.x);
+            Assert.True(TestGame.Until(() => hero.Obj.transform.position.x > 260f, 2f), "hero at " + hero.Obj.transform.position.x);
         }
         finally
         {
-            Leave();
+            TestGame.LeaveLevel();
         }
     }
 
     [Fact]
     public void ABoxTipsTheSeesawAndTheHeroOnTheRaisedSideLevelsIt()
     {
-        HeroObject hero = Enter(3, 11);
+        HeroObject hero = TestGame.EnterLevel(3, 11);
         try
         {
             // The seesaw's platforms (x -330 and -170) hang with their tops at y 40; the box on the left one weighs it
@@ -66,19 +45,19 @@ public class LevelEventTests
 
             // The hero walks left, jumps onto the raised platform: as heavy as the box, he brings both back level.
             Input.SetKey(KeyCode.LeftArrow, true);
-            Until(() => hero.Obj.transform.position.x < -90f, 1f);
+            TestGame.Until(() => hero.Obj.transform.position.x < -90f, 1f);
             TestGame.Key(KeyCode.Space);
-            Until(() => hero.Obj.transform.position.x < -160f, 1f);
+            TestGame.Until(() => hero.Obj.transform.position.x < -160f, 1f);
             Input.SetKey(KeyCode.LeftArrow, false);
-            Assert.True(Until(() => hero.Controller.State.IsGrounded, 2f));
+            Assert.True(TestGame.Until(() => hero.Controller.State.IsGrounded, 2f));
             Assert.True(hero.Obj.transform.position.y > 45f, "hero at " + hero.Obj.transform.position);
-            Assert.True(Until(() => left.position.y == 40f && right.position.y == 40f, 3f), left.position.y + " " + right.position.y);
+            Assert.True(TestGame.Until(() => left.position.y == 40f && right.position.y == 40f, 3f), left.position.y + " " + right.position.y);
             Assert.InRange(hero.Obj.transform.position.y, 39f, 41f);
             Assert.InRange(box.position.y, 59f, 61f);
         }
         finally
         {
-            Leave();
+            TestGame.LeaveLevel();
         }
     }
 }

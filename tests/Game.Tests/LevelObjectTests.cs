@@ -11,21 +11,6 @@ using Xunit;
 
 public class LevelObjectTests
 {
-    static HeroObject Enter(int chapter, int level)
-    {
-        TestGame.Boot();
-        ISingleton<GameControl>.Instance().LoadLevel(chapter, level);
-        EngineHost.Run(2f);
-        return ISingleton<GameDataManager>.Instance().Hero;
-    }
-
-    static void Leave()
-    {
-        Input.SetKey(KeyCode.LeftArrow, false);
-        Input.SetKey(KeyCode.RightArrow, false);
-        ISingleton<GameControl>.Instance().EndGame();
-    }
-
     static void Hold(KeyCode key, bool held)
     {
         Input.SetKey(key, held);
@@ -59,52 +44,45 @@ public class LevelObjectTests
         return null;
     }
 
-    // Runs frames until the condition holds (at most the given seconds); true if it did.
-    static bool Until(System.Func<bool> done, float seconds)
-    {
-        for (int i = 0; i < seconds * 30 && !done(); i++)
-            EngineHost.Frame();
-        return done();
-    }
 
     [Fact]
     public void EnemiesPatrolShootHurtTheHeroAndDieForScore()
     {
-        HeroObject hero = Enter(2, 9);
+        HeroObject hero = TestGame.EnterLevel(2, 9);
         try
         {
             EnemyObject mushroom = ISingleton<GameObjectManager>.Instance().FindEnemyObjectById(2);
             // It walks off to the right, turns at the gap's edge and comes back at the hero.
             // It walks off to the right and turns at the gap's edge (x 300), then comes back at the hero.
-            Assert.True(Until(() => mushroom.Obj.transform.localScale.x < 0f, 3f));
+            Assert.True(TestGame.Until(() => mushroom.Obj.transform.localScale.x < 0f, 3f));
             Assert.InRange(X(mushroom), 240f, 300f);
-            Assert.True(Until(() => mushroom.Obj.transform.localScale.x < 0f && X(mushroom) - X(hero) < 110f, 6f));
+            Assert.True(TestGame.Until(() => mushroom.Obj.transform.localScale.x < 0f && X(mushroom) - X(hero) < 110f, 6f));
             Assert.True(X(mushroom) < 300f);
             TestGame.Key(KeyCode.F);
-            Assert.True(Until(() => mushroom.IsDead, 1f));
+            Assert.True(TestGame.Until(() => mushroom.IsDead, 1f));
             Assert.Equal(100, Data.GetScore());
             Assert.Equal("×3", Blood());
-            Assert.True(Until(() => !mushroom.Obj.activeSelf, 3f));
+            Assert.True(TestGame.Until(() => !mushroom.Obj.activeSelf, 3f));
 
             // The shooter on the far side fires when it turns; its bullet flies back to the hero and costs a life.
-            Assert.True(Until(() => GameObject.Find("Bullet(Clone)") != null, 6f));
-            Assert.True(Until(() => Data.GetBlood() == 2, 6f));
+            Assert.True(TestGame.Until(() => GameObject.Find("Bullet(Clone)") != null, 6f));
+            Assert.True(TestGame.Until(() => Data.GetBlood() == 2, 6f));
             Assert.Equal("×2", Blood());
         }
         finally
         {
-            Leave();
+            TestGame.LeaveLevel();
         }
     }
 
     [Fact]
     public void WalkingPicksUpTheGoodsAndCollectiblesAndTheEndPointOpensTheChestToTheWin()
     {
-        HeroObject hero = Enter(1, 5);
+        HeroObject hero = TestGame.EnterLevel(1, 5);
         try
         {
             Hold(KeyCode.RightArrow, true);
-            Until(() => X(hero) > 235f, 2f);
+            TestGame.Until(() => X(hero) > 235f, 2f);
             Hold(KeyCode.RightArrow, false);
             // The diamond rises and spins before it counts; the star counts at once.
             EngineHost.Run(0.3f);
@@ -112,11 +90,11 @@ public class LevelObjectTests
             foreach (string name in new[] { "Goods_Star(Clone)/Main", "Goods_Key(Clone)", "Goods_CheckPoint(Clone)", "Goods_EndPoint(Clone)", "Nature_KeyPiece(Clone)" })
                 Assert.Null(GameScene.FindActive(name));
             Assert.NotNull(GameScene.FindActive("Goods_Star(Clone)/Pick"));
-            Assert.True(Until(() => Data.GetScore() == 110, 2f));
+            Assert.True(TestGame.Until(() => Data.GetScore() == 110, 2f));
             Assert.Null(GameScene.FindActive("Goods_Diamond(Clone)"));
 
             // The end point dropped the level's chest; it opens and the win screen follows.
-            Assert.True(Until(() => GameScene.FindActive("ResultPanel(Clone)") != null, 4f));
+            Assert.True(TestGame.Until(() => GameScene.FindActive("ResultPanel(Clone)") != null, 4f));
             Assert.True(GameScene.FindActive("Chest/Chest1").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Open2"));
             Assert.True(ISingleton<ResultPanelMgr>.Instance().Win);
             Assert.True(ISingleton<UserInfoMgr>.Instance().GetLevelPassed(5));
@@ -126,67 +104,67 @@ public class LevelObjectTests
         }
         finally
         {
-            Leave();
+            TestGame.LeaveLevel();
         }
     }
 
     [Fact]
     public void AConveyorCarriesTheHeroAlongAndATeleporterSendsHimAcrossTheLevel()
     {
-        HeroObject hero = Enter(1, 5);
+        HeroObject hero = TestGame.EnterLevel(1, 5);
         try
         {
             // A jump onto the belt (x -300 to -100, top at y 20), then hands off: it carries him left and off its end.
             Hold(KeyCode.LeftArrow, true);
-            Until(() => X(hero) < -30f, 1f);
+            TestGame.Until(() => X(hero) < -30f, 1f);
             TestGame.Key(KeyCode.Space);
-            Until(() => X(hero) < -150f, 1f);
+            TestGame.Until(() => X(hero) < -150f, 1f);
             Hold(KeyCode.LeftArrow, false);
-            Assert.True(Until(() => hero.Controller.State.IsGrounded, 2f));
+            Assert.True(TestGame.Until(() => hero.Controller.State.IsGrounded, 2f));
             Assert.Equal(20f, Y(hero), 1);
             float on = X(hero);
             EngineHost.Run(0.5f);
             Assert.InRange(X(hero), on - 90f, on - 60f);
-            Assert.True(Until(() => Y(hero) < 1f, 2f));
+            Assert.True(TestGame.Until(() => Y(hero) < 1f, 2f));
 
             // The teleporter at the left end (x -390 to -350) puts him 1000 to the right, past the gap.
             Hold(KeyCode.LeftArrow, true);
-            Assert.True(Until(() => X(hero) > 500f, 1f));
+            Assert.True(TestGame.Until(() => X(hero) > 500f, 1f));
             Hold(KeyCode.LeftArrow, false);
             Assert.InRange(X(hero), 615f, 630f);
         }
         finally
         {
-            Leave();
+            TestGame.LeaveLevel();
         }
     }
 
     [Fact]
     public void ARockFallsOnTheHeroWhoStepsUnderIt()
     {
-        HeroObject hero = Enter(2, 9);
+        HeroObject hero = TestGame.EnterLevel(2, 9);
         try
         {
             // The rock hangs at (-250, 400): the hero stepping under it brings it down on his head; it breaks.
             NatureObject rock = Nature(13);
             Hold(KeyCode.LeftArrow, true);
-            Until(() => X(hero) < -200f, 2f);
+            TestGame.Until(() => X(hero) < -200f, 2f);
             Hold(KeyCode.LeftArrow, false);
-            Assert.True(Until(() => Y(rock) < 390f, 1f));
-            Assert.True(Until(() => Data.GetBlood() == 2, 3f));
+            Assert.True(TestGame.Until(() => Y(rock) < 390f, 1f));
+            Assert.True(TestGame.Until(() => Data.GetBlood() == 2, 3f));
             Assert.Equal("×2", Blood());
             Assert.True(Y(rock) > 10000f);
         }
         finally
         {
-            Leave();
+            TestGame.LeaveLevel();
         }
     }
 
     [Fact]
     public void SteppingOnAPlateOpensItsDoor()
     {
-        HeroObject hero = Enter(2, 9);
+        HeroObject hero = TestGame.EnterLevel(2, 9);
         try
         {
             // The plate at x -100 is wired to door 1 (x 470, at the gap's far edge).
@@ -194,7 +172,7 @@ public class LevelObjectTests
             Animator doorAnimator = door.Obj.transform.Find("Model").GetComponent<Animator>();
             Assert.False(doorAnimator.GetBool("Open"));
             Hold(KeyCode.LeftArrow, true);
-            Until(() => X(hero) < -60f, 1f);
+            TestGame.Until(() => X(hero) < -60f, 1f);
             Hold(KeyCode.LeftArrow, false);
             Assert.True(plate.Obj.transform.Find("Model").GetComponent<Animator>().GetBool("Open"));
             Assert.False(doorAnimator.GetBool("Open"));
@@ -203,14 +181,14 @@ public class LevelObjectTests
         }
         finally
         {
-            Leave();
+            TestGame.LeaveLevel();
         }
     }
 
     [Fact]
     public void TheLauncherBehindTheCrateShootsTheHeroOverTheGap()
     {
-        HeroObject hero = Enter(2, 7);
+        HeroObject hero = TestGame.EnterLevel(2, 7);
         try
         {
             Hold(KeyCode.RightArrow, true);
@@ -221,32 +199,32 @@ public class LevelObjectTests
             // Walking into the launcher (x 250) hides him in it; half a second later it shoots him up and right, over
             // the gap (x 300 to 450), onto the ground beyond.
             Hold(KeyCode.RightArrow, true);
-            Assert.True(Until(() => !hero.Obj.activeSelf, 3f));
+            Assert.True(TestGame.Until(() => !hero.Obj.activeSelf, 3f));
             Hold(KeyCode.RightArrow, false);
-            Assert.True(Until(() => hero.Obj.activeSelf, 1f));
+            Assert.True(TestGame.Until(() => hero.Obj.activeSelf, 1f));
             Assert.Equal(100f, Y(hero), 0);
-            Assert.True(Until(() => Y(hero) > 150f, 1f));
-            Assert.True(Until(() => hero.Controller.State.IsGrounded && X(hero) > 450f, 3f), X(hero) + "," + Y(hero));
+            Assert.True(TestGame.Until(() => Y(hero) > 150f, 1f));
+            Assert.True(TestGame.Until(() => hero.Controller.State.IsGrounded && X(hero) > 450f, 3f), X(hero) + "," + Y(hero));
             Assert.Equal(0f, Y(hero), 1);
             Assert.Equal(3, Data.GetBlood());
         }
         finally
         {
-            Leave();
+            TestGame.LeaveLevel();
         }
     }
 
     [Fact]
     public void APlatformMovesAlongItsPathAndStopsAtItsEnd()
     {
-        Enter(2, 8);
+        TestGame.EnterLevel(2, 8);
         try
         {
             // Path 1 of level 2-3 (PathConfig): from (600, 300) right to (900, 300), then up to (900, 500).
             NatureObject platform = Nature(14);
             Assert.True(X(platform) > 600f && X(platform) < 900f);
             Assert.Equal(300f, Y(platform), 0);
-            Assert.True(Until(() => Y(platform) > 400f, 4f));
+            Assert.True(TestGame.Until(() => Y(platform) > 400f, 4f));
             Assert.Equal(900f, X(platform), 0);
             EngineHost.Run(3f);
             Assert.InRange(Y(platform), 495f, 505f);
@@ -256,14 +234,14 @@ public class LevelObjectTests
         }
         finally
         {
-            Leave();
+            TestGame.LeaveLevel();
         }
     }
 
     [Fact]
     public void ASpringThrowsTheHeroHighAndAStoneIsPushedAlong()
     {
-        HeroObject hero = Enter(2, 6);
+        HeroObject hero = TestGame.EnterLevel(2, 6);
         try
         {
             // Walking left against the stone (x -190 to -110) pushes it.
@@ -276,11 +254,11 @@ public class LevelObjectTests
 
             // A jump onto the spring (x 90 to 210, top at y 40): it is pressed, then throws the hero far above a jump.
             Hold(KeyCode.RightArrow, true);
-            Until(() => X(hero) > 20f, 3f);
+            TestGame.Until(() => X(hero) > 20f, 3f);
             TestGame.Key(KeyCode.Space);
-            Until(() => X(hero) > 150f, 1f);
+            TestGame.Until(() => X(hero) > 150f, 1f);
             Hold(KeyCode.RightArrow, false);
-            Assert.True(Until(() => hero.Controller.State.IsGrounded, 2f));
+            Assert.True(TestGame.Until(() => hero.Controller.State.IsGrounded, 2f));
             Assert.Equal(40f, Y(hero), 1);
             float highest = 0f;
             for (int i = 0; i < 60; i++)
@@ -292,7 +270,7 @@ public class LevelObjectTests
         }
         finally
         {
-            Leave();
+            TestGame.LeaveLevel();
         }
     }
 
@@ -327,14 +305,14 @@ public class LevelObjectTests
         }
         finally
         {
-            Leave();
+            TestGame.LeaveLevel();
         }
     }
 
     [Fact]
     public void TheAttackBreaksACrateAndSetsOffABombWhoseBlastBreaksTheNextCrate()
     {
-        HeroObject hero = Enter(2, 7);
+        HeroObject hero = TestGame.EnterLevel(2, 7);
         try
         {
             NatureObject crate = Nature(2, 0), bomb = Nature(3), farCrate = Nature(2, 1);
@@ -344,7 +322,7 @@ public class LevelObjectTests
             Hold(KeyCode.RightArrow, false);
             Assert.InRange(X(hero), 70f, 81f);
             TestGame.Key(KeyCode.F);
-            Assert.True(Until(() => !crate.Obj.activeSelf, 1f));
+            Assert.True(TestGame.Until(() => !crate.Obj.activeSelf, 1f));
 
             // Turned to the bomb (x -120 to -40), a strike lights its fuse: it blows up and its blast breaks the crate
             // behind it.
@@ -354,26 +332,26 @@ public class LevelObjectTests
             TestGame.Key(KeyCode.F);
             EngineHost.Run(1f);
             Assert.True(bomb.Obj.activeSelf);
-            Assert.True(Until(() => !bomb.Obj.activeSelf, 3f));
+            Assert.True(TestGame.Until(() => !bomb.Obj.activeSelf, 3f));
             Assert.True(farCrate.Obj.activeSelf);
-            Assert.True(Until(() => !farCrate.Obj.activeSelf, 4f));
+            Assert.True(TestGame.Until(() => !farCrate.Obj.activeSelf, 4f));
             Assert.Equal("×3", Blood());
         }
         finally
         {
-            Leave();
+            TestGame.LeaveLevel();
         }
     }
 
     [Fact]
     public void TheHeroSwingsOnARopeFellsATreeIsHurtByATrapAndFallsWithAPlatform()
     {
-        HeroObject hero = Enter(2, 8);
+        HeroObject hero = TestGame.EnterLevel(2, 8);
         try
         {
             // Jumping straight up into the rope's end (bolt at (0,350), 150 long): he hangs on and swings.
             TestGame.Key(KeyCode.Space);
-            Assert.True(Until(() => hero.Player.BehaviorState.IsIgnoreGravity, 1f));
+            Assert.True(TestGame.Until(() => hero.Player.BehaviorState.IsIgnoreGravity, 1f));
             float left = 0f, right = 0f;
             for (int i = 0; i < 90; i++)
             {
@@ -387,14 +365,14 @@ public class LevelObjectTests
             // Jumping again lets go; he lands.
             TestGame.Key(KeyCode.Space);
             Assert.False(hero.Player.BehaviorState.IsIgnoreGravity);
-            Assert.True(Until(() => hero.Controller.State.IsGrounded, 3f));
+            Assert.True(TestGame.Until(() => hero.Controller.State.IsGrounded, 3f));
 
             // A strike fells the tree (x 200) about its foot.
             NatureObject tree = Nature(5);
             Hold(KeyCode.RightArrow, true);
-            Until(() => X(hero) > 110f, 2f);
+            TestGame.Until(() => X(hero) > 110f, 2f);
             Hold(KeyCode.RightArrow, false);
-            Until(() => hero.Controller.State.IsGrounded && Mathf.Abs(hero.Controller.Speed.x) < 1f, 1f);
+            TestGame.Until(() => hero.Controller.State.IsGrounded && Mathf.Abs(hero.Controller.Speed.x) < 1f, 1f);
             TestGame.Key(KeyCode.F);
             EngineHost.Run(1.5f);
             float angle = tree.Obj.transform.eulerAngles.z;
@@ -402,7 +380,7 @@ public class LevelObjectTests
 
             // The trap on the left (x -250 to -150) costs a life.
             Hold(KeyCode.LeftArrow, true);
-            Assert.True(Until(() => Data.GetBlood() == 2, 2f));
+            Assert.True(TestGame.Until(() => Data.GetBlood() == 2, 2f));
             Hold(KeyCode.LeftArrow, false);
             Assert.Equal("×2", Blood());
             EngineHost.Run(2.5f);
@@ -410,15 +388,15 @@ public class LevelObjectTests
             // The platform over the gap (x 275 to 475) falls a second after the hero steps on it.
             NatureObject platform = Nature(7);
             Hold(KeyCode.RightArrow, true);
-            Until(() => X(hero) > 380f, 3f);
+            TestGame.Until(() => X(hero) > 380f, 3f);
             Hold(KeyCode.RightArrow, false);
             Assert.Equal(0f, Y(platform), 1);
-            Assert.True(Until(() => Y(platform) < -50f, 2f));
+            Assert.True(TestGame.Until(() => Y(platform) < -50f, 2f));
             Assert.True(Y(hero) < -20f);
         }
         finally
         {
-            Leave();
+            TestGame.LeaveLevel();
         }
     }
 
@@ -436,7 +414,7 @@ public class LevelObjectTests
     {
         Assert.False(boss.Obj.activeSelf);
         Hold(KeyCode.RightArrow, true);
-        Assert.True(Until(() => boss.Obj.activeSelf, 3f));
+        Assert.True(TestGame.Until(() => boss.Obj.activeSelf, 3f));
         Hold(KeyCode.RightArrow, false);
         Assert.InRange(X(hero), 390f, 420f);
     }
@@ -444,7 +422,7 @@ public class LevelObjectTests
     [Fact]
     public void TheBearBossComesOutInItsArenaThrowsAndDashesAndFallsToStrikesWhileDizzy()
     {
-        HeroObject hero = Enter(7, 201);
+        HeroObject hero = TestGame.EnterLevel(7, 201);
         try
         {
             EnemyObject bear = ISingleton<GameObjectManager>.Instance().FindEnemyObjectById(1);
@@ -483,12 +461,12 @@ public class LevelObjectTests
 
             // Its death lets the victory point in; passing it wins the level.
             Hold(KeyCode.RightArrow, true);
-            Assert.True(Until(() => GameScene.FindActive("ResultPanel(Clone)") != null, 5f));
+            Assert.True(TestGame.Until(() => GameScene.FindActive("ResultPanel(Clone)") != null, 5f));
             Assert.True(ISingleton<ResultPanelMgr>.Instance().Win);
         }
         finally
         {
-            Leave();
+            TestGame.LeaveLevel();
         }
     }
 
@@ -515,7 +493,7 @@ public class LevelObjectTests
     [Fact]
     public void TheSusliksDrillOutAttackAndTheWarriorFallsToTheMeleeHeroOnly()
     {
-        HeroObject hero = Enter(7, 203);
+        HeroObject hero = TestGame.EnterLevel(7, 203);
         try
         {
             SusliksObject warrior = (SusliksObject)ISingleton<GameObjectManager>.Instance().FindEnemyObjectById(7);
@@ -527,17 +505,17 @@ public class LevelObjectTests
             // and strikes; when it is out and open to a hit, Pinocchio (a melee hero) walks up and strikes it.
             Assert.True(StrikeWhenOpen(hero, warrior, () => warrior.IsDead));
             Assert.Equal(2, BossBloodShown());
-            Assert.True(Until(() => !warrior.Obj.activeSelf, 2f));
+            Assert.True(TestGame.Until(() => !warrior.Obj.activeSelf, 2f));
 
             // The shooter goes next: it lobs a can at the hero; it parries a melee strike.
-            Assert.True(Until(() => GameObject.Find("Can(Clone)") != null, 8f));
+            Assert.True(TestGame.Until(() => GameObject.Find("Can(Clone)") != null, 8f));
             Assert.True(StrikeWhenOpen(hero, shooter, () => shooter.CurrentFSMState == GALNELOR.FSMStateSet.Defence));
             Assert.False(shooter.IsDead);
             Assert.Equal(2, BossBloodShown());
         }
         finally
         {
-            Leave();
+            TestGame.LeaveLevel();
         }
     }
 
@@ -563,7 +541,7 @@ public class LevelObjectTests
             {
                 if (i > 0)
                 {
-                    Until(() => Data.Hero.Controller.State.IsGrounded && !Data.Hero.Player.BehaviorState.Attacking, 2f);
+                    TestGame.Until(() => Data.Hero.Controller.State.IsGrounded && !Data.Hero.Player.BehaviorState.Attacking, 2f);
                     TestGame.Key(KeyCode.Q);
                     Assert.Equal(1001 + i, Data.Hero.Model.Id);
                 }
@@ -571,30 +549,30 @@ public class LevelObjectTests
                 Assert.True(StrikeWhenOpen(Data.Hero, gopher, () => gopher.IsDead));
                 Assert.Equal(2 - i, BossBloodShown());
             }
-            Assert.True(Until(() => !susliks[2].Obj.activeSelf, 2f));
+            Assert.True(TestGame.Until(() => !susliks[2].Obj.activeSelf, 2f));
             Assert.Equal(1000, Data.GetScore());
 
             // The last one's death lets the victory point in; passing it wins the level.
-            Assert.True(Until(() => GameObject.Find("VictoryPoint") != null, 3f));
+            Assert.True(TestGame.Until(() => GameObject.Find("VictoryPoint") != null, 3f));
             Hold(KeyCode.RightArrow, true);
-            Assert.True(Until(() => GameScene.FindActive("ResultPanel(Clone)") != null, 8f));
+            Assert.True(TestGame.Until(() => GameScene.FindActive("ResultPanel(Clone)") != null, 8f));
             Assert.True(ISingleton<ResultPanelMgr>.Instance().Win);
         }
         finally
         {
-            Leave();
+            TestGame.LeaveLevel();
         }
     }
 
     [Fact]
     public void TheWitchFliesInAttacksWithInkAndHerWandAndFallsWhenTheHeroBreaksHerCrystals()
     {
-        HeroObject hero = Enter(7, 202);
+        HeroObject hero = TestGame.EnterLevel(7, 202);
         try
         {
             EnemyObject witch = ISingleton<GameObjectManager>.Instance().FindEnemyObjectById(10);
             Hold(KeyCode.RightArrow, true);
-            Until(() => X(hero) > 250f, 2f);
+            TestGame.Until(() => X(hero) > 250f, 2f);
             Assert.False(witch.Obj.activeSelf);
             Hold(KeyCode.RightArrow, false);
             WalkIntoTheArena(hero, witch);
@@ -602,27 +580,27 @@ public class LevelObjectTests
             // Born at her place (900, 200), she flies to the middle of the view, lets ink drip down and comes at the
             // hero with her wand: he loses lives while he stands there.
             Vector3 born = witch.Obj.transform.position;
-            Assert.True(Until(() => GameObject.Find("WitchDrip(Clone)") != null, 6f));
+            Assert.True(TestGame.Until(() => GameObject.Find("WitchDrip(Clone)") != null, 6f));
             Assert.NotEqual(born, witch.Obj.transform.position);
-            Assert.True(Until(() => Data.GetBlood() < 3, 10f));
+            Assert.True(TestGame.Until(() => Data.GetBlood() < 3, 10f));
             Assert.False(witch.IsDead);
 
             // Each crystal in the arena (x 700 to 1500, 200 apart) the hero touches breaks and wounds her: three lives,
             // and at the last one the two crystals more must break first. Walking through all five beats her.
             Hold(KeyCode.RightArrow, true);
-            Assert.True(Until(() => X(hero) > 1520f, 8f));
+            Assert.True(TestGame.Until(() => X(hero) > 1520f, 8f));
             Hold(KeyCode.RightArrow, false);
-            Assert.True(Until(() => witch.IsDead, 3f));
-            Assert.True(Until(() => !witch.Obj.activeSelf, 3f));
+            Assert.True(TestGame.Until(() => witch.IsDead, 3f));
+            Assert.True(TestGame.Until(() => !witch.Obj.activeSelf, 3f));
             Assert.Equal(1000, Data.GetScore());
             Assert.True(Data.GetBlood() > 0);
             // Her death lets the victory point (x 1400) in, which the hero has passed: the level is won.
-            Assert.True(Until(() => GameScene.FindActive("ResultPanel(Clone)") != null, 3f));
+            Assert.True(TestGame.Until(() => GameScene.FindActive("ResultPanel(Clone)") != null, 3f));
             Assert.True(ISingleton<ResultPanelMgr>.Instance().Win);
         }
         finally
         {
-            Leave();
+            TestGame.LeaveLevel();
         }
     }
 }

@@ -15,10 +15,7 @@ public class LevelPlayTests
     // The game started, then level 1-1 entered with the call its button in the level list makes.
     static HeroObject StartLevelOne()
     {
-        TestGame.Boot();
-        ISingleton<GameControl>.Instance().LoadLevel(1, 1);
-        TestGame.Wait(2f);
-        return ISingleton<GameDataManager>.Instance().Hero;
+        return TestGame.EnterLevel(1, 1);
     }
 
     static Vector3 Position(HeroObject hero)

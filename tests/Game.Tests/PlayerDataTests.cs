@@ -1,33 +1,17 @@
 // The player's saved data (UserInfoMgr) and the countdowns that drive it (TimesMgr): first-run defaults, saving on
 // quit, power coming back over time, the daily login reward and the free-key countdown.
 using System;
-using System.IO;
 using LitJson;
 using UnityEngine;
 using Xunit;
 
 public class PlayerDataTests
 {
-    static string FindAssets()
-    {
-        DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (dir != null && !File.Exists(Path.Combine(dir.FullName, "Game.csproj")))
-            dir = dir.Parent;
-        return Path.Combine(dir.FullName, "Assets");
-    }
-
-    static string NewSaveFolder()
-    {
-        string dir = Path.Combine(Path.GetTempPath(), "player-data-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        return dir;
-    }
-
     // A start of the program: a fresh engine world and fresh game singletons, then what GameMain.Start does.
     static UserInfoMgr Start(string saveFolder)
     {
         TestGame.ResetStatics();
-        EngineHost.Init(FindAssets(), saveFolder);
+        EngineHost.Init(GameScene.FindAssets(), saveFolder);
         ISingleton<UserInfoMgr>.Instance().CheckData();
         return ISingleton<UserInfoMgr>.Instance();
     }
@@ -51,7 +35,7 @@ public class PlayerDataTests
     [Fact]
     public void NewPlayerStartsWithChapterOneAndTheFirstHero()
     {
-        UserInfoMgr user = Start(NewSaveFolder());
+        UserInfoMgr user = Start(TestGame.NewSaveFolder());
 
         Assert.True(user.GetChapterState(1));
         Assert.False(user.GetChapterState(2));
@@ -92,7 +76,7 @@ public class PlayerDataTests
     [Fact]
     public void PowerComesBackOnePointPerRecoverTime()
     {
-        UserInfoMgr user = Start(NewSaveFolder());
+        UserInfoMgr user = Start(TestGame.NewSaveFolder());
         int heardPowerChange = 0;
         Callback onPowerChange = () => heardPowerChange++;
         user.Power -= 2;
@@ -121,7 +105,7 @@ public class PlayerDataTests
     [Fact]
     public void LoginRewardCanBeTakenOnceADay()
     {
-        string saveFolder = NewSaveFolder();
+        string saveFolder = TestGame.NewSaveFolder();
         UserInfoMgr user = Start(saveFolder);
         Assert.True(user.CanSignIn());
         Assert.Equal(LoginRewardGetType.kCanGet, user.GetSignIn(1));
@@ -144,7 +128,7 @@ public class PlayerDataTests
     [Fact]
     public void FreeKeyCountdownEndsAndTheKeyCanBeTakenAgain()
     {
-        string saveFolder = NewSaveFolder();
+        string saveFolder = TestGame.NewSaveFolder();
         UserInfoMgr user = Start(saveFolder);
         string shown = null;
         bool finished = false;

@@ -11,14 +11,6 @@ public class RewardTests
         get { return ISingleton<UserInfoMgr>.Instance(); }
     }
 
-    static void OpenMenu()
-    {
-        TestGame.Boot();
-        TestGame.Click("LoginRewardPanel(Clone)/btnClose");
-        TestGame.Click("btnStart");
-        TestGame.Wait(3f);
-    }
-
     static void ClickEnabled<T>(System.Func<T, UIButton> button) where T : Component
     {
         foreach (T item in Object.FindObjectsOfType<T>())
@@ -60,7 +52,7 @@ public class RewardTests
     [Fact]
     public void ClaimingAReachedAchievementGivesItsDiamondsOnce()
     {
-        OpenMenu();
+        TestGame.OpenMenu();
         User.SetAchievementState(1, AchievementGetType.kCanGet);
         TestGame.Click("togAchievement");
         TestGame.Wait(1f);
@@ -77,7 +69,7 @@ public class RewardTests
     [Fact]
     public void TheAlbumShowsAnUnlockedPieceMarkedNewOnce()
     {
-        OpenMenu();
+        TestGame.OpenMenu();
         User.SetAlbumState(1, 1, true);
         TestGame.Click("togAlbum");
         TestGame.Wait(1f);
@@ -99,7 +91,7 @@ public class RewardTests
     [Fact]
     public void TheGiftButtonOpensTheGiftPackPopupAndItCloses()
     {
-        OpenMenu();
+        TestGame.OpenMenu();
         TestGame.Click("btnGift");
         TestGame.Wait(0.5f);
         Assert.Contains("window GiftPanel(Clone)", TestGame.Screen());
@@ -114,7 +106,7 @@ public class RewardTests
     [Fact]
     public void TheRewardPopupCreditsEachRewardAndRunsTheCallbackOnClose()
     {
-        OpenMenu();
+        TestGame.OpenMenu();
         User.SetAlbumState(1, 1, true, true);
         bool bClosed = false;
         List<GetInfo> list = new List<GetInfo>();

@@ -45,6 +45,40 @@ public static class TestGame
 		return saveFolder;
 	}
 
+	// The title screen's daily reward closed and the book opened to the level map and the main menu.
+	public static void OpenMenu()
+	{
+		Boot();
+		Click("LoginRewardPanel(Clone)/btnClose");
+		Click("btnStart");
+		Wait(3f);
+	}
+
+	// The game started, then a level entered with the call its node in the level list makes; the hero playing it.
+	public static HeroObject EnterLevel(int chapter, int level)
+	{
+		Boot();
+		ISingleton<GameControl>.Instance().LoadLevel(chapter, level);
+		EngineHost.Run(2f);
+		return ISingleton<GameDataManager>.Instance().Hero;
+	}
+
+	// The keys let go and the level ended as the pause panel's exit ends it.
+	public static void LeaveLevel()
+	{
+		Input.SetKey(KeyCode.LeftArrow, false);
+		Input.SetKey(KeyCode.RightArrow, false);
+		ISingleton<GameControl>.Instance().EndGame();
+	}
+
+	// Runs frames until the condition holds (at most the given seconds); true if it did.
+	public static bool Until(Func<bool> done, float seconds)
+	{
+		for (int i = 0; i < seconds * 30 && !done(); i++)
+			EngineHost.Frame();
+		return done();
+	}
+
 	public static void Click(string name)
 	{
 		GameObject go = GameScene.FindActive(name);
