@@ -1,5 +1,7 @@
 // The part of the Unity player that the game's opening scene holds: the objects its code finds by name or tag.
 // The host program and the tests build the scene through this one class.
+using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
@@ -14,8 +16,25 @@ public static class GameScene
 		return dir == null ? null : Path.Combine(dir.FullName, "Assets");
 	}
 
-	public static GameMain Build(string persistentDataPath, LanguageType language)
+	// The store channels SDKController pays through; a scene has at least one on.
+	static readonly string[] StoreChannels = { "Lenovo", "MiGu", "HuaWei", "YiJie", "SDK" };
+
+	// channel: the SDKController flags a channel build's scene sets ("HuaWei", "SDK,KTPlay"): the named ones on, the
+	// other store channels off; null keeps the code's defaults. age: the generic SDK's sign-in answer (with SDK on);
+	// null sends none. screen: the screen's size in pixels, "WxH"; null keeps 1280x720.
+	public static GameMain Build(string persistentDataPath, LanguageType language, string channel = null, int? age = null, string screen = null)
 	{
+		string[] channels = channel == null ? null : channel.Split(',');
+		if (channels != null)
+		{
+			foreach (string name in channels)
+				if (Array.IndexOf(StoreChannels, name) < 0 && name != "KTPlay")
+					throw new ArgumentException("unknown channel " + name + " (Lenovo, MiGu, HuaWei, YiJie, SDK, KTPlay)");
+			if (!Array.Exists(channels, name => name != "KTPlay"))
+				throw new ArgumentException("--channel needs a store channel (Lenovo, MiGu, HuaWei, YiJie or SDK)");
+		}
+		string[] size = (screen ?? "1280x720").Split('x');
+		Screen.SetResolution(int.Parse(size[0]), int.Parse(size[1]), true);
 		EngineHost.Init(FindAssets(), persistentDataPath);
 
 		GameObject uiRoot = new GameObject("UI Root");
@@ -40,7 +59,22 @@ public static class GameScene
 		lineTool.AddComponent<LineRenderer>();
 
 		GameObject allScene = new GameObject("AllScene");
-		allScene.AddComponent<SDKController>();
+		allScene.SetActive(false);
+		SDKController sdk = allScene.AddComponent<SDKController>();
+		sdk.goKTPlay = new GameObject("KTPlay");
+		sdk.goKTPlay.SetActive(false);
+		if (channels != null)
+		{
+			sdk.bEnableLenovoSDK = Array.IndexOf(channels, "Lenovo") >= 0;
+			sdk.bEnableMiGuSDK = Array.IndexOf(channels, "MiGu") >= 0;
+			sdk.bEnableHuaWeiSDK = Array.IndexOf(channels, "HuaWei") >= 0;
+			sdk.bEnableYiJieSDK = Array.IndexOf(channels, "YiJie") >= 0;
+			sdk.bEnableSDK = Array.IndexOf(channels, "SDK") >= 0;
+			sdk.bEnableKTPlay |= Array.IndexOf(channels, "KTPlay") >= 0;
+		}
+		allScene.SetActive(true);
+		// The Java store that answers a pay request: the first channel the game's pay code tries (YiJie pays natively).
+		AndroidJavaObject.PayChannel = sdk.bEnableLenovoSDK ? "Lenovo" : sdk.bEnableMiGuSDK ? "MiGu" : sdk.bEnableHuaWeiSDK ? "HuaWei" : "SDK";
 		GameObject input = new GameObject("InputManager");
 		input.AddComponent<InputManager>();
 
@@ -48,26 +82,40 @@ public static class GameScene
 		GameMain gameMain = main.AddComponent<GameMain>();
 		gameMain.UIRoot_ = uiRoot.transform;
 		gameMain.languageType = language;
+		if (age != null && sdk.bEnableSDK)
+			AndroidJavaObject.SignIn(age.Value);
 		return gameMain;
 	}
 
-	// The active object of that name (or ending in that path, "Panel/Button"), windows under "UI Root" first.
+	// The active object of that name (or ending in that path, "Panel/Button"); "name#N" is the N-th of them. Windows
+	// under "UI Root" come first, then the other objects, each in hierarchy order.
 	public static GameObject FindActive(string name)
 	{
-		GameObject found = null;
-		foreach (Transform t in Object.FindObjectsOfType<Transform>())
+		int n = 1;
+		int hash = name.LastIndexOf('#');
+		if (hash > 0 && int.TryParse(name.Substring(hash + 1), out int nth))
 		{
-			if (!t.gameObject.activeInHierarchy || !(t.name == name || PathOf(t).EndsWith("/" + name)))
-				continue;
-			if (found == null || (IsUnderUIRoot(t) && !IsUnderUIRoot(found.transform)))
-				found = t.gameObject;
+			n = nth;
+			name = name.Substring(0, hash);
 		}
-		return found;
+		List<Transform> found = new List<Transform>();
+		GameObject uiRoot = GameObject.Find("UI Root");
+		if (uiRoot != null)
+			Collect(uiRoot.transform, name, found);
+		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+			if (t.parent == null && t.gameObject != uiRoot)
+				Collect(t, name, found);
+		return n >= 1 && n <= found.Count ? found[n - 1].gameObject : null;
 	}
 
-	static bool IsUnderUIRoot(Transform t)
+	static void Collect(Transform t, string name, List<Transform> found)
 	{
-		return t.root.name == "UI Root";
+		if (!t.gameObject.activeInHierarchy)
+			return;
+		if (t.name == name || PathOf(t).EndsWith("/" + name))
+			found.Add(t);
+		for (int i = 0; i < t.childCount; i++)
+			Collect(t.GetChild(i), name, found);
 	}
 
 	public static string PathOf(Transform t)

@@ -1,14 +1,16 @@
 // The host: does the Unity player's part for the game. It builds the opening scene (GameScene), runs frames and reads
 // typed commands from standard input:
 //   wait <seconds>      run frames for that much game time
-//   click <object>      press and click an active object (by name or path end), as NGUI's camera does
+//   click <object>      press and click an active object (by name or path end; name#N the N-th such), as NGUI's camera does
 //   drag <object> <dx>  drag an active object sideways by dx pixels (a swipe)
 //   key <KeyCode>       press a key for one frame (e.g. key Escape)
 //   hold <KeyCode> <s>  hold a key for that many seconds (e.g. hold RightArrow 1)
 //   dump                print the active windows with their labels, sprites and buttons
 //   pause | resume      the application loses or gets back the focus (OnApplicationPause/Focus)
 //   quit                OnApplicationQuit, then exit
-// Options: --lang Chinese|English (GameMain.languageType), --save <folder> (persistentDataPath, default ./save).
+// Options: --lang Chinese|English (GameMain.languageType), --save <folder> (persistentDataPath, default ./save),
+// --channel <names> (the scene's SDKController channel flags, e.g. HuaWei or SDK,KTPlay), --age <years> (the generic
+// SDK's sign-in answer), --screen <W>x<H> (the screen's size in pixels).
 using System;
 using System.IO;
 using UnityEngine;
@@ -19,15 +21,31 @@ public static class Program
 	{
 		LanguageType language = LanguageType.Chinese;
 		string save = Path.Combine(Directory.GetCurrentDirectory(), "save");
+		string channel = null, screen = null;
+		int? age = null;
 		for (int i = 0; i + 1 < args.Length; i += 2)
 		{
 			if (args[i] == "--lang")
 				language = (LanguageType)Enum.Parse(typeof(LanguageType), args[i + 1]);
 			else if (args[i] == "--save")
 				save = Path.GetFullPath(args[i + 1]);
+			else if (args[i] == "--channel")
+				channel = args[i + 1];
+			else if (args[i] == "--age")
+				age = int.Parse(args[i + 1]);
+			else if (args[i] == "--screen")
+				screen = args[i + 1];
 		}
 		Directory.CreateDirectory(save);
-		GameScene.Build(save, language);
+		try
+		{
+			GameScene.Build(save, language, channel, age, screen);
+		}
+		catch (ArgumentException e)
+		{
+			Console.Error.WriteLine(e.Message);
+			return 2;
+		}
 		EngineHost.Frame();
 
 		string line;

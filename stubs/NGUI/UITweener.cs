@@ -30,12 +30,6 @@ public abstract class UITweener : MonoBehaviour
 	float mFactor;			// 0..1
 	float mDirection = 1f;	// +1 forward, -1 reverse
 
-	public float tweenFactor
-	{
-		get { return mFactor; }
-		set { mFactor = Mathf.Clamp01(value); }
-	}
-
 	float amountPerSecond { get { return duration > 0f ? 1f / duration : 1000f; } }
 
 	void Update()
@@ -118,8 +112,6 @@ public abstract class UITweener : MonoBehaviour
 	}
 
 	public void PlayForward() { Play(true); }
-
-	public void PlayReverse() { Play(false); }
 
 	// Back to the start of the current direction (the delay counts again), showing that value.
 	public void ResetToBeginning()

@@ -1,9 +1,10 @@
 // Stand-in for Unity's Android Java bridge (AndroidJavaObject, AndroidJavaClass) and for the Java side behind it: the
-// UnityPlayer activity of the channel build (its Lenovo, MiGu, HuaWei and generic store calls), the DataEye tracking
-// class and java.util.HashMap. Each call on the activity is written to the log. There is no store here: it answers
-// as a store that is never paid. Answers go back the way Java sends them, by GameObject and method name on the next
-// frame (UnitySendMessage), to "AllScene" for SDKController and to "RootManager" for the order flow. The native
-// "sfunityoffline" library answers through the same queue.
+// UnityPlayer activity of the channel build (its Lenovo, MiGu, HuaWei and generic store calls, the generic SDK's
+// sign-in), the DataEye tracking class and java.util.HashMap. Each call on the activity is written to the log. There is
+// no store here: it answers as a store that is never paid, one answer a request, and lists the products of the game's
+// diamond table (Assets/Resources/Data/BuyDiamondConfig.txt, product "100" + nID). Answers go back the way Java sends
+// them, by GameObject and method name on the next frame (UnitySendMessage), to "AllScene" for SDKController and to
+// "RootManager" for the order flow. The native "sfunityoffline" library answers through the same queue.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -12,6 +13,9 @@ namespace UnityEngine
 {
 	public class AndroidJavaObject : IDisposable
 	{
+		// The channel whose store answers onPay (Lenovo, MiGu, HuaWei or SDK), set by the host from the scene's channel.
+		public static string PayChannel = "Lenovo";
+
 		protected string className;
 		Dictionary<string, object> fields = new Dictionary<string, object>();
 
@@ -41,10 +45,7 @@ namespace UnityEngine
 			{
 			case "onPay":
 				// The channel's pay result: "1" is failure.
-				UnitySendMessage.Send("AllScene", "onLenovoPayResult", "1");
-				UnitySendMessage.Send("AllScene", "onMiGuPayResult", "1");
-				UnitySendMessage.Send("AllScene", "onHuaWeiPayResult", "1");
-				UnitySendMessage.Send("AllScene", "onSDKPayResult", "1");
+				UnitySendMessage.Send("AllScene", "on" + PayChannel + "PayResult", "1");
 				break;
 			case "MyPayStart":
 				UnitySendMessage.Send("RootManager", "OnPayFaled", "1");
@@ -54,7 +55,7 @@ namespace UnityEngine
 				UnitySendMessage.Send("RootManager", "OnQueryPaySuccessed", "0");
 				break;
 			case "GetPayInfo":
-				UnitySendMessage.Send("RootManager", "OnPayInfo", string.Empty);
+				UnitySendMessage.Send("RootManager", "OnPayInfo", Products());
 				break;
 			case "onExit":
 			case "onExitGame":
@@ -62,6 +63,26 @@ namespace UnityEngine
 				UnitySendMessage.Send("AllScene", "OnExitCallBack", "exit");
 				break;
 			}
+		}
+
+		// The generic SDK's sign-in once the activity has started: the player's age goes to SDKController.
+		public static void SignIn(int age)
+		{
+			UnitySendMessage.Send("AllScene", "OnSDKLoginCallBack", age.ToString());
+		}
+
+		// The store's products, a line each: id;price;amount;currency;title;description.
+		static string Products()
+		{
+			List<string> products = new List<string>();
+			string[] rows = Resources.Load<TextAsset>("Data/BuyDiamondConfig").text.Split('\n');
+			for (int i = 2; i < rows.Length; i++)
+			{
+				string[] cells = rows[i].Trim().Split(',');
+				if (cells.Length > 4)
+					products.Add("100" + cells[0] + ";" + cells[3] + ";" + cells[3] + ";CNY;" + cells[4] + ";" + cells[4]);
+			}
+			return string.Join("\n", products);
 		}
 
 		public T Call<T>(string methodName, params object[] args)

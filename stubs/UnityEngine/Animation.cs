@@ -14,7 +14,6 @@ namespace UnityEngine
 
         [NonSerialized] readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
 
-        public bool playAutomatically { get { return m_PlayAutomatically; } set { m_PlayAutomatically = value; } }
         public WrapMode wrapMode { get { return m_WrapMode; } set { m_WrapMode = value; } }
 
         public AnimationState this[string name]
@@ -39,12 +38,6 @@ namespace UnityEngine
                     if (s.enabled) return true;
                 return false;
             }
-        }
-
-        public bool IsPlaying(string name)
-        {
-            AnimationState s;
-            return m_States.TryGetValue(name, out s) && s.enabled;
         }
 
         public bool Play() { return !string.IsNullOrEmpty(m_Clip) && Play(m_Clip); }

@@ -14,7 +14,6 @@ namespace UnityEngine
         public float length { get; private set; }
         public float time { get; set; }
         public float speed { get; set; } = 1f;
-        public float weight { get; set; } = 1f;
         public bool enabled { get; set; }
         public WrapMode wrapMode { get; set; }
 

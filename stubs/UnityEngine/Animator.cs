@@ -50,10 +50,6 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) { m_Parameters[name] = value; }
         public bool GetBool(string name) { object v; return m_Parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
-        public void SetTrigger(string name) { m_Parameters[name] = true; }
-        public void ResetTrigger(string name) { m_Parameters[name] = false; }
-        public void SetInteger(string name, int value) { m_Parameters[name] = value; }
-        public int GetInteger(string name) { object v; return m_Parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
         public void SetFloat(string name, float value) { m_Parameters[name] = value; }
         public float GetFloat(string name) { object v; return m_Parameters.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
 

@@ -26,7 +26,6 @@ namespace UnityEngine
         public float normalizedTime { get { return m_NormalizedTime; } }
         public float length { get { return m_Length; } }
         public float speed { get { return m_Speed; } }
-        public int shortNameHash { get { return m_Name == null ? 0 : m_Name.GetHashCode(); } }
         public bool loop { get { return false; } }
     }
 }

@@ -8,9 +8,7 @@ namespace UnityEngine
     {
         [SerializeField] AudioClip m_Clip;
         [SerializeField] float m_Volume = 1f;
-        [SerializeField] float m_Pitch = 1f;
         [SerializeField] bool m_Loop;
-        [SerializeField] bool m_Mute;
         [SerializeField] bool m_PlayOnAwake = true;
 
         [NonSerialized] bool m_Playing;
@@ -21,9 +19,7 @@ namespace UnityEngine
 
         public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
-        public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-        public bool mute { get { return m_Mute; } set { m_Mute = value; } }
         public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
         public float time { get { return m_Time; } set { m_Time = value; } }
 
@@ -59,8 +55,6 @@ namespace UnityEngine
             if (isPlaying) m_Paused = true;
         }
 
-        public void UnPause() { m_Paused = false; }
-
         void Awake()
         {
             if (m_PlayOnAwake && m_Clip != null) Play();
@@ -72,9 +66,9 @@ namespace UnityEngine
             float dt = m_LastRealTime < 0f ? 0f : now - m_LastRealTime;
             m_LastRealTime = now;
             if (m_Paused) return;
-            if (m_OneShotLeft > 0f) m_OneShotLeft -= dt * Mathf.Abs(m_Pitch);
+            if (m_OneShotLeft > 0f) m_OneShotLeft -= dt;
             if (!m_Playing) return;
-            m_Time += dt * Mathf.Abs(m_Pitch);
+            m_Time += dt;
             float length = m_Clip != null ? m_Clip.length : 0f;
             if (m_Time >= length)
             {

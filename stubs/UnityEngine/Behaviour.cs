@@ -15,7 +15,5 @@ namespace UnityEngine
 				World.RefreshComponent(this);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject.activeInHierarchy; } }
 	}
 }

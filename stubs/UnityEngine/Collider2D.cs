@@ -35,11 +35,6 @@ namespace UnityEngine
             }
         }
 
-        public bool OverlapPoint(Vector2 point)
-        {
-            return Physics2D.ShapeContains(this, point);
-        }
-
         public bool IsTouching(Collider2D collider)
         {
             return collider != null && Physics2D.Touching(this, collider, 0.01f);

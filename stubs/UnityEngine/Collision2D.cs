@@ -12,7 +12,6 @@ namespace UnityEngine
         public Vector2 point { get { return m_Point; } }
         public Vector2 normal { get { return m_Normal; } }
         public Collider2D collider { get { return m_Collider; } }
-        public Collider2D otherCollider { get { return m_OtherCollider; } }
     }
 
     public class Collision2D
@@ -23,12 +22,8 @@ namespace UnityEngine
         internal ContactPoint2D[] m_Contacts = new ContactPoint2D[0];
 
         public Collider2D collider { get { return m_Collider; } }
-        public Collider2D otherCollider { get { return m_OtherCollider; } }
-        public Rigidbody2D rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
-        public Rigidbody2D otherRigidbody { get { return m_OtherCollider != null ? m_OtherCollider.attachedRigidbody : null; } }
         public GameObject gameObject { get { return m_Collider != null ? m_Collider.gameObject : null; } }
         public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-        public Vector2 relativeVelocity { get { return m_RelativeVelocity; } }
         public ContactPoint2D[] contacts { get { return m_Contacts; } }
         public bool enabled { get { return true; } }
     }

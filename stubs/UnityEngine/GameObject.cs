@@ -8,9 +8,7 @@
 //   Set the flag on each object right after `new GameObject(name)`, before AddComponent, or build the tree inside
 //   GameObject.BeginSilent()/EndSilent().
 // - GameObject.BeginSilent()/EndSilent(): while silent (nestable), AddComponent, SetActive, enabled and parenting
-//   send no messages. After EndSilent, `go.Activate()` runs on a tree what Unity would have run at creation
-//   (Awake + OnEnable for the components of objects active in hierarchy, Start queued for the next frame).
-// - `go.AddComponentSilently(type)`: adds a component without any message, whatever the mode.
+//   send no messages.
 // - Cloning (Instantiate) copies fields of stand-in components (types in this assembly) except [NonSerialized]
 //   fields and delegates; mark runtime-only state of a stand-in [NonSerialized] so that clones start fresh.
 using System;
@@ -98,17 +96,9 @@ namespace UnityEngine
 			}
 		}
 
-		// ---- silent mode and activation (for the prefab loader and Instantiate) ----
+		// ---- silent mode (for the prefab loader and Instantiate) ----
 		internal static void BeginSilent() { World.s_Silent++; }
 		internal static void EndSilent() { World.s_Silent--; }
-		internal void Activate() { World.Refresh(this); }
-
-		internal Component AddComponentSilently(Type type)
-		{
-			BeginSilent();
-			try { return AddComponent(type); }
-			finally { EndSilent(); }
-		}
 
 		// ---- components ----
 		public T AddComponent<T>() where T : Component
@@ -249,16 +239,6 @@ namespace UnityEngine
 			foreach (GameObject go in World.LiveObjects())
 				if (go.m_Tag == tag && go.activeInHierarchy) return go;
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in World.LiveObjects())
-				if (go.m_Tag == tag && go.activeInHierarchy) list.Add(go);
-			return list.ToArray();
 		}
 	}
 }

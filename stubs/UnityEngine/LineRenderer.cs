@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.LineRenderer (Unity 5): keeps its points, widths and colours; nothing is drawn.
+// Stand-in for UnityEngine.LineRenderer (Unity 5): keeps its points and widths; nothing is drawn.
 using System;
 
 namespace UnityEngine
@@ -9,9 +9,6 @@ namespace UnityEngine
         [SerializeField] Vector3[] m_Positions = { Vector3.zero, new Vector3(0f, 0f, 1f) };
         [SerializeField] float m_StartWidth = 1f;
         [SerializeField] float m_EndWidth = 1f;
-        [SerializeField] Color m_StartColor = Color.white;
-        [SerializeField] Color m_EndColor = Color.white;
-        [SerializeField] bool m_UseWorldSpace = true;
 
         public int positionCount
         {
@@ -23,12 +20,6 @@ namespace UnityEngine
                 m_Positions = points;
             }
         }
-
-        public float startWidth { get { return m_StartWidth; } set { m_StartWidth = value; } }
-        public float endWidth { get { return m_EndWidth; } set { m_EndWidth = value; } }
-        public Color startColor { get { return m_StartColor; } set { m_StartColor = value; } }
-        public Color endColor { get { return m_EndColor; } set { m_EndColor = value; } }
-        public bool useWorldSpace { get { return m_UseWorldSpace; } set { m_UseWorldSpace = value; } }
 
         public void SetVertexCount(int count) { positionCount = count; }
 
@@ -45,10 +36,6 @@ namespace UnityEngine
             m_Positions = points;
         }
 
-        public Vector3 GetPosition(int index) { return m_Positions[index]; }
-
         public void SetWidth(float start, float end) { m_StartWidth = start; m_EndWidth = end; }
-
-        public void SetColors(Color start, Color end) { m_StartColor = start; m_EndColor = end; }
     }
 }

@@ -10,11 +10,5 @@ namespace UnityEngine
         internal Material(string name) { this.name = name; }
 
         public void SetColor(string propertyName, Color color) { mColors[propertyName] = color; }
-
-        public Color GetColor(string propertyName)
-        {
-            Color color;
-            return mColors.TryGetValue(propertyName, out color) ? color : new Color(1f, 1f, 1f, 1f);
-        }
     }
 }

@@ -9,10 +9,6 @@ namespace UnityEngine
         [SerializeField] float m_Duration = 5f;
         [SerializeField] bool m_Loop = true;
         [SerializeField] bool m_PlayOnAwake = true;
-        [SerializeField] Color m_StartColor = Color.white;
-        [SerializeField] float m_StartSize = 1f;
-        [SerializeField] float m_StartSpeed = 5f;
-        [SerializeField] float m_StartLifetime = 5f;
 
         [NonSerialized] bool m_Playing;
         [NonSerialized] bool m_Paused;
@@ -21,15 +17,9 @@ namespace UnityEngine
         public float duration { get { return m_Duration; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
         public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
-        public Color startColor { get { return m_StartColor; } set { m_StartColor = value; } }
-        public float startSize { get { return m_StartSize; } set { m_StartSize = value; } }
-        public float startSpeed { get { return m_StartSpeed; } set { m_StartSpeed = value; } }
-        public float startLifetime { get { return m_StartLifetime; } set { m_StartLifetime = value; } }
         public float time { get { return m_Time; } set { m_Time = value; } }
 
         public bool isPlaying { get { return m_Playing && !m_Paused; } }
-        public bool isPaused { get { return m_Paused; } }
-        public bool isStopped { get { return !m_Playing && !m_Paused; } }
 
         public void Play() { Play(true); }
 

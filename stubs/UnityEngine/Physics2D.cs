@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = -1;
 
         // Contacts closer than this count as touching (a body resting on a floor keeps its contact).
         const float ContactSlop = 0.01f;
@@ -21,16 +20,6 @@ namespace UnityEngine
         static Dictionary<Pair, bool> s_Contacts = new Dictionary<Pair, bool>();
 
         public static Vector2 gravity { get { return s_Gravity; } set { s_Gravity = value; } }
-        public static bool queriesHitTriggers = true;
-        public static bool queriesStartInColliders = true;
-
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            s_Ignore[layer1, layer2] = ignore;
-            s_Ignore[layer2, layer1] = ignore;
-        }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return s_Ignore[layer1, layer2]; }
 
         // ---- shapes ----
 
@@ -66,12 +55,6 @@ namespace UnityEngine
             return new Vector2(Mathf.Clamp(p.x, min.x, max.x), Mathf.Clamp(p.y, min.y, max.y));
         }
 
-        static bool Contains(Shape s, Vector2 p)
-        {
-            if (s.radius >= 0f) return (p - s.center).sqrMagnitude <= s.radius * s.radius;
-            return Mathf.Abs(p.x - s.center.x) <= s.half.x && Mathf.Abs(p.y - s.center.y) <= s.half.y;
-        }
-
         static bool OverlapsBox(Shape s, Vector2 min, Vector2 max, float slop)
         {
             if (s.radius >= 0f)
@@ -92,8 +75,6 @@ namespace UnityEngine
             return OverlapsBox(a, b.Min, b.Max, slop);
         }
 
-        internal static bool ShapeContains(Collider2D c, Vector2 p) { return Contains(new Shape(c), p); }
-
         internal static bool Touching(Collider2D a, Collider2D b, float slop)
         {
             return a.IsActive && b.IsActive && Overlaps(new Shape(a), new Shape(b), slop);
@@ -105,7 +86,6 @@ namespace UnityEngine
         {
             Collider2D c = s.collider;
             if ((layerMask & (1 << c.gameObject.layer)) == 0) return false;
-            if (!queriesHitTriggers && c.isTrigger) return false;
             float z = c.transform.position.z;
             return z >= minDepth && z <= maxDepth;
         }
@@ -120,7 +100,7 @@ namespace UnityEngine
                 Vector2 m = o - s.center;
                 float b = Vector2.Dot(m, d);
                 float c = m.sqrMagnitude - s.radius * s.radius;
-                if (c <= 0f) return queriesStartInColliders;
+                if (c <= 0f) return true;
                 float disc = b * b - c;
                 if (b > 0f || disc < 0f) return false;
                 t = -b - Mathf.Sqrt(disc);
@@ -149,7 +129,7 @@ namespace UnityEngine
                 if (t2 < tFar) tFar = t2;
                 if (tNear > tFar || tFar < 0f) return false;
             }
-            if (tNear <= 0f) return queriesStartInColliders;
+            if (tNear <= 0f) return true;
             t = tNear;
             normal = nNear;
             return true;
@@ -170,7 +150,6 @@ namespace UnityEngine
                 hit.m_Distance = t;
                 hit.m_Point = origin + d * t;
                 hit.m_Normal = n;
-                hit.m_Fraction = float.IsInfinity(distance) || distance <= 0f ? 0f : t / distance;
                 hits.Add(hit);
             }
             hits.Sort((x, y) => x.distance.CompareTo(y.distance));
@@ -188,81 +167,6 @@ namespace UnityEngine
             int layerMask = DefaultRaycastLayers, float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
         {
             return CastAll(origin, direction, distance, layerMask, minDepth, maxDepth).ToArray();
-        }
-
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers,
-            float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
-        {
-            return Raycast(start, end - start, (end - start).magnitude, layerMask, minDepth, maxDepth);
-        }
-
-        public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers,
-            float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
-        {
-            return RaycastAll(start, end - start, (end - start).magnitude, layerMask, minDepth, maxDepth);
-        }
-
-        delegate bool ShapeTest(Shape s);
-
-        static Collider2D[] OverlapAll(ShapeTest test, int layerMask, float minDepth, float maxDepth)
-        {
-            List<Collider2D> found = new List<Collider2D>();
-            foreach (Shape s in ActiveShapes())
-                if (Accepts(s, layerMask, minDepth, maxDepth) && test(s)) found.Add(s.collider);
-            return found.ToArray();
-        }
-
-        static Collider2D First(Collider2D[] all) { return all.Length > 0 ? all[0] : null; }
-
-        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers,
-            float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
-        {
-            return OverlapAll(s => Contains(s, point), layerMask, minDepth, maxDepth);
-        }
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers,
-            float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
-        {
-            return First(OverlapPointAll(point, layerMask, minDepth, maxDepth));
-        }
-
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers,
-            float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
-        {
-            return OverlapAll(s => OverlapsCircle(s, point, radius, 0f), layerMask, minDepth, maxDepth);
-        }
-
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers,
-            float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
-        {
-            return First(OverlapCircleAll(point, radius, layerMask, minDepth, maxDepth));
-        }
-
-        public static Collider2D[] OverlapAreaAll(Vector2 pointA, Vector2 pointB, int layerMask = DefaultRaycastLayers,
-            float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
-        {
-            Vector2 min = new Vector2(Mathf.Min(pointA.x, pointB.x), Mathf.Min(pointA.y, pointB.y));
-            Vector2 max = new Vector2(Mathf.Max(pointA.x, pointB.x), Mathf.Max(pointA.y, pointB.y));
-            return OverlapAll(s => OverlapsBox(s, min, max, 0f), layerMask, minDepth, maxDepth);
-        }
-
-        public static Collider2D OverlapArea(Vector2 pointA, Vector2 pointB, int layerMask = DefaultRaycastLayers,
-            float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
-        {
-            return First(OverlapAreaAll(pointA, pointB, layerMask, minDepth, maxDepth));
-        }
-
-        // The box's angle is not applied (plain axis-aligned boxes).
-        public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers,
-            float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
-        {
-            return OverlapAreaAll(point - size / 2f, point + size / 2f, layerMask, minDepth, maxDepth);
-        }
-
-        public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers,
-            float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
-        {
-            return First(OverlapBoxAll(point, size, angle, layerMask, minDepth, maxDepth));
         }
 
         // ---- the fixed step ----

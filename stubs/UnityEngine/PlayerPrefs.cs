@@ -47,11 +47,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { DeleteKey(key); sFloats[key] = value; }
         public static void SetString(string key, string value) { DeleteKey(key); sStrings[key] = value ?? string.Empty; }
 
-        public static bool HasKey(string key)
-        {
-            return sInts.ContainsKey(key) || sFloats.ContainsKey(key) || sStrings.ContainsKey(key);
-        }
-
         public static void DeleteKey(string key)
         {
             sInts.Remove(key);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Random (Unity 5): Range (float inclusive, int max-exclusive), value and insideUnitCircle.
+// Stand-in for UnityEngine.Random (Unity 5): Range (float inclusive, int max-exclusive) and value.
 using System;
 
 namespace UnityEngine
@@ -17,15 +17,6 @@ namespace UnityEngine
         {
             if (max <= min) return min;
             return rng.Next(min, max);
-        }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                double a = rng.NextDouble() * Math.PI * 2, r = Math.Sqrt(rng.NextDouble());
-                return new Vector2((float)(Math.Cos(a) * r), (float)(Math.Sin(a) * r));
-            }
         }
     }
 }

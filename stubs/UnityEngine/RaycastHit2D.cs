@@ -7,14 +7,11 @@ namespace UnityEngine
         internal Vector2 m_Point;
         internal Vector2 m_Normal;
         internal float m_Distance;
-        internal float m_Fraction;
 
         public Collider2D collider { get { return m_Collider; } }
         public Vector2 point { get { return m_Point; } set { m_Point = value; } }
         public Vector2 normal { get { return m_Normal; } set { m_Normal = value; } }
         public float distance { get { return m_Distance; } set { m_Distance = value; } }
-        public float fraction { get { return m_Fraction; } set { m_Fraction = value; } }
-        public Rigidbody2D rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
         public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
 
         public static implicit operator bool(RaycastHit2D hit) { return hit.m_Collider != null; }

@@ -7,13 +7,10 @@ namespace UnityEngine
     {
         [SerializeField] bool m_Enabled = true;
         [SerializeField] int m_SortingOrder;
-        [SerializeField] string m_SortingLayerName = "Default";
         [NonSerialized] Material m_Material;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
-        public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
-        public bool isVisible { get { return m_Enabled && gameObject.activeInHierarchy; } }
 
         // The renderer's own material (made on first use, as Unity makes an instance).
         public Material material
@@ -24,14 +21,6 @@ namespace UnityEngine
                 return m_Material;
             }
             set { m_Material = value; }
-        }
-
-        public Material sharedMaterial { get { return material; } set { m_Material = value; } }
-
-        public Material[] materials
-        {
-            get { return new Material[] { material }; }
-            set { m_Material = value != null && value.Length > 0 ? value[0] : null; }
         }
     }
 }

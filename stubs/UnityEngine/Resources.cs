@@ -70,12 +70,6 @@ namespace UnityEngine
 
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 
-        public static void UnloadAsset(Object assetToUnload)
-        {
-            foreach (string key in sCache.Where(p => ReferenceEquals(p.Value, assetToUnload)).Select(p => p.Key).ToList())
-                sCache.Remove(key);
-        }
-
         // Forgets every loaded asset (the next Load reads the files again).
         internal static void ClearCache() { sCache.Clear(); }
 

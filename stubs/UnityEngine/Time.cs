@@ -16,7 +16,6 @@ namespace UnityEngine
 		public static float deltaTime { get { return s_InFixedUpdate ? s_FixedDeltaTime : s_DeltaTime; } }
 		public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
 		public static float time { get { return (float)s_Time; } }
-		public static float unscaledTime { get { return (float)s_UnscaledTime; } }
 		public static float realtimeSinceStartup { get { return (float)s_UnscaledTime; } }
 		public static int frameCount { get { return EngineHost.FrameCount; } }
 

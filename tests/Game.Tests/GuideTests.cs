@@ -191,21 +191,19 @@ public class GuideTests
         Assert.DoesNotContain("window ExitPanel(Clone)", TestGame.Screen());
     }
 
-    // Without a channel SDK the game shows its own exit dialog (SDKController.OnGameQuit): Cancel stays, OK quits.
+    // On a channel without an exit dialog of its own (HuaWei) Back/Escape opens the game's: Cancel stays, OK quits.
     [Fact]
     public void TheGamesOwnExitDialogCancelsOrQuits()
     {
-        TestGame.Boot();
-        GALNELOR.MonoSingleton<SDKController>.GetSingleton().OnGameQuit();
-        EngineHost.Frame();
+        TestGame.Boot(channel: "HuaWei");
+        TestGame.Key(KeyCode.Escape);
         Assert.Contains("window ExitPanel(Clone)", TestGame.Screen());
         TestGame.Click("btnCancel");
         TestGame.Wait(0.5f);
         Assert.DoesNotContain("window ExitPanel(Clone)", TestGame.Screen());
         Assert.False(EngineHost.QuitRequested);
 
-        GALNELOR.MonoSingleton<SDKController>.GetSingleton().OnGameQuit();
-        EngineHost.Frame();
+        TestGame.Key(KeyCode.Escape);
         TestGame.Click("btnOK");
         Assert.True(EngineHost.QuitRequested);
     }

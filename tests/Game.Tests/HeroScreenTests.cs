@@ -102,7 +102,7 @@ public class HeroScreenTests
 		User.Diamond = 100;
 		OpenMenu("togShop");
 
-		ClickShopHero("彼得潘", "btnShowDetail");
+		TestGame.Click("btnShowDetail#2");
 		TestGame.Wait(0.5f);
 		string screen = TestGame.Screen();
 		Assert.Contains("window HeroDetailPanel", screen);

@@ -50,14 +50,6 @@ public class PaymentTests : IDisposable
         EngineHost.Frame();
     }
 
-    static BuyDiamondItem DiamondOffer(string price)
-    {
-        foreach (BuyDiamondItem item in UnityEngine.Object.FindObjectsOfType<BuyDiamondItem>())
-            if (item.gameObject.activeInHierarchy && item.labBuy.text == "[b]" + price + "[-]")
-                return item;
-        throw new Exception("no diamond offer for " + price + " on screen:\n" + TestGame.Screen());
-    }
-
     static ShopHeroItem HeroOffer(string name)
     {
         foreach (ShopHeroItem item in UnityEngine.Object.FindObjectsOfType<ShopHeroItem>())
@@ -74,40 +66,40 @@ public class PaymentTests : IDisposable
         return count;
     }
 
-    // What the Java side sends on its own (UnitySendMessage to "AllScene"), here after the channel's sign-in.
-    static void SignInWithAge(int age)
+    static void OpenDiamondShop()
     {
-        GameObject.Find("AllScene").SendMessage("OnSDKLoginCallBack", age.ToString());
-    }
-
-    [Fact]
-    public void U15_BuyingDiamondsWithMoneyEndsUnpaidAndOnlyAPaidAnswerCreditsThem()
-    {
-        TestGame.Boot();
         OpenBook();
         TestGame.Click("btnAddDiamond");
         TestGame.Wait(1f);
-        Assert.Contains("window BuyDiamondPanel(Clone)", TestGame.Screen());
-        int diamonds = User.Diamond;
+    }
 
-        BuyDiamondItem offer = DiamondOffer("6");
-        ClickObject(offer.btnBuy.gameObject);
+    // Diamond pack 3 (68 yuan) bought on each store channel the scene can set: the request goes to that channel's store
+    // once, which does not pay; only a paid answer (test only) through that channel's callback credits 680+100.
+    [Theory]
+    [InlineData("Lenovo", "调用联想的支付SDK，产品ID为：260950。", "onLenovoPayResult", "0")]
+    [InlineData("MiGu", "调用咪咕的支付SDK，产品ID为：003。", "onMiGuPayResult", "0")]
+    [InlineData("HuaWei", "调用华为的支付SDK，产品ID为：003。", "onHuaWeiPayResult", "0")]
+    [InlineData("YiJie", "调用易接的支付SDK，产品ID为：3。", "onPayResult", "{\"result\":\"0\",\"customParams\":\"\"}")]
+    [InlineData("SDK", "调用支付SDK，产品信息为：", "onSDKPayResult", "0")]
+    public void U15_BuyingDiamondsGoesToTheChannelsStoreOnceEndsUnpaidAndOnlyAPaidAnswerCreditsThem(string channel, string request, string callback, string paid)
+    {
+        TestGame.Boot(channel: channel, age: 20);
+        OpenDiamondShop();
+        int diamonds = User.Diamond;
+        TestGame.Click("btnBuy#3");
         TestGame.Wait(1f);
 
-        Assert.Contains("调用联想的支付SDK，产品ID为：260948。", _log.ToString());
-        Assert.Contains("支付失败", _log.ToString());
-        Assert.Contains("[DataEye] DCEvent.onEvent(单击购买钻石按钮：6)", _log.ToString());
+        Assert.Equal(1, CountOf(_log.ToString(), request));
+        Assert.Equal(1, CountOf(_log.ToString(), "------------PayResult="));
+        Assert.Contains("[DataEye] DCEvent.onEvent(单击购买钻石按钮：68)", _log.ToString());
         Assert.Equal(diamonds, User.Diamond);
         Assert.DoesNotContain("window GetPanel", TestGame.Screen());
-        Assert.True(offer.btnBuy.isEnabled);
 
-        // The store (test only) reports the order paid: the reward popup credits 60 diamonds.
-        Sdk.onLenovoPayResult("0");
+        // The store (test only) reports the order paid: the reward popup credits the pack.
+        GameObject.Find("AllScene").SendMessage(callback, paid);
         TestGame.Wait(1f);
-
         Assert.Contains("window GetPanel(Clone)", TestGame.Screen());
-        Assert.Equal(diamonds + 60, User.Diamond);
-        Assert.Contains("[DataEye] DCCoin.gain(购买钻石, 钻石, 60, " + (diamonds + 60) + ")", _log.ToString());
+        Assert.Equal(diamonds + 780, User.Diamond);
     }
 
     [Fact]
@@ -156,125 +148,102 @@ public class PaymentTests : IDisposable
     }
 
     [Fact]
-    public void B07_AnOrderPendingAtQuitIsAskedAfterAtTheNextStartAndClearedAsUnpaid()
+    public void B07_OrdersPendingAtTheLastQuitAreAskedAfterAtTheNextStartAndClearedAsUnpaid()
     {
-        // An order sent to the store and not yet answered when the player quits.
+        // A save holding two orders sent to the store and not answered before the player quit.
         string save = TestGame.Boot();
-        Orders.MyPayExpend("1001", null);
+        PlayerPrefs.SetString("OldOrderId", "A1,1001;B2,1003;");
         EngineHost.Quit();
-        string pending = PlayerPrefs.GetString("OldOrderId");
-        Assert.EndsWith(",1001;", pending);
 
-        // Next start: the game asks the store for its products; this store lists none, so no order is asked after.
+        // Next start: the store lists its products, so each pending order is asked after; neither was paid.
         TestGame.Boot(saveFolder: save);
-        Assert.Equal(2, CountOf(_log.ToString(), "[Java] com.unity3d.player.UnityPlayerActivity.GetPayInfo()"));
-        Assert.Equal(pending, PlayerPrefs.GetString("OldOrderId"));
-
-        // A store that lists its products (test only): the pending order is asked after and answered unpaid.
-        int diamonds = User.Diamond;
-        Orders.OnPayInfo("1001;6;6.0;CNY;60;60");
-        Assert.Contains("[Java] com.unity3d.player.UnityPlayerActivity.MyQueryPayment(" + pending.Replace(";", "").Replace(",", ", ") + ")", _log.ToString());
-        TestGame.Wait(1f);
-        Assert.Contains("返回CODE：0", _log.ToString());
+        Assert.Contains("[Java] com.unity3d.player.UnityPlayerActivity.MyQueryPayment(A1, 1001)", _log.ToString());
+        Assert.Contains("[Java] com.unity3d.player.UnityPlayerActivity.MyQueryPayment(B2, 1003)", _log.ToString());
         Assert.Equal(string.Empty, PlayerPrefs.GetString("OldOrderId"));
-        Assert.Equal(diamonds, User.Diamond);
+        Assert.Equal(0, User.Diamond);
         Assert.DoesNotContain("window GetPanel", TestGame.Screen());
-
-        // Another start with an order of 300+30 diamonds pending, which the store (test only) answers paid.
-        Orders.MyPayExpend("1002", null);
         EngineHost.Quit();
         TestGame.Boot(saveFolder: save);
-        diamonds = User.Diamond;
-        Orders.OnPayInfo("1002;30;30.0;CNY;330;330");
+        Assert.Equal(2, CountOf(_log.ToString(), "MyQueryPayment("));
+
+        // An order of pack 2 (300+30 diamonds) pending when the store (test only) lists its products again and
+        // answers the query paid: the reward popup credits the pack.
+        PlayerPrefs.SetString("OldOrderId", "C3,1002;");
+        Orders.OnPayInfo("1002;30;30;CNY;shop_diamond_2;shop_diamond_2");
         Orders.OnQueryPaySuccessed("1");
         TestGame.Wait(1f);
         Assert.Contains("window GetPanel(Clone)", TestGame.Screen());
-        Assert.Equal(diamonds + 330, User.Diamond);
+        Assert.Equal(330, User.Diamond);
         Assert.Equal(string.Empty, PlayerPrefs.GetString("OldOrderId"));
     }
 
-    [Fact]
-    public void B08_RechargeLimitsByAgeShowTheirTipsAndAnAllowedPaymentStaysUnpaid()
+    // The generic SDK's sign-in age limits what its channel sells: nothing under eight, at most 50 a purchase under
+    // sixteen. A refused purchase shows its tip and goes to no store (an adult's is in the channel test above).
+    [Theory]
+    [InlineData(7, "btnBuy#1", "实名认证失败或未满八周岁，无法进行充值")]
+    [InlineData(12, "btnBuy#3", "充值限额，无法继续充值")]
+    public void B08_AMinorsPurchaseOverTheLimitOfTheAgeIsRefusedWithItsTip(int age, string pack, string tip)
     {
-        TestGame.Boot();
-        PayInfo pay = new PayInfo();
-        pay.itemId = "2";
-        pay.productName = "shop_diamond_2";
-        pay.productDesc = "shop_diamond_2";
-        bool credited = false;
-
-        // Under eight: no payment at all.
-        SignInWithAge(7);
-        pay.price = 6;
-        Sdk.OnSDKPay(pay, () => credited = true);
+        TestGame.Boot(channel: "SDK", age: age);
+        OpenDiamondShop();
+        TestGame.Click(pack);
         TestGame.Wait(1f);
-        Assert.Equal(7, PlayerPrefs.GetInt("userAge"));
-        Assert.Contains("label=\"实名认证失败或未满八周岁，无法进行充值\"", TestGame.Screen());
 
-        // Twelve: at most 50 a payment.
-        SignInWithAge(12);
-        pay.price = 68;
-        Sdk.OnSDKPay(pay, () => credited = true);
-        TestGame.Wait(1f);
-        Assert.Contains("label=\"充值限额，无法继续充值\"", TestGame.Screen());
+        Assert.Equal(age, PlayerPrefs.GetInt("userAge"));
+        Assert.Contains("label=\"" + tip + "\"", TestGame.Screen());
         Assert.DoesNotContain("调用支付SDK", _log.ToString());
-
-        // Adult: the payment goes to the store, which does not pay; nothing is credited or counted.
-        SignInWithAge(20);
-        pay.price = 30;
-        Sdk.OnSDKPay(pay, () => credited = true);
-        TestGame.Wait(1f);
-        Assert.Contains("调用支付SDK，产品信息为：", _log.ToString());
-        Assert.Contains("支付失败", _log.ToString());
-        Assert.False(credited);
-        Assert.Equal(0, User.nRechargeTotal);
     }
 
     [Fact]
     public void B08_AMinorsDailyPlayTimeRunsOutWithATip()
     {
-        // A twelve-year-old signs in: ninety minutes of play for the day start counting down.
-        string save = TestGame.Boot();
-        SignInWithAge(12);
-        long left = 0;
-        TimesMgr.Instance().AddEventCallback(CountDownType.gameTime, (info, finished) => left = info.lLeftTime);
-        Assert.InRange(left, 5400000 - 1000, 5400000);
-        TestGame.Wait(1f);
+        long left = -1;
+        Action<TimesMgrItemInfo, bool> onGameTime = (info, finished) => left = info.lLeftTime;
+        // An adult's sign-in starts no play-time countdown.
+        TestGame.Boot(channel: "SDK", age: 20);
+        TimesMgr.Instance().AddEventCallback(CountDownType.gameTime, onGameTime);
+        Assert.Equal(-1, left);
+
+        // A twelve-year-old's starts ninety minutes of play for the day counting down.
+        string save = TestGame.Boot(channel: "SDK", age: 12);
+        TimesMgr.Instance().AddEventCallback(CountDownType.gameTime, onGameTime);
+        Assert.InRange(left, 5400000 - 7000, 5400000 - 5000);
         EngineHost.Quit();
 
         // Later the same day, with two seconds of the day's play time left from the earlier sessions.
         PlayerPrefs.SetString("remnantHealthyGameTime", "2000");
         PlayerPrefs.Save();
-        TestGame.Boot(saveFolder: save);
-        SignInWithAge(12);
-        TestGame.Wait(3f);
+        TestGame.Boot(saveFolder: save, channel: "SDK", age: 12);
         Assert.Contains("label=\"您已经玩了很久了，休息一下~~明天再来吧！\"", TestGame.Screen());
         Assert.Equal("false", PlayerPrefs.GetString("remnantHealthyGameTime"));
 
         // And the next start that day shows the tip at once.
         EngineHost.Quit();
-        TestGame.Boot(saveFolder: save);
-        Assert.DoesNotContain("您已经玩了很久了", TestGame.Screen());
-        SignInWithAge(12);
-        EngineHost.Frame();
+        TestGame.Boot(saveFolder: save, channel: "SDK", age: 12, seconds: 0.5f);
         Assert.Contains("label=\"您已经玩了很久了，休息一下~~明天再来吧！\"", TestGame.Screen());
     }
 
+    // With the community on, the scene's KTPlay object is switched on and the pause menu shows the community button.
+    // The community stand-in reports itself unavailable, so the click opens nothing, and a login is refused.
     [Fact]
-    public void U36_TheCommunityIsOffAndItsLoginIsRefused()
+    public void U36_TheCommunityButtonShowsInThePauseMenuAndTheCommunityLoginIsRefused()
     {
-        TestGame.Boot();
-        Assert.DoesNotContain("ShowKTPlayPanel", TestGame.Screen());
+        TestGame.Boot(channel: "Lenovo,KTPlay");
+        Assert.True(GameObject.Find("KTPlay") != null);
+        OpenBook();
+        TestGame.Click("Level1");
+        TestGame.Wait(4f);
+        TestGame.Click("TopRight/Pause");
+        string screen = TestGame.Screen();
+        Assert.Contains("btnKTPlay sprite=ktplay_icon [button]", screen);
+        TestGame.Click("btnKTPlay");
+        Assert.Equal(screen, TestGame.Screen());
+
         string nickName = User.strNickName;
-
         Sdk.OnLoginInKT();
-        Sdk.OnGameUserLoginInKT("player", "1");
         EngineHost.Frame();
-
         Assert.Contains("进入KT社区登录!", _log.ToString());
-        Assert.False(KTAccountManager.isLoggedIn());
         Assert.Equal(nickName, User.strNickName);
-        Assert.DoesNotContain("ShowKTPlayPanel", TestGame.Screen());
     }
 
     [Fact]

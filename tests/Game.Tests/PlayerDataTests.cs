@@ -102,27 +102,22 @@ public class PlayerDataTests
         Assert.Equal(2, heardPowerChange);
     }
 
+    // The daily reward's cards: day 1 is claimed at the first start, day 2 only on a later day.
     [Fact]
     public void LoginRewardCanBeTakenOnceADay()
     {
-        string saveFolder = TestGame.NewSaveFolder();
-        UserInfoMgr user = Start(saveFolder);
-        Assert.True(user.CanSignIn());
-        Assert.Equal(LoginRewardGetType.kCanGet, user.GetSignIn(1));
+        string saveFolder = TestGame.Boot();
+        TestGame.Click("btnGet#1");
+        Assert.Equal(LoginRewardGetType.kCanNotGet, ISingleton<UserInfoMgr>.Instance().GetSignIn(2));
+        EngineHost.Quit();
 
-        user.SetSignIn(1);
-
-        Assert.False(user.CanSignIn());
-        Assert.Equal(LoginRewardGetType.kGot, user.GetSignIn(1));
-        Assert.Equal(LoginRewardGetType.kCanNotGet, user.GetSignIn(2));
-
-        Quit();
         MoveSavedTimeBack("lSignInDay", 1);
-        user = Start(saveFolder);
-
-        Assert.True(user.CanSignIn());
-        Assert.Equal(LoginRewardGetType.kGot, user.GetSignIn(1));
-        Assert.Equal(LoginRewardGetType.kCanGet, user.GetSignIn(2));
+        TestGame.Boot(saveFolder: saveFolder);
+        TestGame.Click("btnGet#2");
+        UserInfoMgr user = ISingleton<UserInfoMgr>.Instance();
+        Assert.Equal(LoginRewardGetType.kGot, user.GetSignIn(2));
+        Assert.Equal(20, user.Diamond);
+        Assert.False(user.CanSignIn());
     }
 
     [Fact]

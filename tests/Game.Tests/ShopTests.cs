@@ -21,20 +21,6 @@ public class ShopTests
         User.Diamond = nDiamond;
     }
 
-    static void BuyProp(PropType type)
-    {
-        foreach (ShopPropItem item in Object.FindObjectsOfType<ShopPropItem>())
-        {
-            if (item.gameObject.activeInHierarchy && item._itemInfo.propType == type)
-            {
-                UICamera.Click(item.btnBuy.gameObject);
-                EngineHost.Frame();
-                return;
-            }
-        }
-        Assert.Fail("no " + type + " in the shop:\n" + TestGame.Screen());
-    }
-
     static void OpenPropShop(int nDiamond)
     {
         OpenMenu(nDiamond);
@@ -47,7 +33,7 @@ public class ShopTests
     public void BuyingAMagnetTakesTenDiamondsAndTheRewardPopupAddsIt()
     {
         OpenPropShop(25);
-        BuyProp(PropType.kMagnet);
+        TestGame.Click("btnBuy#3");
         TestGame.Wait(0.5f);
 
         Assert.Equal(15, User.Diamond);
@@ -65,7 +51,7 @@ public class ShopTests
     public void BuyingAPropWithTooFewDiamondsOpensTheDiamondShop()
     {
         OpenPropShop(9);
-        BuyProp(PropType.kCover);
+        TestGame.Click("btnBuy#1");
         TestGame.Wait(0.5f);
 
         Assert.Equal(9, User.Diamond);

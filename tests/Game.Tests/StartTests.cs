@@ -34,4 +34,17 @@ public class StartTests
 		Assert.Contains("Day 1", screen);
 		Assert.DoesNotContain("第1天", screen);
 	}
+
+	// CameraManager fits the cameras to the screen: the 1136x640 reference keeps its sizes, a wider screen shrinks them.
+	[Fact]
+	public void TheScreenSizeSetsTheCameraSizes()
+	{
+		TestGame.Boot(screen: "1136x640", seconds: 0.1f);
+		Assert.Equal(465f, Camera.main.orthographicSize, 3);
+		Assert.Equal(320f, GameObject.Find("UI_Camera").GetComponent<Camera>().orthographicSize, 3);
+
+		TestGame.Boot(screen: "2000x1000", seconds: 0.1f);
+		Assert.Equal(465f * 1.77f / 2f, Camera.main.orthographicSize, 3);
+		Assert.Equal(320f * 1.77f / 2f, GameObject.Find("UI_Camera").GetComponent<Camera>().orthographicSize, 3);
+	}
 }

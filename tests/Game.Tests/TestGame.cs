@@ -35,12 +35,13 @@ public static class TestGame
 		((IDictionary)typeof(Messenger).GetField("eventTable_", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 	}
 
-	// Starts the game and runs it to its first screen.
-	public static string Boot(LanguageType language = LanguageType.Chinese, string saveFolder = null, float seconds = 6f)
+	// Starts the game with the host's options (GameScene.Build) and runs it to its first screen.
+	public static string Boot(LanguageType language = LanguageType.Chinese, string saveFolder = null, float seconds = 6f,
+		string channel = null, int? age = null, string screen = null)
 	{
 		saveFolder = saveFolder ?? NewSaveFolder();
 		ResetStatics();
-		GameScene.Build(saveFolder, language);
+		GameScene.Build(saveFolder, language, channel, age, screen);
 		EngineHost.Run(seconds);
 		return saveFolder;
 	}
