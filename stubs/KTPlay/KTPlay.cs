@@ -1,5 +1,6 @@
-// Stand-in for the KTPlay community SDK: the service is not available here, so a login is refused through the
-// callback the game hands in, and the community never reports itself available.
+// Stand-in for the KTPlay community SDK: its client reports itself available, but there is no community server
+// here, so showing the community only writes to the log, and a login is refused through the callback the game
+// hands in.
 public class KTError
 {
 	public string description;
@@ -25,13 +26,16 @@ public class KTPlay
 	public static void SetAvailabilityChangedDelegate(KTPlayAvailabilityChangedDelegate callback)
 	{
 		if (callback != null)
-			callback(false);
+			callback(true);
 	}
 
 	public static void SetActivityStatusChangedDelegate(KTPlayActivityStatusDelegate callback) { }
 	public static void SetSoundStartDelegate(KTPlayDelegate callback) { }
 	public static void SetSoundStopDelegate(KTPlayDelegate callback) { }
-	public static void Show() { }
+	public static void Show()
+	{
+		UnityEngine.Debug.Log("[KTPlay] Show: no community server here");
+	}
 	public static void ShareImageToKT(string imagePath, string title, string description) { }
 }
 

@@ -224,7 +224,7 @@ public class PaymentTests : IDisposable
     }
 
     // With the community on, the scene's KTPlay object is switched on and the pause menu shows the community button.
-    // The community stand-in reports itself unavailable, so the click opens nothing, and a login is refused.
+    // Its click asks the community to show itself; a login is refused.
     [Fact]
     public void U36_TheCommunityButtonShowsInThePauseMenuAndTheCommunityLoginIsRefused()
     {
@@ -234,10 +234,9 @@ public class PaymentTests : IDisposable
         TestGame.Click("Level1");
         TestGame.Wait(4f);
         TestGame.Click("TopRight/Pause");
-        string screen = TestGame.Screen();
-        Assert.Contains("btnKTPlay sprite=ktplay_icon [button]", screen);
+        Assert.Contains("btnKTPlay sprite=ktplay_icon [button]", TestGame.Screen());
         TestGame.Click("btnKTPlay");
-        Assert.Equal(screen, TestGame.Screen());
+        Assert.Contains("[KTPlay] Show", _log.ToString());
 
         string nickName = User.strNickName;
         Sdk.OnLoginInKT();
