@@ -17,5 +17,4 @@ public class CharacterBehaviorParameters
     public float HurtTime = 0.5f;               // 受伤硬直时间
     public float DeathForce = 600f;             // 死亡时弹起速度
     public float DeathTime = 1.5f;              // 死亡动画时间
-    public float JumpToleranceTime = 0.1f;      // 离开平台后仍可起跳的时间
 }

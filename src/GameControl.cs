@@ -306,7 +306,7 @@ public class GameControl : ISingleton<GameControl>
         int[] nArray = ISingleton<UserInfoMgr>.Instance().GetUsingHeroArray();
         if (ISingleton<UserInfoMgr>.Instance().CurrLevelID >= 2001 && ISingleton<UserInfoMgr>.Instance().CurrLevelID <= 2003)
         {
-            nArray = ISingleton<UserInfoMgr>.Instance().GetTrailHeroArray(); // InitHero spawns the trial team: load its heroes
+            nArray = ISingleton<UserInfoMgr>.Instance().GetTrailHeroArray(); // 试玩关卡InitHero生成的是试玩队伍：加载它的英雄
         }
         for (int i = 0; i < nArray.Length; i++)
         {

@@ -17,18 +17,13 @@ public class PhysicsController : MonoBehaviour
     /// </summary>
     public class ControllerState
     {
-        public bool IsCollidingLeft { get; set; }
-        public bool IsCollidingRight { get; set; }
         public bool IsCollidingAbove { get; set; }
         public bool IsCollidingBelow { get; set; }
         public bool IsGrounded { get { return IsCollidingBelow; } }
-        public bool WasGroundedLastFrame { get; set; }
         public bool JustGotGrounded { get; set; }
 
         public void Reset()
         {
-            IsCollidingLeft = false;
-            IsCollidingRight = false;
             IsCollidingAbove = false;
             IsCollidingBelow = false;
             JustGotGrounded = false;
@@ -185,7 +180,6 @@ public class PhysicsController : MonoBehaviour
         }
 
         bool wasGrounded = State.IsGrounded;
-        State.WasGroundedLastFrame = wasGrounded;
         State.Reset();
         SideObject = null;
 
@@ -265,10 +259,6 @@ public class PhysicsController : MonoBehaviour
         if (hitObject != null)
         {
             move.x = direction * Mathf.Max(0f, nearest - half - 0.01f);
-            if (direction > 0f)
-                State.IsCollidingRight = true;
-            else
-                State.IsCollidingLeft = true;
             SideObject = hitObject;
         }
     }

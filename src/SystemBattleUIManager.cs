@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using UserPropInfo = PropInfo; // the battle HUD calls the prop record UserPropInfo: it is PropInfo
+using UserPropInfo = PropInfo; // 战斗界面把道具记录叫作UserPropInfo，即PropInfo
 
 public class SystemBattleUIManager : BaseWindow
 {

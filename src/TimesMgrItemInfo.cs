@@ -6,13 +6,11 @@
  */
 public class TimesMgrItemInfo
 {
-    public long lTotalTime;
     public long lLeftTime;
     public System.Action<TimesMgrItemInfo, bool> callback;
 
     public TimesMgrItemInfo(long lTime, System.Action<TimesMgrItemInfo, bool> cb)
     {
-        lTotalTime = lTime;
         lLeftTime = lTime;
         callback = cb;
     }

@@ -56,7 +56,7 @@ public class WitchObject : EnemyObject
         Messenger.RemoveListener<int, GameObject>(WitchCrystalHitCallBack, SystemEventType.EN_WITCH_CRYSTAL_HIT);
     }
 
-    // Shown only by OnStartUse, as the bear: EnemyObject.Update would show her before the arena locks.
+    // 和熊一样只在OnStartUse时显示：EnemyObject.Update会在Boss区域锁定之前就显示她
     public override void Update()
     {
     }

@@ -11,14 +11,12 @@ namespace GALNELOR
             SequencerModule.Initialize();
             MonoSingleton<GameTimerScheduler>.GetSingleton();
             MonoSingleton<FrameScheduler>.GetSingleton();
-            MonoSingleton<SequencerTimer>.GetSingleton();
         }
 
         public static void Uninitialize()
         {
             MonoSingleton<GameTimerScheduler>.SafeRelease();
             MonoSingleton<FrameScheduler>.SafeRelease();
-            MonoSingleton<SequencerTimer>.SafeRelease();
             SequencerModule.Uninitialize();
         }
     }

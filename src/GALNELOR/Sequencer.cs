@@ -2,7 +2,7 @@
  * One playing run of a named sequence on an owner. The steps come from the sequence data (see
  * SequencerModule): "action,<name>,<seconds>" plays the action on the owner's actor from its start
  * and waits that long, "wait,<seconds>" waits, "event,<name>[,<arg>...]" posts the skill event
- * EN_ON_EVENT_POST for the owner. The waits run on the SequencerTimer. When the last step is
+ * EN_ON_EVENT_POST for the owner. The waits run on the GameTimerScheduler. When the last step is
  * done, every posted event is ended (EN_ON_EVENT_END) and the completion callback runs; Stop ends
  * the events too but runs the callback only when asked to.
  */
@@ -69,7 +69,7 @@ namespace GALNELOR
                 }
                 if (wait > 0f)
                 {
-                    timer_ = SequencerTimer.Start(wait, Run);
+                    timer_ = GameTimerScheduler.Start(wait, Run);
                     return;
                 }
             }
@@ -86,7 +86,7 @@ namespace GALNELOR
         {
             if (finished_)
                 return;
-            SequencerTimer.Stop(timer_);
+            GameTimerScheduler.Stop(timer_);
             timer_ = null;
             Finish();
             if (complete && onComplete_ != null)
