@@ -1,6 +1,6 @@
 /*
- * An effect from the effect table: id, name, prefab (under Prefabs/Effect/), the character it
- * belongs to, the mount point it is attached to and the offset there, how long it lasts (EndTime,
+ * An effect from the effect table: id, prefab (under Prefabs/Effect/), the mount point it is
+ * attached to and the offset there, how long it lasts (EndTime,
  * seconds) and how long it waits before showing (Delay, seconds).
  */
 using UnityEngine;
@@ -8,9 +8,7 @@ using UnityEngine;
 public class EffectModel
 {
     public int Id { get; private set; }
-    public string Name { get; private set; }
     public string PrefabName { get; private set; }
-    public int CharacterId { get; private set; }
     public string MountName { get; private set; }
     public Vector3 MountPosition { get; private set; }
     public float EndTime { get; private set; }
@@ -19,9 +17,7 @@ public class EffectModel
     public EffectModel(EffectStruct item)
     {
         Id = item.id;
-        Name = item.name;
         PrefabName = item.prefabName;
-        CharacterId = item.CharacterId;
         MountName = item.MountName;
         MountPosition = item.MountPosition;
         EndTime = item.EndTime;

@@ -1,19 +1,17 @@
 /*
- * A nature-object kind from the nature table: id, name, prefab, type (AI_Nature), the destroy,
- * pick-up and push flags, an effect id, a description and three kind-specific numbers (Arg1 is a
- * delay in tenths of a second for bombs and falling platforms).
+ * A nature-object kind from the nature table: id, prefab, type (AI_Nature), the destroy, pick-up
+ * and push flags, an effect id and three kind-specific numbers (Arg1 is a delay in tenths of a
+ * second for bombs and falling platforms).
  */
 public class NatureModel
 {
     public int Id { get; private set; }
-    public string Name { get; private set; }
     public string PrefabName { get; private set; }
     public int Type { get; private set; }
     public bool IsDestroy { get; private set; }
     public bool IsPickup { get; private set; }
     public bool IsPush { get; private set; }
     public int EffectID { get; private set; }
-    public string Describe { get; private set; }
     public int Arg1 { get; private set; }
     public int Arg2 { get; private set; }
     public int Arg3 { get; private set; }
@@ -21,14 +19,12 @@ public class NatureModel
     public NatureModel(NatureStruct item)
     {
         Id = item.id;
-        Name = item.name;
         PrefabName = item.prefabName;
         Type = item.type;
         IsDestroy = item.isDestroy;
         IsPickup = item.isPickup;
         IsPush = item.isPush;
         EffectID = item.effectID;
-        Describe = item.describe;
         Arg1 = item.arg1;
         Arg2 = item.arg2;
         Arg3 = item.arg3;

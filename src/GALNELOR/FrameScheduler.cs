@@ -11,41 +11,18 @@ namespace GALNELOR
     {
         private class Job
         {
-            public SchedulerID id;
             public int dueFrame;
             public Action callback;
         }
 
         private readonly List<Job> jobs_ = new List<Job>();
 
-        public static SchedulerID Start(int frames, Action callback)
+        public static void Start(int frames, Action callback)
         {
             Job job = new Job();
-            job.id = SchedulerID.Create();
             job.dueFrame = Time.frameCount + Mathf.Max(frames, 1);
             job.callback = callback;
             GetSingleton().jobs_.Add(job);
-            return job.id;
-        }
-
-        public static void Stop(SchedulerID id, bool invoke = false)
-        {
-            if (id == null || id == SchedulerID.InvalidID)
-                return;
-            T scheduler = GetSingleton();
-            for (int i = 0; i < scheduler.jobs_.Count; i++)
-            {
-                Job job = scheduler.jobs_[i];
-                if (job.id == id)
-                {
-                    scheduler.jobs_.RemoveAt(i);
-                    if (invoke && job.callback != null)
-                    {
-                        job.callback();
-                    }
-                    return;
-                }
-            }
         }
 
         void Update()

@@ -6,20 +6,15 @@ namespace GALNELOR
 {
     public class SchedulerID
     {
-        public static readonly SchedulerID InvalidID = new SchedulerID(0);
+        public static readonly SchedulerID InvalidID = new SchedulerID();
 
-        private static int next_ = 0;
-
-        public readonly int id;
-
-        private SchedulerID(int id)
+        private SchedulerID()
         {
-            this.id = id;
         }
 
         public static SchedulerID Create()
         {
-            return new SchedulerID(++next_);
+            return new SchedulerID();
         }
     }
 }

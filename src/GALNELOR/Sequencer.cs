@@ -13,7 +13,6 @@ namespace GALNELOR
     public class Sequencer
     {
         public int uniqueID;
-        public string name;
 
         /// <summary>
         /// The sequence PlayNext starts after this one, or null.
@@ -28,11 +27,10 @@ namespace GALNELOR
         private SchedulerID timer_;
         private bool finished_;
 
-        public Sequencer(int uniqueID, string name, BaseObject owner, List<string[]> steps, string next,
+        public Sequencer(int uniqueID, BaseObject owner, List<string[]> steps, string next,
             System.Action<Sequencer> onComplete)
         {
             this.uniqueID = uniqueID;
-            this.name = name;
             this.next = next;
             owner_ = owner;
             steps_ = steps;

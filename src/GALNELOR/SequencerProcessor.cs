@@ -14,7 +14,7 @@ namespace GALNELOR
         public Sequencer Play(string sequencerName, System.Action<Sequencer> onRegister, System.Action<Sequencer> onComplete)
         {
             int id = ++nextID_;
-            Sequencer sequencer = new Sequencer(id, sequencerName, owner, SequencerModule.GetSteps(sequencerName),
+            Sequencer sequencer = new Sequencer(id, owner, SequencerModule.GetSteps(sequencerName),
                 SequencerModule.GetNext(sequencerName), delegate(Sequencer seq)
                 {
                     if (onComplete != null)
