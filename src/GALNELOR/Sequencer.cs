@@ -2,7 +2,7 @@
  * One playing run of a named sequence on an owner. The steps come from the sequence data (see
  * SequencerModule): "action,<name>,<seconds>" plays the action on the owner's actor from its start
  * and waits that long, "wait,<seconds>" waits, "event,<name>[,<arg>...]" posts the skill event
- * EN_ON_EVENT_POST for the owner. The waits run on the SequencerTimer. When the last step is
+ * EN_ON_EVENT_POST for the owner. The waits run on the GameTimerScheduler. When the last step is
  * done, every posted event is ended (EN_ON_EVENT_END) and the completion callback runs; Stop ends
  * the events too but runs the callback only when asked to.
  */
@@ -13,7 +13,6 @@ namespace GALNELOR
     public class Sequencer
     {
         public int uniqueID;
-        public string name;
 
         /// <summary>
         /// The sequence PlayNext starts after this one, or null.
@@ -28,11 +27,10 @@ namespace GALNELOR
         private SchedulerID timer_;
         private bool finished_;
 
-        public Sequencer(int uniqueID, string name, BaseObject owner, List<string[]> steps, string next,
+        public Sequencer(int uniqueID, BaseObject owner, List<string[]> steps, string next,
             System.Action<Sequencer> onComplete)
         {
             this.uniqueID = uniqueID;
-            this.name = name;
             this.next = next;
             owner_ = owner;
             steps_ = steps;
@@ -69,7 +67,7 @@ namespace GALNELOR
                 }
                 if (wait > 0f)
                 {
-                    timer_ = SequencerTimer.Start(wait, Run);
+                    timer_ = GameTimerScheduler.Start(wait, Run);
                     return;
                 }
             }
@@ -86,7 +84,7 @@ namespace GALNELOR
         {
             if (finished_)
                 return;
-            SequencerTimer.Stop(timer_);
+            GameTimerScheduler.Stop(timer_);
             timer_ = null;
             Finish();
             if (complete && onComplete_ != null)
