@@ -1,8 +1,9 @@
 /*
  * The reward popup. On opening it takes the rewards handed to GetPanelMgr, credits each one to
  * UserInfoMgr (diamonds, power, keys, props; an album picture unlocks, or turns into diamonds
- * when already unlocked; fragments of an owned hero turn into diamonds) and lists them, one
- * cloned item each under goGrid. Closing it runs the callback that came with the rewards.
+ * when already unlocked; fragments of an owned hero turn into diamonds, those of another are kept
+ * for it) and lists them, one cloned item each under goGrid. Closing it runs the callback that
+ * came with the rewards.
  */
 using UnityEngine;
 using System;
@@ -109,9 +110,15 @@ public class GetPanel : BaseWindow
                     if (shc == null)
                         break;
                     // 已拥有的英雄，碎片转成钻石
-                    if (userInfo.GetHeroOwnInfo(nHeroID).bGet)
+                    HeroOwnInfo hoi = userInfo.GetHeroOwnInfo(nHeroID);
+                    if (hoi.bGet)
                     {
                         nFragmentToDiamond += info.nNum * userInfo.FragmentToDiamond;
+                    }
+                    else
+                    {
+                        hoi.nFragmentNum += info.nNum;
+                        userInfo.SetHeroOwnInfo(nHeroID, hoi);
                     }
                     goItem = goPropItem;
                     strIcon = shc.strHeroIcon;

@@ -1,14 +1,19 @@
 /*
  * Opens the gift-pack popup. GiftType names the pack; its number is the package id that
  * UserInfoMgr.GetPackageIDState keeps (BuyPowerPanel offers kPlayPackage while package 3 is not
- * taken). From the main menu the popup opens over the menu; from another popup it opens above
- * that popup.
+ * taken). The main menu's gift button opens kLightGod, the first of the packs the localization
+ * table names. From the main menu the popup opens over the menu; from another popup it opens
+ * above that popup.
  */
 public class GiftPanelMgr : ISingleton<GiftPanelMgr>
 {
     public enum GiftType
     {
         kPlayPackage = 3,
+        kLightGod,
+        kAladdin,
+        kLargeBag,
+        kLargeBox,
     }
 
     public enum GiftPanelOpenType
@@ -25,7 +30,7 @@ public class GiftPanelMgr : ISingleton<GiftPanelMgr>
 
     public void ShowGiftPanel()
     {
-        ShowGiftPanel(GiftType.kPlayPackage, GiftPanelOpenType.kMainMenu);
+        ShowGiftPanel(GiftType.kLightGod, GiftPanelOpenType.kMainMenu);
     }
 
     public void ShowGiftPanel(GiftType type, GiftPanelOpenType openType)

@@ -300,6 +300,7 @@ public class LocalizationMgr : ISingleton<LocalizationMgr>
             _localizationDict.Add("ShopPanel_LeftToggle3", "Diamond");
             _localizationDict.Add("ShopPanel_HeroPanel_text1", "Received");
             _localizationDict.Add("ShopPanel_Diamond_Desc", "buy {0} diamonds，more {1} diamonds");
+            _localizationDict.Add("ShopPanel_Prop", "Shield prop,Magnet prop,Revive prop,Invincible prop");
             _localizationDict.Add("AchievementPanel_Sign1", "Receive");
             _localizationDict.Add("AchievementPanel_Sign2", "Received");
             _localizationDict.Add("AchievementPanel_RewardTitle", "Reward");
@@ -315,7 +316,7 @@ public class LocalizationMgr : ISingleton<LocalizationMgr>
             _localizationDict.Add("LoginRewardPanel_Title", "Login rewards");
             _localizationDict.Add("LoginRewardPanel_Tips", "More continuous days you log in, better rewards you get!");
             _localizationDict.Add("LoginRewardPanel_Day", "Day {0}");
-            _localizationDict.Add("LoginRewardPanel_RewardDay", "每日奖励");
+            _localizationDict.Add("LoginRewardPanel_RewardDay", "Daily reward");
             _localizationDict.Add("LoginRewardPanel_SprReward", "loginreward_icon_gotEng");
             _localizationDict.Add("NewBeeGuidePanel_MoveAndJumpTitle", "Move&Jump");
             _localizationDict.Add("NewBeeGuidePanel_MoveAndJumpContent", "Arrow key to control movement,Jump key to control jump");
@@ -358,6 +359,9 @@ public class LocalizationMgr : ISingleton<LocalizationMgr>
             _localizationDict.Add("NewBeeGuidePanelUI_Content14", "Click to enter the level 3!");
             _localizationDict.Add("NewBeeGuidePanelUI_Content15", "Three small partners need to work together to pass the adventure better!");
             _localizationDict.Add("NewBeeGuidePanelUI_Content16", "let's make a powerful combination.embark on a new adventure!");
+            _localizationDict.Add("NewBeeGuidePanelUI_Content17", "Some more powerful partners can be tried first. Unlocking new partners makes the journey easier and more fun!");
+            _localizationDict.Add("NewBeeGuidePanelUI_Content18", "");
+            _localizationDict.Add("NewBeeGuidePanelUI_Content19", "");
             _localizationDict.Add("PausePanel_title", "Pause");
             _localizationDict.Add("PausePanel_text1", "Resume");
             _localizationDict.Add("PausePanel_text2", "Restart");
@@ -368,6 +372,13 @@ public class LocalizationMgr : ISingleton<LocalizationMgr>
             _localizationDict.Add("UIBabbtlePanel_CouldNotSwitchTips", "You can't switch in the current position");
             _localizationDict.Add("UILoginPanel_LoginIn", "LoginIn");
             _localizationDict.Add("UILoginPanel_LoginOut", "LoginOut");
+            _localizationDict.Add("UILoginPanel_LoginInSuccess", "Login succeeded!");
+            _localizationDict.Add("UILoginPanel_LoginInFailed", "Login failed!");
+            _localizationDict.Add("UILoginPanel_SwitchAccountSuccess", "Account switched!");
+            _localizationDict.Add("UIGiftPanel_kLightGod", "Light God pack");
+            _localizationDict.Add("UIGiftPanel_kAladdin", "Aladdin pack");
+            _localizationDict.Add("UIGiftPanel_kLargeBag", "Large bag of diamonds pack");
+            _localizationDict.Add("UIGiftPanel_kLargeBox", "Large box of diamonds pack");
         }
 
     }

@@ -231,6 +231,7 @@ public class MainScenePanel : BaseWindow
         UIWindowManager.Instance().CloseWindow(UIWindowID.EN_UIWID_ACHIEVEMENT_PANEL, true, true);
         UIWindowManager.Instance().CloseWindow(UIWindowID.EN_UIWID_SHOP_PANEL, true, true);
         UIWindowManager.Instance().CloseWindow(UIWindowID.EN_UIWID_ALBUM_PANEL, true, true);
+        UIWindowManager.Instance().CloseWindow(UIWindowID.EN_UIWID_NEWBIEGUIDEUI_PANEL, true, true);
         btnStart.gameObject.SetActive(true);
         UIPanel mPanel = transform.GetComponent<UIPanel>();
         if (mPanel != null)

@@ -88,7 +88,9 @@ public class SelectLevelItem : MonoBehaviour
                 SDKController.GetSingleton().LostPowerDataEye("进入关卡", 1, ISingleton<UserInfoMgr>.Instance().Power);
 
                 ISingleton<GameControl>.Instance().LoadLevel(_itemInfo.nChapterID, _itemInfo.nLevelID);
-                ISingleton<UIWindowManager>.Instance().CloseWindow(UIWindowID.EN_UIWID_MAINMENU_PANEL);
+                // 菜单栏、英雄界面和新手引导面板销毁后重建：引导移进面板的按钮不会留在外面
+                ISingleton<UIWindowManager>.Instance().CloseWindow(UIWindowID.EN_UIWID_MAINMENU_PANEL, true, true);
+                ISingleton<UIWindowManager>.Instance().CloseWindow(UIWindowID.EN_UIWID_SELECTHERO_PANEL, true, true);
                 ISingleton<UIWindowManager>.Instance().CloseWindow(UIWindowID.EN_UIWID_SELECTLEVEL_PANEL);
                 ISingleton<UserInfoMgr>.Instance().bCurFeederLevel = false;
                 if (_itemInfo.eType == LevelType.kFeeder
@@ -97,7 +99,7 @@ public class SelectLevelItem : MonoBehaviour
                     ISingleton<UserInfoMgr>.Instance().bCurFeederLevel = true;
                 }
 
-                ISingleton<UIWindowManager>.Instance().CloseWindow(UIWindowID.EN_UIWID_NEWBIEGUIDEUI_PANEL);
+                ISingleton<UIWindowManager>.Instance().CloseWindow(UIWindowID.EN_UIWID_NEWBIEGUIDEUI_PANEL, true, true);
                 if (SDKController.GetSingleton().bEnableKTPlay == true)
                 {
                     ISingleton<ShowKTPlayPanelMgr>.Instance().HideKTPlayButton();

@@ -12,9 +12,10 @@
  * result that changes the star total, sends UserInfoEventType.EN_DIAMOND_CHANGE, EN_POWER_CHANGE
  * or EN_STAR_CHANGE. Winning level 1 or 2 gives hero 1002 or 1003 (the hero screen opens them with
  * those levels). Owning 2..11 heroes makes achievements 13..22 claimable, breaking 2..7 things
- * with one attack 23..28. The in-level guide triggers seen are kept only until the next level
- * loads (ClearNewbieGuideState). GetKeyState answers from the saved level keys, which nothing in
- * the game records yet.
+ * with one attack 23..28. Enough fragments of a hero not owned (its nNeedFragmentNum) light the
+ * shop's red dot until the hero is owned. The in-level guide triggers seen are kept only until
+ * the next level loads (ClearNewbieGuideState). GetKeyState answers from the saved level keys,
+ * which nothing in the game records yet.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -55,6 +56,7 @@ public class UserInfoMgr : ISingleton<UserInfoMgr>
         public int nCurrSelectChapterID;
         public Dictionary<string, bool> dictChapter = new Dictionary<string, bool>();
         public Dictionary<string, bool> dictHeroOwn = new Dictionary<string, bool>();
+        public Dictionary<string, int> dictHeroFragment = new Dictionary<string, int>();
         public int[] arrUsingHero = new int[] { FIRST_HERO_ID, FIRST_HERO_ID, FIRST_HERO_ID };
         public int[] arrTrailHero = new int[] { FIRST_HERO_ID, FIRST_HERO_ID, FIRST_HERO_ID };
         public Dictionary<string, int> dictProp = new Dictionary<string, int>();
@@ -628,12 +630,23 @@ public class UserInfoMgr : ISingleton<UserInfoMgr>
         info.nHeroID = nHeroID;
         bool bGet;
         info.bGet = Data.dictHeroOwn.TryGetValue(nHeroID.ToString(), out bGet) && bGet;
+        Data.dictHeroFragment.TryGetValue(nHeroID.ToString(), out info.nFragmentNum);
         return info;
     }
 
     public void SetHeroOwnInfo(int nHeroID, HeroOwnInfo info)
     {
         Data.dictHeroOwn[nHeroID.ToString()] = info.bGet;
+        Data.dictHeroFragment[nHeroID.ToString()] = info.nFragmentNum;
+
+        // 未拥有的英雄碎片够兑换时，商城亮红点
+        bool bCanBuy = false;
+        foreach (SelectHeroConfig config in ISingleton<SelectHeroConfigMgr>.Instance().GetSelectHeroConfigDict().Values)
+        {
+            HeroOwnInfo hoi = GetHeroOwnInfo(config.nHeroID);
+            bCanBuy |= !hoi.bGet && config.nNeedFragmentNum > 0 && hoi.nFragmentNum >= config.nNeedFragmentNum;
+        }
+        ISingleton<NewTipsMgr>.Instance().UpdateNewTips(NewTipsMgr.NewTipsType.newShopCanBuyHero, bCanBuy);
     }
 
     public int getHeroOwnCount()

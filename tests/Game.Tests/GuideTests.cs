@@ -60,21 +60,78 @@ public class GuideTests
         Assert.DoesNotContain("window NewbieGuidePanel(Clone)", TestGame.Screen());
     }
 
+    static bool GuideStep(int n)
+    {
+        return GameScene.FindActive("NewbieGuideUIPanel(Clone)/Widget/NewbieGuideUI" + n) != null;
+    }
+
+    // Level 1 passed: the tutorial leads to the archer, level 2, then (level 2 won in the same run) to the mage. The
+    // menu bar's tabs it lends to its window work again once a level is entered. Back to the title closes it.
     [Fact]
-    public void TheMenuTutorialPointsAtTheNextControlAfterEachStep()
+    public void TheMenuTutorialLeadsToTheArcherThenTheMageInOneRun()
     {
         TestGame.Boot();
         User.SetLevelData(1, 3);
         TestGame.Click("LoginRewardPanel(Clone)/btnClose");
         TestGame.Click("btnStart");
         TestGame.Wait(3f);
+        Assert.True(GuideStep(3));
+        TestGame.Click("MainMenuPanel(Clone)/Widget/Top/btnBack");
+        TestGame.Wait(4f);
+        Assert.Contains("window MainScenePanel(Clone)", TestGame.Screen());
+        Assert.DoesNotContain("window NewbieGuideUIPanel(Clone)", TestGame.Screen());
+        TestGame.Click("btnStart");
+        TestGame.Wait(3f);
 
-        Assert.NotNull(GameScene.FindActive("NewbieGuideUIPanel(Clone)/Widget/NewbieGuideUI3"));
+        Assert.True(GuideStep(3));
         TestGame.Click("togSelectHero");
         TestGame.Wait(1f);
         Assert.Contains("window SelectHeroPanel(Clone)", TestGame.Screen());
-        Assert.Null(GameScene.FindActive("NewbieGuideUIPanel(Clone)/Widget/NewbieGuideUI3"));
-        Assert.NotNull(GameScene.FindActive("NewbieGuideUIPanel(Clone)/Widget/NewbieGuideUI4"));
+        Assert.True(GuideStep(4));
+        TestGame.Click("ToggleRemote");
+        TestGame.Wait(1f);
+        TestGame.Click("H_1002");
+        TestGame.Click("H_1002/btnUse");
+        Assert.Equal(1002, User.GetUsingHeroArray()[1]);
+        TestGame.Click("togSelectLevel");
+        TestGame.Wait(2f);
+        Assert.True(GuideStep(8));
+        TestGame.Click("Level2");
+        TestGame.Wait(4f);
+        TestGame.Click("btnNext");
+        TestGame.Click("btnNext");
+        TestGame.Wait(0.5f);
+
+        // Level 2 won, then back to the map as the pause panel's exit goes.
+        User.SetLevelData(2, 3);
+        TestGame.Click("TopRight/Pause");
+        TestGame.Click("btnExit");
+        TestGame.Wait(3f);
+        Assert.True(GuideStep(9));
+        TestGame.Click("togSelectHero");
+        TestGame.Wait(1f);
+        Assert.Contains("window SelectHeroPanel(Clone)", TestGame.Screen());
+        Assert.True(GuideStep(10));
+        TestGame.Click("ToggleSpell");
+        TestGame.Wait(1f);
+        TestGame.Click("H_1003");
+        TestGame.Click("H_1003/btnUse");
+        Assert.Equal(1003, User.GetUsingHeroArray()[2]);
+        TestGame.Click("togSelectLevel");
+        TestGame.Wait(2f);
+        TestGame.Click("Level3");
+        TestGame.Wait(4f);
+
+        TestGame.Click("TopRight/Pause");
+        TestGame.Click("btnExit");
+        TestGame.Wait(3f);
+        TestGame.Click("MainMenuPanel(Clone)/Widget/Bottom/togSelectHero");
+        TestGame.Wait(1f);
+        Assert.Contains("window SelectHeroPanel(Clone)", TestGame.Screen());
+        TestGame.Click("ToggleRemote");
+        TestGame.Wait(1f);
+        Assert.NotNull(GameScene.FindActive("Grid/H_1005"));
+
     }
 
     // Only the SDK login panel (never opened) leads to the cut scenes, so they are opened as it would.

@@ -48,6 +48,13 @@ public class LevelSelectTests
 		Swipe(300f);
 		Assert.Contains("labTitle label=\"第三章\"", TestGame.Screen());
 		Assert.Equal(3, User.CurrSelectChapterID);
+
+		// Chapter 3's boss chapter holds the boss level its last level opens.
+		TestGame.Click("toggleBattle");
+		screen = TestGame.Screen();
+		Assert.Contains("labTitle label=\"挑战关二\"", screen);
+		Assert.Contains("Boss203 [button disabled]", screen);
+		Assert.DoesNotContain("Boss201", screen);
 	}
 
 	[Fact]

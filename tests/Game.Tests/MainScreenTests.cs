@@ -147,5 +147,44 @@ public class MainScreenTests
 
 		Assert.Contains("goAchievementRedPoint sprite=common_red_point", TestGame.Screen());
 		Assert.Equal("[false,true,false]", PlayerPrefs.GetString("NewTipsState"));
+
+		// The achievements list it; claiming it clears the dot.
+		TestGame.Click("togAchievement");
+		TestGame.Wait(1f);
+		Assert.Contains("labContent label=\"[b]拥有2个英雄[-]\"", TestGame.Screen());
+		TestGame.Click("btnGet");
+		TestGame.Wait(0.5f);
+		Assert.Equal(AchievementGetType.kAlreadyGet, User.GetAchievementState(13));
+		Assert.Equal(50, User.Diamond);
+		Assert.DoesNotContain("goAchievementRedPoint", TestGame.Screen());
+	}
+
+	// Fragments of a hero not owned, handed to the reward popup as a level chest would, are kept; with as many as the
+	// hero's exchange needs (10 for Candy Annie) the shop's dot is lit until the hero is owned.
+	[Fact]
+	public void EnoughFragmentsForAHeroLightTheShopDotUntilItIsOwned()
+	{
+		TestGame.Boot();
+		OpenBook();
+		User.Diamond = 200;
+		System.Collections.Generic.List<GetInfo> list = new System.Collections.Generic.List<GetInfo>();
+		list.Add(new GetInfo { eType = GetPropType.kFragment, nNum = 9, strParam = "1004" });
+		ISingleton<GetPanelMgr>.Instance().ShowGetPanel(list);
+		TestGame.Wait(0.5f);
+		Assert.Equal(9, User.GetHeroOwnInfo(1004).nFragmentNum);
+		Assert.DoesNotContain("goShopRedPoint", TestGame.Screen());
+
+		list[0].nNum = 1;
+		TestGame.Click("GetPanel(Clone)/btnClose");
+		ISingleton<GetPanelMgr>.Instance().ShowGetPanel(list);
+		TestGame.Wait(0.5f);
+		Assert.Contains("goShopRedPoint sprite=common_red_point", TestGame.Screen());
+
+		TestGame.Click("GetPanel(Clone)/btnClose");
+		TestGame.Click("togShop");
+		TestGame.Wait(1f);
+		HeroScreenTests.ClickShopHero("糖果安妮", "btnBuy");
+		Assert.True(User.GetHeroOwnInfo(1004).bGet);
+		Assert.DoesNotContain("goShopRedPoint", TestGame.Screen());
 	}
 }

@@ -114,42 +114,39 @@ public class PaymentTests : IDisposable
     public void U13_BuyingAHeroWithMoneyEndsUnpaidAndOnlyAPaidAnswerGivesTheHero()
     {
         TestGame.Boot();
-        // The table sells every hero for diamonds; here one is offered for money (30 yuan), as nBuyType 2 says.
-        SelectHeroConfig config = ISingleton<SelectHeroConfigMgr>.Instance().GetSelectHeroConfigByHeroID(1010);
-        config.nBuyType = 2;
-        config.nPrice = 30;
+        // The hero table sells Light God for money (22 yuan); the Lenovo channel knows it as product 260957.
         OpenBook();
         TestGame.Click("togShop");
         TestGame.Wait(1f);
 
-        ShopHeroItem offer = HeroOffer("捣蛋熊");
-        Assert.Equal("30元", offer.labMoney.text);
+        ShopHeroItem offer = HeroOffer("光明之神");
+        Assert.Equal("22元", offer.labMoney.text);
         Assert.True(offer.labMoney.gameObject.activeInHierarchy);
         int diamonds = User.Diamond;
         ClickObject(offer.btnBuy.gameObject);
         TestGame.Wait(1f);
 
-        Assert.Contains("调用联想的支付SDK，产品ID为：1010。", _log.ToString());
+        Assert.Contains("调用联想的支付SDK，产品ID为：260957。", _log.ToString());
         Assert.Contains("支付失败", _log.ToString());
-        Assert.Contains("[DataEye] DCEvent.onEvent(单击购买角色按钮：捣蛋熊)", _log.ToString());
-        Assert.False(User.GetHeroOwnInfo(1010).bGet);
+        Assert.Contains("[DataEye] DCEvent.onEvent(单击购买角色按钮：光明之神)", _log.ToString());
+        Assert.False(User.GetHeroOwnInfo(1007).bGet);
         Assert.True(offer.btnBuy.gameObject.activeInHierarchy);
 
         // The same from the hero's detail panel.
         ClickObject(offer.btnShowDetail.gameObject);
         TestGame.Wait(1f);
         Assert.Contains("window HeroDetailPanel(Clone)", TestGame.Screen());
-        int payCalls = CountOf(_log.ToString(), "调用联想的支付SDK，产品ID为：1010。");
+        int payCalls = CountOf(_log.ToString(), "调用联想的支付SDK，产品ID为：260957。");
         TestGame.Click("btnBuyByMoney");
         TestGame.Wait(1f);
-        Assert.Equal(payCalls + 1, CountOf(_log.ToString(), "调用联想的支付SDK，产品ID为：1010。"));
-        Assert.False(User.GetHeroOwnInfo(1010).bGet);
+        Assert.Equal(payCalls + 1, CountOf(_log.ToString(), "调用联想的支付SDK，产品ID为：260957。"));
+        Assert.False(User.GetHeroOwnInfo(1007).bGet);
 
         // The store (test only) reports the order paid: the hero is owned and the panel shows it.
         Sdk.onLenovoPayResult("0");
         EngineHost.Frame();
 
-        Assert.True(User.GetHeroOwnInfo(1010).bGet);
+        Assert.True(User.GetHeroOwnInfo(1007).bGet);
         Assert.True(GameScene.FindActive("HeroDetailPanel(Clone)/goGot") != null);
         Assert.Null(GameScene.FindActive("btnBuyByMoney"));
         Assert.Equal(diamonds, User.Diamond);

@@ -95,6 +95,7 @@ public class RewardTests
         TestGame.Click("btnGift");
         TestGame.Wait(0.5f);
         Assert.Contains("window GiftPanel(Clone)", TestGame.Screen());
+        Assert.Contains("labTitle label=\"灯神礼包\"", TestGame.Screen());
 
         TestGame.Click("GiftPanel(Clone)/btnClose");
         TestGame.Wait(0.5f);

@@ -32,6 +32,16 @@ public class StartTests
 		string screen = TestGame.Screen();
 		Assert.Contains("window MainScenePanel", screen);
 		Assert.Contains("Day 1", screen);
+		Assert.Contains("labDay label=\"Daily reward\"", screen);
 		Assert.DoesNotContain("第1天", screen);
+
+		// The shop's prop tab names its props.
+		TestGame.Click("LoginRewardPanel(Clone)/btnClose");
+		TestGame.Click("btnStart");
+		TestGame.Wait(3f);
+		TestGame.Click("togShop");
+		TestGame.Click("toggleProp");
+		TestGame.Wait(0.5f);
+		Assert.Contains("labTitle label=\"Magnet prop×1\"", TestGame.Screen());
 	}
 }
