@@ -293,7 +293,7 @@ public class LocalizationMgr : ISingleton<LocalizationMgr>
             _localizationDict.Add("SelectHeroPanel_labBuy", "Buy");
             _localizationDict.Add("SelectHeroPanel_ModelFragment", "Pieces:");
             _localizationDict.Add("SelectHeroPanel_ButtonDemo", "Trial");
-            _localizationDict.Add("ShopPanel_Diamond", "Small bag,medium bag,large bag,small box,medium box,large box");
+            _localizationDict.Add("ShopPanel_Diamond", "Newbie offer,small bag,medium bag,large bag,small box,medium box,large box");
             _localizationDict.Add("ShopPanel_title", "Shop");
             _localizationDict.Add("ShopPanel_LeftToggle1", "Role");
             _localizationDict.Add("ShopPanel_LeftToggle2", "Prop");
