@@ -8,8 +8,9 @@ using Xunit;
 public class BattleFlowTests
 {
     // Level 1 (and its copies 2-10): ground to x 300, a gap to 450, the enemy at x 900, the end point at x 1500 and
-    // the chest at 1650. Level 4 also has the HUD tutorial trigger at x 100, the portal to bonus room 101 at x 1300 and
-    // a background scrolling at half the camera's pace.
+    // the chest at 1650; level 1 opens with its tutorial popup (x 100), closed before the play. Level 4 also has the
+    // HUD tutorial trigger at x 100, the portal to bonus room 101 at x 1300 and a background scrolling at half the
+    // camera's pace.
     const float GapStart = 300f;
     const float EndPoint = 1500f;
 
@@ -35,6 +36,8 @@ public class BattleFlowTests
         ISingleton<GameControl>.Instance().LoadLevel(1, nLevel);
         TestGame.Wait(2f);
         Assert.Contains("window prefab_ui_battle_panel(Clone)", TestGame.Screen());
+        if (nLevel == 1)
+            TestGame.PassTutorial();
     }
 
     static string Label(string path)
@@ -88,6 +91,7 @@ public class BattleFlowTests
         User.GetPropInfo((int)PropType.kMagnet).nNum = 2;
         ISingleton<GameControl>.Instance().LoadLevel(1, 1);
         TestGame.Wait(2f);
+        TestGame.PassTutorial();
 
         Assert.Equal("×3", Label("TopLeft/Blood"));
         Assert.Equal("0", Label("TopRight/Score"));

@@ -1,5 +1,6 @@
 // Guidance and story: the in-level tutorial popup, the menu tutorial, the intro cut scenes, the story dialogue at a
-// level's start, the story animation and text tips a level's events show, and leaving the game with Back/Escape.
+// level's start or on a trigger in it (level 1-3), the story animation and text tip (with its dial gate) that level
+// 1-2's events show, and leaving the game with Back/Escape.
 using UnityEngine;
 using Xunit;
 
@@ -10,53 +11,42 @@ public class GuideTests
         get { return ISingleton<UserInfoMgr>.Instance(); }
     }
 
-    // Level 1 entered from its node on the level map.
-    static Vector3 EnterLevelOne()
+    static GameDataManager Data
     {
-        TestGame.OpenMenu();
-        TestGame.Click("Level1");
-        TestGame.Wait(4f);
-        Assert.Contains("window prefab_ui_battle_panel(Clone)", TestGame.Screen());
-        return ISingleton<GameDataManager>.Instance().Hero.Obj.transform.position;
+        get { return ISingleton<GameDataManager>.Instance(); }
     }
 
-    // An event executor of the level, as the level's data places it: on event id, it acts on target.
-    static GameObject AddExecutor(int nID, GameObject target)
+    static float X
     {
-        GameObject go = new GameObject("EventExecutor" + nID);
-        EventExecutor executor = go.AddComponent<EventExecutor>();
-        executor.eventExecutorID = nID;
-        executor.target = target;
-        return go;
+        get { return Data.Hero.Obj.transform.position.x; }
     }
 
-    // What a level's EventReceiver sends when its trigger fires.
-    static void SendEvent(EventSendType type, int nID)
+    // Level 1-2 entered and its opening dialogue read.
+    static void EnterLevelTwo()
     {
-        Messenger.Broadcast<EventSendType, int, object>(SystemEventType.EN_SEND_EVENT, type, nID, null);
-        EngineHost.Frame();
+        TestGame.EnterLevel(1, 2, TestGame.Team);
+        TestGame.Click("btnNext");
+        TestGame.Click("btnNext");
     }
 
+    // Level 1-1's first trigger (x 100) opens the move-and-jump tutorial; chapter 1 holds one for each kind, in order.
     [Fact]
     public void WalkingIntoATutorialTriggerPausesTheLevelUntilContinue()
     {
-        Vector3 position = EnterLevelOne();
-        GameObject trigger = new GameObject("NewbieGuide");
-        trigger.transform.position = position;
-        BoxCollider2D box = trigger.AddComponent<BoxCollider2D>();
-        box.isTrigger = true;
-        box.size = new Vector2(200f, 200f);
-        trigger.AddComponent<NewbieGuide>().NewbieGuideID = 1;
+        TestGame.EnterLevel(1, 1);
+        Input.SetKey(KeyCode.RightArrow, true);
+        Assert.True(TestGame.Until(() => Data.IsPauseGame, 1f));
+        float x = X;
         TestGame.Wait(0.5f);
-
+        Input.SetKey(KeyCode.RightArrow, false);
+        Assert.Equal(x, X);
         Assert.True(User.GetNewbieGuideIDState(1));
-        Assert.True(ISingleton<GameDataManager>.Instance().IsPauseGame);
         Assert.NotNull(GameScene.FindActive("NewbieGuidePanel(Clone)/Widget/MoveAndJump"));
         Assert.Null(GameScene.FindActive("NewbieGuidePanel(Clone)/Widget/Rope"));
 
         TestGame.Click("btnContinue");
         TestGame.Wait(0.5f);
-        Assert.False(ISingleton<GameDataManager>.Instance().IsPauseGame);
+        Assert.False(Data.IsPauseGame);
         Assert.DoesNotContain("window NewbieGuidePanel(Clone)", TestGame.Screen());
     }
 
@@ -129,56 +119,66 @@ public class GuideTests
         Assert.Equal(1002, ISingleton<GameDataManager>.Instance().Hero.Model.Id);
     }
 
+    // Level 1-2, from its start: the tip (trigger at x 80) tells the hero to jump at the dial (x 180) over the gate
+    // (x 240); three jumps turn the dial 90 degrees, then 90 more, then find it in its right place and the gate goes.
+    // Past it (x 280) the tip hides.
+    [Fact]
+    public void ALevelsTextTipGuidesTheHeroThroughTheDialGateAndHidesBeyondIt()
+    {
+        EnterLevelTwo();
+        Transform dial = GameScene.FindActive("DialGate/Dial").transform;
+        Input.SetKey(KeyCode.RightArrow, true);
+        Assert.True(TestGame.Until(() => X > 190f && Data.Hero.Controller.Speed.x == 0f, 2f));
+        Input.SetKey(KeyCode.RightArrow, false);
+        Assert.Contains("labTips label=\"跳起来顶三次上面的转盘\"", TestGame.Screen());
+        Assert.NotNull(GameScene.FindActive("TextTipsPanel(Clone)/btnClose"));
+        foreach (float angle in new[] { 90f, 180f })
+        {
+            TestGame.Key(KeyCode.Space);
+            Assert.True(TestGame.Until(() => Data.Hero.Controller.State.IsGrounded, 2f));
+            Assert.Equal(angle, dial.localEulerAngles.z, 1);
+        }
+        Assert.NotNull(GameScene.FindActive("DialGate"));
+        TestGame.Key(KeyCode.Space);
+        TestGame.Wait(0.5f);
+        Assert.Null(GameScene.FindActive("DialGate"));
+
+        Assert.True(TestGame.RunRight(() => X > 270f, 2f));
+        TestGame.Wait(0.5f);
+        Assert.DoesNotContain("window TextTipsPanel(Clone)", TestGame.Screen());
+    }
+
+    // Level 1-2: the trigger past the gap (x 520) plays a story animation; the wall behind it (x 600) goes when the
+    // animation has played out.
     [Fact]
     public void AStoryAnimationPlaysOutThenTheLevelsWaitingEventGoesOn()
     {
-        EnterLevelOne();
-        GameObject door = new GameObject("Door");
-        GameObject receiver = new GameObject("StoryAnimFinish");
-        receiver.SetActive(false);
-        EventReceiver onFinish = receiver.AddComponent<EventReceiver>();
-        onFinish.eventReceiverType = EventReceiveType.StoryAnimFinish;
-        onFinish.eventSendType = EventSendType.Hide;
-        onFinish.eventExecutorID = 71;
-        receiver.SetActive(true);
-        AddExecutor(71, door);
-        GameObject anim = new GameObject("StoryAnim");
-        anim.AddComponent<ShowStoryAnim>().Type = (StoryAnimType)1;
-        AddExecutor(72, anim);
+        EnterLevelTwo();
+        Assert.True(TestGame.RunRight(() => GameScene.FindActive("StoryAnimPanel(Clone)") != null, 6f));
+        Assert.NotNull(GameScene.FindActive("StoryAnimPanel(Clone)/StoryAnim0"));
+        Assert.Null(GameScene.FindActive("StoryAnimPanel(Clone)/StoryAnim1"));
+        Assert.False(TestGame.RunRight(() => X > 600f, 2f));
+        Assert.NotNull(GameScene.FindActive("StoryWall"));
 
-        SendEvent(EventSendType.ShowStoryAnim, 72);
-        Assert.Contains("window StoryAnimPanel(Clone)", TestGame.Screen());
-        Assert.NotNull(GameScene.FindActive("StoryAnimPanel(Clone)/StoryAnim1"));
-        Assert.Null(GameScene.FindActive("StoryAnimPanel(Clone)/StoryAnim0"));
-        TestGame.Wait(1f);
-        Assert.True(door.activeSelf);
-
-        TestGame.Wait(2.5f);
+        TestGame.Wait(1.5f);
         Assert.DoesNotContain("window StoryAnimPanel(Clone)", TestGame.Screen());
-        Assert.False(door.activeSelf);
+        Assert.Null(GameScene.FindActive("StoryWall"));
+        Assert.True(TestGame.RunRight(() => X > 600f, 1f));
     }
 
+    // Level 1-3: a story trigger past its puzzles (x 1300) opens its dialogue (DialogueConfig's lines for 103) mid-level.
     [Fact]
-    public void ALevelsTextTipShowsUntilClosedOrHidden()
+    public void AStoryTriggerInTheLevelOpensItsDialogue()
     {
-        EnterLevelOne();
-        GameObject tips = new GameObject("TextTips");
-        ShowTextTips showTips = tips.AddComponent<ShowTextTips>();
-        showTips.TextTipsContent = "推开石头";
-        showTips.Positon = new Vector2(0f, 200f);
-        AddExecutor(81, tips);
-
-        SendEvent(EventSendType.ShowTextTips, 81);
-        Assert.Contains("labTips label=\"推开石头\"", TestGame.Screen());
-        TestGame.Click("TextTipsPanel(Clone)/btnClose");
-        TestGame.Wait(0.5f);
-        Assert.DoesNotContain("window TextTipsPanel(Clone)", TestGame.Screen());
-
-        SendEvent(EventSendType.ShowTextTips, 81);
-        Assert.Contains("window TextTipsPanel(Clone)", TestGame.Screen());
-        SendEvent(EventSendType.HideTextTips, 81);
-        TestGame.Wait(0.5f);
-        Assert.DoesNotContain("window TextTipsPanel(Clone)", TestGame.Screen());
+        TestGame.EnterLevel(1, 3, TestGame.Team);
+        Assert.True(TestGame.RunRight(() => GameScene.FindActive("StoryUIPanel(Clone)") != null, 20f));
+        Assert.InRange(X, 1200f, 1300f);
+        Assert.Contains("labName label=\"小红帽\"", TestGame.Screen());
+        Assert.Contains("终点就在前面", TestGame.Screen());
+        Assert.Equal(0f, Time.timeScale);
+        TestGame.Click("btnNext");
+        Assert.Contains("window prefab_ui_battle_panel(Clone)", TestGame.Screen());
+        Assert.Equal(1f, Time.timeScale);
     }
 
     // The build's channel (Lenovo) has its own exit dialog: Back/Escape goes to it and the game quits when it answers.

@@ -1,6 +1,7 @@
 // A level's scripted events and its seesaw, met as a player meets them (level 3-1, laid out as 1-1: the spawn point at x 0 on ground
 // whose top is y 0, a gap from x 300 to 450): a trigger the hero walks into makes its executor take a wall away; a
-// box tips a seesaw and the hero jumping onto its raised side levels it.
+// box tips a seesaw and the hero jumping onto its raised side levels it; level 1-3's switches and moving blocks open
+// its doors.
 using UnityEngine;
 using Xunit;
 
@@ -54,6 +55,34 @@ public class LevelEventTests
             Assert.True(TestGame.Until(() => left.position.y == 40f && right.position.y == 40f, 3f), left.position.y + " " + right.position.y);
             Assert.InRange(hero.Obj.transform.position.y, 39f, 41f);
             Assert.InRange(box.position.y, 59f, 61f);
+        }
+        finally
+        {
+            TestGame.LeaveLevel();
+        }
+    }
+
+    // Level 1-3 (Little Red Cap plays it): past the gap a trigger (x 520) shows its two switches (x 580, 660) spinning in
+    // turn; touched in that order they open door 1 (x 740). Crossed, the block at x 900 sinks 20 and the one at x 1000
+    // rises 20: both in place open door 2 (x 1080).
+    [Fact]
+    public void SwitchesTouchedInOrderAndBlocksMovedIntoPlaceOpenTheirDoors()
+    {
+        Transform hero = TestGame.EnterLevel(1, 3, TestGame.Team).Obj.transform;
+        try
+        {
+            Transform switch0 = GameScene.FindActive("Switches/Switch0").transform;
+            Animator door1 = GameScene.FindActive("SwitchDoor/Model").GetComponent<Animator>();
+            Animator door2 = GameScene.FindActive("BlockDoor/Model").GetComponent<Animator>();
+            Assert.True(TestGame.RunRight(() => switch0.localEulerAngles.z != 0f, 6f));
+            Assert.True(TestGame.RunRight(() => door1.GetBool("Open"), 3f));
+            Assert.True(hero.position.x > 610f, "hero at " + hero.position.x);
+
+            Transform press = GameScene.FindActive("PressBlock").transform, lift = GameScene.FindActive("LiftBlock").transform;
+            Assert.True(TestGame.RunRight(() => door2.GetBool("Open"), 6f));
+            Assert.Equal(-20f, press.localPosition.y);
+            Assert.Equal(20f, lift.localPosition.y);
+            Assert.True(hero.position.x > 930f, "hero at " + hero.position.x);
         }
         finally
         {

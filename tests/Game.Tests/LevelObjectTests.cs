@@ -3,7 +3,8 @@
 //   1-5: goods (diamond, star, key, save point, end point to the chest and the win), album and key pieces, a conveyor
 //        belt and a teleporter; 2-1: a stone to push, a spring, the balloon mini-game; 2-2: crates, a bomb, a launcher;
 //   2-3: a rope, a tree, a trap, a falling platform, a platform on a path (PathConfig); 2-4: the enemies, a falling rock,
-//        a plate and its door; B-1 the bear, B-2 the witch and her crystals, B-3 the susliks (boss arena prefab Level201).
+//        a plate and its door; B-1 the bear, B-2 the witch and her crystals, B-3 the susliks (boss arena prefab Level201);
+//   1-2: a spray and a dropper; 1-3: an achievement star on the ledge (both placed in the level prefabs).
 // The layouts are those of Prefabs/Level/Level<n>: the spawn point at x 0 on ground whose top is y 0, a gap from x 300
 // to 450, the second spawn point (the boss lock in the arenas) at x 600 or 700.
 using UnityEngine;
@@ -393,6 +394,50 @@ public class LevelObjectTests
             Assert.Equal(0f, Y(platform), 1);
             Assert.True(TestGame.Until(() => Y(platform) < -50f, 2f));
             Assert.True(Y(hero) < -20f);
+        }
+        finally
+        {
+            TestGame.LeaveLevel();
+        }
+    }
+
+    [Fact]
+    public void StandingUnderTheDropperOrInTheSprayCostsALife()
+    {
+        HeroObject puss = TestGame.EnterLevel(1, 2, TestGame.Team);
+        try
+        {
+            // Past the mushroom (shot down from x 650), the dropper hangs over x 1150 and lets a drop fall every three
+            // seconds; the spray (x 1250 to 1350) shoots up for two seconds in five.
+            Assert.True(TestGame.RunRight(() => X(puss) > 650f, 15f));
+            EnemyObject mushroom = ISingleton<GameObjectManager>.Instance().FindEnemyObjectById(2);
+            for (int i = 0; i < 10 && !mushroom.IsDead; i++)
+            {
+                TestGame.Key(KeyCode.F);
+                EngineHost.Run(0.5f);
+            }
+            Assert.True(TestGame.RunRight(() => X(puss) > 1140f, 5f));
+            Assert.True(TestGame.Until(() => Data.GetBlood() == 2, 5f));
+            Assert.True(TestGame.RunRight(() => X(puss) > 1290f, 3f));
+            Assert.True(TestGame.Until(() => Data.GetBlood() == 1, 6f));
+        }
+        finally
+        {
+            TestGame.LeaveLevel();
+        }
+    }
+
+    [Fact]
+    public void JumpingToTheStarOnTheLedgeMakesItsAchievementReadyToClaim()
+    {
+        TestGame.EnterLevel(1, 3, TestGame.Team);
+        try
+        {
+            // The star stands on the ledge (x 1150 to 1350, top at y 150); a jump from under it reaches it.
+            Assert.True(TestGame.RunRight(() => X(Data.Hero) > 1180f, 20f));
+            Assert.Equal(AchievementGetType.kNoGet, ISingleton<UserInfoMgr>.Instance().GetAchievementState(42));
+            TestGame.Key(KeyCode.Space);
+            Assert.True(TestGame.Until(() => ISingleton<UserInfoMgr>.Instance().GetAchievementState(42) == AchievementGetType.kCanGet, 1f));
         }
         finally
         {

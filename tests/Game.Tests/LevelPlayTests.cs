@@ -6,16 +6,20 @@ using Xunit;
 
 public class LevelPlayTests
 {
-    // Level 1's layout (Prefabs/Level/Level1): spawn point at x 0 on ground whose top is y 0; a gap from x 300 to
-    // 450; the checkpoint (second spawn point) at x 700; the enemy at x 900 and the end point at x 1500 (SceneConfig).
+    // Level 1's layout (Prefabs/Level/Level1): spawn point at x 0 on ground whose top is y 0; its tutorial trigger
+    // at x 100; a gap from x 300 to 450; the checkpoint (second spawn point) at x 700; the enemy at x 900 and the end
+    // point at x 1500 (SceneConfig).
     const float GapStart = 300f;
     const float Checkpoint = 700f;
     const float EndPoint = 1500f;
 
-    // The game started, then level 1-1 entered with the call its button in the level list makes.
+    // The game started, level 1-1 entered with the call its button in the level list makes, and its tutorial popup
+    // met and closed.
     static HeroObject StartLevelOne()
     {
-        return TestGame.EnterLevel(1, 1);
+        HeroObject hero = TestGame.EnterLevel(1, 1);
+        TestGame.PassTutorial();
+        return hero;
     }
 
     static Vector3 Position(HeroObject hero)
@@ -46,7 +50,7 @@ public class LevelPlayTests
     [Fact]
     public void LoadingLevelOnePutsTheHeroOnItsSpawnPointWithTheBattleHud()
     {
-        HeroObject hero = StartLevelOne();
+        HeroObject hero = TestGame.EnterLevel(1, 1);
 
         Assert.Equal(1001, hero.Model.Id);
         Assert.True(hero.Obj.activeInHierarchy);

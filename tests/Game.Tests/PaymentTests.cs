@@ -310,7 +310,8 @@ public class PaymentTests : IDisposable
         Assert.Contains("[DataEye] DCEvent.onEvent(单击暂停界面重新开始按钮)", _log.ToString());
         Assert.Equal(2, CountOf(_log.ToString(), "[DataEye] DCLevels.begin(1_1)"));
 
-        // Right all the way, hopping over the gap and the enemy, into the end point.
+        // Past the tutorial popup, then right all the way, hopping over the gap and the enemy, into the end point.
+        TestGame.PassTutorial();
         HeroObject hero = ISingleton<GameDataManager>.Instance().Hero;
         try
         {

@@ -54,10 +54,16 @@ public static class TestGame
 		Wait(3f);
 	}
 
-	// The game started, then a level entered with the call its node in the level list makes; the hero playing it.
-	public static HeroObject EnterLevel(int chapter, int level)
+	// The team the menu tutorial leaves (melee, ranged and spell hero): level 1-2 is Puss in Boots', 1-3 Little Red Cap's.
+	public static readonly int[] Team = { 1001, 1002, 1003 };
+
+	// The game started (with the team as the hero screen saves it, if given), then a level entered with the call its node
+	// in the level list makes; the hero playing it.
+	public static HeroObject EnterLevel(int chapter, int level, int[] team = null)
 	{
 		Boot();
+		if (team != null)
+			ISingleton<UserInfoMgr>.Instance().SetUsingHeroArray(team);
 		ISingleton<GameControl>.Instance().LoadLevel(chapter, level);
 		EngineHost.Run(2f);
 		return ISingleton<GameDataManager>.Instance().Hero;
@@ -69,6 +75,49 @@ public static class TestGame
 		Input.SetKey(KeyCode.LeftArrow, false);
 		Input.SetKey(KeyCode.RightArrow, false);
 		ISingleton<GameControl>.Instance().EndGame();
+	}
+
+	// Walks right into the level's first tutorial popup (level 1-1 opens with one at x 100) and closes it with Continue.
+	public static void PassTutorial()
+	{
+		Input.SetKey(KeyCode.RightArrow, true);
+		bool shown = Until(() => GameScene.FindActive("NewbieGuidePanel(Clone)") != null, 2f);
+		Input.SetKey(KeyCode.RightArrow, false);
+		Assert.True(shown, "no tutorial popup:\n" + Screen());
+		Click("NewbieGuidePanel(Clone)/Widget/btnContinue");
+	}
+
+	// Holds Right as a player crosses a level until the condition holds (at most the given seconds); true if it did.
+	// He hops the gap from its edge (x 240 to 300) and hops where a wall holds him; a tutorial popup is closed with
+	// Continue and a story line read on with Next.
+	public static bool RunRight(Func<bool> done, float seconds)
+	{
+		HeroObject hero = ISingleton<GameDataManager>.Instance().Hero;
+		float last = float.NaN;
+		int stopped = 0;
+		Input.SetKey(KeyCode.RightArrow, true);
+		try
+		{
+			for (int i = 0; i < seconds * 30 && !done(); i++)
+			{
+				float x = hero.Obj.transform.position.x;
+				stopped = x == last ? stopped + 1 : 0;
+				if (GameScene.FindActive("NewbieGuidePanel(Clone)") != null)
+					Click("NewbieGuidePanel(Clone)/Widget/btnContinue");
+				else if (GameScene.FindActive("StoryUIPanel(Clone)") != null)
+					Click("StoryUIPanel(Clone)/btnNext");
+				else if (hero.Controller.State.IsGrounded && ((x > 240f && x < 300f) || stopped > 2))
+					Key(KeyCode.Space);
+				else
+					EngineHost.Frame();
+				last = x;
+			}
+		}
+		finally
+		{
+			Input.SetKey(KeyCode.RightArrow, false);
+		}
+		return done();
 	}
 
 	// Runs frames until the condition holds (at most the given seconds); true if it did.
