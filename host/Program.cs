@@ -47,10 +47,7 @@ public static class Program
 				if (go == null)
 					Console.WriteLine("no active object " + arg);
 				else
-				{
-					UICamera.Click(go);
-					EngineHost.Frame();
-				}
+					EngineHost.Frame(() => UICamera.Click(go));
 				break;
 			case "drag":
 				int space = arg.LastIndexOf(' ');
@@ -59,8 +56,8 @@ public static class Program
 					Console.WriteLine("no active object " + arg.Substring(0, space));
 				else
 				{
-					UICamera.Drag(dragged, new Vector2(float.Parse(arg.Substring(space + 1), System.Globalization.CultureInfo.InvariantCulture), 0f));
-					EngineHost.Frame();
+					Vector2 delta = new Vector2(float.Parse(arg.Substring(space + 1), System.Globalization.CultureInfo.InvariantCulture), 0f);
+					EngineHost.Frame(() => UICamera.Drag(dragged, delta));
 				}
 				break;
 			case "key":

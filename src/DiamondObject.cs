@@ -44,8 +44,9 @@ public class DiamondObject : GoodsObject
         }
         if (collider.gameObject.tag == "Hero")
         {
-            //发现有叠加问题
+            //拾取：停止吸附，关闭碰撞体（飞起时不再重复触发、重复加分）
             bCanMagnet = false;
+            _Colloder2D.enabled = false;
 
             Obj.transform.position = new Vector3(Obj.transform.position.x, Obj.transform.position.y, -300);
             GameObject go = Obj.transform.Find("Pick").gameObject;

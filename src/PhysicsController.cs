@@ -5,7 +5,8 @@
  * casts rays from the BoxCollider2D to the sides, below and above against PlatformMask and moves
  * the transform only as far as the rays allow. One-way platforms stop the hero only from above.
  * State tells whether the hero is grounded or touching something, StandingOn the object under its
- * feet. With collisions off (a dying hero) it moves without casting rays.
+ * feet. With collisions off (a dying hero) it moves without casting rays. Landing broadcasts
+ * EN_HERO_ATTACK_OUT: the skills end an attack begun in the air (CloseAttack).
  * Units are world units (pixels) and seconds.
  */
 using UnityEngine;
@@ -230,6 +231,11 @@ public class PhysicsController : MonoBehaviour
             !_character.BehaviorState.SkillDashing && !_character.BehaviorState.SkillingDashingCanJumpOrMove)
         {
             OtherSpeed = Vector2.zero;
+        }
+        // 落地结束空中攻击
+        if (State.JustGotGrounded && _character != null)
+        {
+            Messenger.Broadcast(SystemEventType.EN_HERO_ATTACK_OUT);
         }
 
         Speed = (move - carry) / dt;

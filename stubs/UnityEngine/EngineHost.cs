@@ -1,6 +1,7 @@
 // Part of the UnityEngine stand-in (no Unity counterpart): the player loop that the host program and the tests drive.
 // Init clears the world; Frame runs one frame: pending Start, FixedUpdate + Physics2D.Step (as many fixed steps as
-// the scaled time asks), Update, coroutines, Invoke timers, LateUpdate, end-of-frame coroutines, destroys, Input end.
+// the scaled time asks), Update (then the host's touch, if any), coroutines, Invoke timers, LateUpdate, end-of-frame
+// coroutines, destroys, Input end.
 using System;
 
 namespace UnityEngine
@@ -26,7 +27,12 @@ namespace UnityEngine
 			PlayerPrefs.Load();
 		}
 
-		public static void Frame()
+		public static void Frame() { Frame(null); }
+
+		// touch: the host's touch on the UI, handled in the Update pass as NGUI's UICamera.Update handles touches (at
+		// the pass's end: Unity leaves the order of Update calls between scripts open), so what it destroys goes at
+		// this frame's end, before any further FixedUpdate or Update.
+		public static void Frame(Action touch)
 		{
 			FrameCount++;
 			Time.Advance();
@@ -43,6 +49,7 @@ namespace UnityEngine
 				finally { Time.s_InFixedUpdate = false; }
 			}
 			World.Tick("Update");
+			if (touch != null) touch();
 			Coroutines.Run("update");
 			Invokes.Run();
 			World.Tick("LateUpdate");

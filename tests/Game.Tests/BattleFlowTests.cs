@@ -1,7 +1,7 @@
-// The flow around playing a level, as a player drives it: the battle HUD (lives, score, stars, prop counts), the
-// magnet and invincible props, pausing (continue, restart, quit to the map), the result screens (win with its saved
-// progress, lose with revive, restart and exit), the trial level from the hero screen, the bonus room behind a portal,
-// the camera following the hero and a level's tutorial trigger on the HUD buttons.
+// The flow around playing a level, as a player drives it: the battle HUD (lives, score, stars, prop counts), the magnet
+// and invincible props, pausing (continue, restart, quit to the map), the result screens (win with its saved progress
+// and the boss level a fifth level opens, lose with revive, restart and exit), the trial level from the hero screen,
+// the bonus room behind a portal, the camera following the hero and a level's tutorial trigger on the HUD buttons.
 using UnityEngine;
 using Xunit;
 
@@ -183,12 +183,43 @@ public class BattleFlowTests
         // The level's chest score is added to what was picked up.
         Assert.Equal((result.Score + ISingleton<ChestNormalConfigMgr>.Instance().GetScoreByLevelID(1)).ToString(), Label("goWin/labScore"));
 
-        TestGame.Click("goWin/btnContinue");
-        TestGame.Wait(2f);
+        // The level goes at the end of the click's frame: nothing of it runs on without its hero.
+        string log = TestGame.Log(() =>
+        {
+            TestGame.Click("goWin/btnContinue");
+            TestGame.Wait(2f);
+        });
+        Assert.DoesNotContain("Exception", log);
         string screen = TestGame.Screen();
         Assert.DoesNotContain("window ResultPanel(Clone)", screen);
         Assert.Contains("window SelectLevelPanel(Clone)", screen);
         Assert.Null(Hero);
+    }
+
+    // Winning a fifth level opens a boss level: 3-5 (level 15, laid out as level 1) opens the third, which a key enters.
+    [Fact]
+    public void WinningTheLastLevelOfChapterThreeOpensItsBossLevel()
+    {
+        TestGame.Boot();
+        for (int i = 1; i <= 14; i++)
+            User.SetLevelData(i, 1);
+        User.SetChapterState(3, true);
+        User.Key = 1;
+        ISingleton<GameControl>.Instance().LoadLevel(3, 15);
+        TestGame.Wait(2f);
+        RunRightTo(EndPoint + 300f);
+        TestGame.Wait(2f);
+        Assert.True(ISingleton<ResultPanelMgr>.Instance().Win);
+
+        TestGame.Click("goWin/btnContinue");
+        TestGame.Wait(2f);
+        TestGame.Click("toggleBattle");
+        Assert.Contains("Boss203 [button]", TestGame.Screen());
+        TestGame.Click("Boss203");
+        TestGame.Wait(1f);
+        Assert.Equal(0, User.Key);
+        Assert.Equal(203, User.CurrLevelID);
+        Assert.DoesNotContain("window SelectLevelPanel", TestGame.Screen());
     }
 
     [Fact]
@@ -312,7 +343,10 @@ public class BattleFlowTests
             Input.SetKey(KeyCode.RightArrow, false);
         }
         float fLeftAt = X;
-        TestGame.Wait(3f);
+        // The room's goods come as asset bundles from StreamingAssets.
+        string log = TestGame.Log(() => TestGame.Wait(3f));
+        Assert.Contains("Name Goods_Diamond", log);
+        Assert.DoesNotContain("下载出错", log);
 
         Assert.Equal(101, control.SceneData.id);
         Assert.Contains("window prefab_ui_battle_panel(Clone)", TestGame.Screen());

@@ -167,6 +167,32 @@ public class HeroSkillTests
         Assert.Equal(FSMStateSet.Idle, hero.CurrentFSMState);
     }
 
+    static int Candies()
+    {
+        return Object.FindObjectsOfType<CandyAnnieProjectile>().Length;
+    }
+
+    // Candy Annie in the air: she hovers and throws; landing ends the air attack, and after a moment on the ground she
+    // throws again.
+    [Fact]
+    public void CandyAnnieThrowsInTheAirAndAgainAfterLanding()
+    {
+        HeroObject hero = StartLevel(MushroomLevel, 1004, 1002, 1003);
+        TestGame.Key(KeyCode.Space);
+        TestGame.Key(KeyCode.F);
+        Assert.Equal(FSMStateSet.AirLaunch, hero.CurrentFSMState);
+        Assert.True(TestGame.Until(() => Candies() == 1, 0.5f));
+
+        Assert.True(TestGame.Until(() => hero.Controller.State.IsGrounded && hero.CurrentFSMState == FSMStateSet.Idle, 2f));
+        Assert.False(hero.Player.BehaviorState.Attacking);
+        Assert.False(hero.Player.BehaviorState.IsBodyState);
+        TestGame.Wait(1f);
+        int thrown = Candies();
+        TestGame.Key(KeyCode.F);
+        Assert.Equal(FSMStateSet.Launching, hero.CurrentFSMState);
+        Assert.True(TestGame.Until(() => Candies() > thrown, 0.5f));
+    }
+
     // G08: each press of Change puts the next hero of the team where the last one stood.
     [Fact]
     public void ChangeButtonCyclesThroughTheTeamAndTheHudShowsEachHead()

@@ -409,12 +409,14 @@ public class LevelObjectTests
         return n;
     }
 
-    // Walks right into the arena until the boss is let in (the camera lock at the second spawn point, x 600).
+    // Walks right into the arena until the boss is let in (the camera lock at the second spawn point, x 600) and its
+    // life shows on the HUD.
     static void WalkIntoTheArena(HeroObject hero, BaseObject boss)
     {
         Assert.False(boss.Obj.activeSelf);
         Hold(KeyCode.RightArrow, true);
         Assert.True(TestGame.Until(() => boss.Obj.activeSelf, 3f));
+        Assert.True(BossBloodShown() > 0);   // the HUD's boss bar shows as the boss appears
         Hold(KeyCode.RightArrow, false);
         Assert.InRange(X(hero), 390f, 420f);
     }

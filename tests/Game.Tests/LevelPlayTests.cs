@@ -1,6 +1,6 @@
 // Playing a level: loading it (the hero spawns on its spawn point, the battle HUD shows), walking, jumping (keyboard
-// and HUD button), pausing, falling out of the level (a life lost, back at the spawn point or the checkpoint passed),
-// dying (the lose screen) and reaching the end (the win screen, the level saved as passed).
+// and HUD button), picking up a diamond, pausing, falling out of the level (a life lost, back at the spawn point or the
+// checkpoint passed), dying (the lose screen) and reaching the end (the win screen, the level saved as passed).
 using UnityEngine;
 using Xunit;
 
@@ -145,6 +145,27 @@ public class LevelPlayTests
         Assert.Equal(Checkpoint, Position(hero).x, 1);
         Assert.Equal(0f, Position(hero).y, 1);
         Assert.False(hero.Player.BehaviorState.IsDead);
+    }
+
+    // The diamond after the gap (x 800, y 150, 10 points) flies up when the hero jumps into it on the run, and counts
+    // once.
+    [Fact]
+    public void ADiamondJumpedIntoOnTheRunCountsOnce()
+    {
+        HeroObject hero = StartLevelOne();
+
+        Input.SetKey(KeyCode.RightArrow, true);
+        for (int i = 0; i < 120 && Position(hero).x < GapStart - 60f; i++)
+            EngineHost.Frame();
+        TestGame.Key(KeyCode.Space);
+        for (int i = 0; i < 120 && !(hero.Controller.State.IsGrounded && Position(hero).x > Checkpoint + 40f); i++)
+            EngineHost.Frame();
+        int score = ISingleton<GameDataManager>.Instance().GetScore();
+        TestGame.Key(KeyCode.Space);
+        Input.SetKey(KeyCode.RightArrow, false);
+        TestGame.Wait(1.5f);
+
+        Assert.Equal(score + 10, ISingleton<GameDataManager>.Instance().GetScore());
     }
 
     [Fact]

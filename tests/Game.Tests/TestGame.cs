@@ -83,8 +83,7 @@ public static class TestGame
 	{
 		GameObject go = GameScene.FindActive(name);
 		Assert.True(go != null, "no active object " + name + " on screen:\n" + GameScene.Dump());
-		UICamera.Click(go);
-		EngineHost.Frame();
+		EngineHost.Frame(() => UICamera.Click(go));
 	}
 
 	public static void Key(KeyCode key)
@@ -103,5 +102,16 @@ public static class TestGame
 	public static string Screen()
 	{
 		return GameScene.Dump();
+	}
+
+	// Plays with the log (the error stream, where Debug writes) caught; gives what was logged meanwhile.
+	public static string Log(Action play)
+	{
+		TextWriter stderr = Console.Error;
+		StringWriter log = new StringWriter();
+		Console.SetError(log);
+		try { play(); }
+		finally { Console.SetError(stderr); }
+		return log.ToString();
 	}
 }
