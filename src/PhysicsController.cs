@@ -5,8 +5,8 @@
  * casts rays from the BoxCollider2D to the sides, below and above against PlatformMask and moves
  * the transform only as far as the rays allow. One-way platforms stop the hero only from above.
  * State tells whether the hero is grounded or touching something, StandingOn the object under its
- * feet. With collisions off (a dying hero) it moves without casting rays. Landing broadcasts
- * EN_HERO_ATTACK_OUT: the skills end an attack begun in the air (CloseAttack).
+ * feet. With collisions off (a dying hero) it moves without casting rays. Landing while attacking
+ * broadcasts EN_HERO_ATTACK_OUT: the skills end an attack begun in the air (CloseAttack).
  * Units are world units (pixels) and seconds.
  */
 using UnityEngine;
@@ -227,7 +227,7 @@ public class PhysicsController : MonoBehaviour
             OtherSpeed = Vector2.zero;
         }
         // 落地结束空中攻击
-        if (State.JustGotGrounded && _character != null)
+        if (State.JustGotGrounded && _character != null && _character.BehaviorState.Attacking)
         {
             Messenger.Broadcast(SystemEventType.EN_HERO_ATTACK_OUT);
         }
