@@ -23,7 +23,6 @@ public class GiftPanelMgr : ISingleton<GiftPanelMgr>
     }
 
     public GiftType eGiftType = GiftType.kPlayPackage;
-    public GiftPanelOpenType eOpenType = GiftPanelOpenType.kMainMenu;
 
     public GiftPanelMgr()
     { }
@@ -36,7 +35,6 @@ public class GiftPanelMgr : ISingleton<GiftPanelMgr>
     public void ShowGiftPanel(GiftType type, GiftPanelOpenType openType)
     {
         eGiftType = type;
-        eOpenType = openType;
         if (openType == GiftPanelOpenType.kOtherPanel)
         {
             ISingleton<UIWindowManager>.Instance().AddShowWindow(UIWindowID.EN_UIWID_GIFT_PANEL, 0, true);

@@ -7,7 +7,6 @@ namespace GALNELOR
 {
     public interface IFSMState
     {
-        T GetOwner<T>() where T : BaseObject;
         bool Verify(IFSMContext context);
         void Enter(IFSMContext context);
         void Exit(IFSMContext context);

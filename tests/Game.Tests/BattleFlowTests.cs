@@ -4,6 +4,7 @@
 // the bonus room behind a portal, the camera following the hero and a level's tutorial trigger on the HUD buttons.
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class BattleFlowTests
 {
@@ -11,38 +12,14 @@ public class BattleFlowTests
     // the chest at 1650; level 1 opens with its tutorial popup (x 100), closed before the play. Level 4 also has the
     // HUD tutorial trigger at x 100, the portal to bonus room 101 at x 1300 and a background scrolling at half the
     // camera's pace.
-    const float GapStart = 300f;
     const float EndPoint = 1500f;
-
-    static UserInfoMgr User
-    {
-        get { return ISingleton<UserInfoMgr>.Instance(); }
-    }
-
-    static GameDataManager Data
-    {
-        get { return ISingleton<GameDataManager>.Instance(); }
-    }
-
-    static HeroObject Hero
-    {
-        get { return ISingleton<GameDataManager>.Instance().Hero; }
-    }
 
     // The game started to its title, then the level entered as the level map's node does.
     static void Enter(int nLevel)
     {
-        TestGame.Boot();
-        ISingleton<GameControl>.Instance().LoadLevel(1, nLevel);
-        TestGame.Wait(2f);
-        Assert.Contains("window prefab_ui_battle_panel(Clone)", TestGame.Screen());
+        TestGame.EnterLevel(1, nLevel);
         if (nLevel == 1)
             TestGame.PassTutorial();
-    }
-
-    static string Label(string path)
-    {
-        return GameScene.FindActive(path).GetComponent<UILabel>().text;
     }
 
     static float X
@@ -50,30 +27,17 @@ public class BattleFlowTests
         get { return Hero.Obj.transform.position.x; }
     }
 
-    // Right, hopping from the gap's edge on, until the hero has passed x (or the result screen shows).
+    // Right, hopping from the gap's edge over the gap and the enemy, until the hero has passed x (or the result
+    // screen shows).
     static void RunRightTo(float x)
     {
-        Input.SetKey(KeyCode.RightArrow, true);
-        try
-        {
-            for (int i = 0; i < 600 && X < x && GameScene.FindActive("ResultPanel(Clone)") == null; i++)
-            {
-                if (Hero.Controller.State.IsGrounded && X > GapStart - 80f && X < EndPoint - 300f)
-                    TestGame.Key(KeyCode.Space);
-                else
-                    EngineHost.Frame();
-            }
-        }
-        finally
-        {
-            Input.SetKey(KeyCode.RightArrow, false);
-        }
+        TestGame.RunRight(() => X >= x || ResultShown(), 20f, EndPoint - 300f);
         TestGame.Wait(1f);
     }
 
     static void Lose()
     {
-        for (int i = 0; i < 3 && GameScene.FindActive("ResultPanel(Clone)") == null; i++)
+        for (int i = 0; i < 3 && !ResultShown(); i++)
         {
             Input.SetKey(KeyCode.RightArrow, true);
             for (int j = 0; j < 120 && !Hero.Player.BehaviorState.IsDead; j++)
@@ -85,7 +49,7 @@ public class BattleFlowTests
     }
 
     [Fact]
-    public void U25_G45_TheHudShowsLivesScoreStarsAndPropsAndKeepsThemCurrent()
+    public void TheHudShowsLivesScoreStarsAndPropsAndKeepsThemCurrent()
     {
         TestGame.Boot();
         User.GetPropInfo((int)PropType.kMagnet).nNum = 2;
@@ -110,7 +74,7 @@ public class BattleFlowTests
     }
 
     [Fact]
-    public void U26_PauseStopsTheLevelContinueResumesRestartReplaysItAndExitGoesToTheMap()
+    public void PauseStopsTheLevelContinueResumesRestartReplaysItAndExitGoesToTheMap()
     {
         Enter(1);
         int nPower = User.Power;
@@ -143,7 +107,7 @@ public class BattleFlowTests
         Assert.Equal(nPower - 1, User.Power);
     }
     [Fact]
-    public void G09_TheMagnetAndInvincibleButtonsSpendAPropAndAreRefusedWithoutOne()
+    public void TheMagnetAndInvincibleButtonsSpendAPropAndAreRefusedWithoutOne()
     {
         TestGame.Boot();
         User.GetPropInfo((int)PropType.kMagnet).nNum = 1;
@@ -168,7 +132,7 @@ public class BattleFlowTests
     }
 
     [Fact]
-    public void U27_WinningShowsTheResultSavesTheLevelAndContinueGoesToTheMap()
+    public void WinningShowsTheResultSavesTheLevelAndContinueGoesToTheMap()
     {
         Enter(1);
         RunRightTo(EndPoint + 300f);
@@ -227,7 +191,7 @@ public class BattleFlowTests
     }
 
     [Fact]
-    public void G02_RestartOnTheResultScreenPlaysTheSameLevelAgainForAPower()
+    public void RestartOnTheResultScreenPlaysTheSameLevelAgainForAPower()
     {
         Enter(1);
         int nPower = User.Power;
@@ -248,7 +212,7 @@ public class BattleFlowTests
     }
 
     [Fact]
-    public void U28_LosingOffersReviveForDiamondsRefusedWithoutThemAndExitGoesToTheMap()
+    public void LosingOffersReviveForDiamondsRefusedWithoutThemAndExitGoesToTheMap()
     {
         Enter(1);
         User.Diamond = 0;
@@ -282,7 +246,7 @@ public class BattleFlowTests
         Assert.Null(Hero);
     }
     [Fact]
-    public void G03_TheHeroScreensTryButtonPlaysTheTrialLevelWithThatHeroAndSavesNothing()
+    public void TheHeroScreensTryButtonPlaysTheTrialLevelWithThatHeroAndSavesNothing()
     {
         TestGame.Boot();
         TestGame.Click("btnStart");
@@ -327,25 +291,11 @@ public class BattleFlowTests
     }
 
     [Fact]
-    public void G04_ThePortalLeadsIntoTheTimedBonusRoomAndBackToWhereTheHeroLeft()
+    public void ThePortalLeadsIntoTheTimedBonusRoomAndBackToWhereTheHeroLeft()
     {
         Enter(4);
         GameControl control = ISingleton<GameControl>.Instance();
-        Input.SetKey(KeyCode.RightArrow, true);
-        try
-        {
-            for (int i = 0; i < 600 && !control.bInstance; i++)
-            {
-                if (Hero.Controller.State.IsGrounded && X > GapStart - 80f && X < EndPoint - 300f)
-                    TestGame.Key(KeyCode.Space);
-                else
-                    EngineHost.Frame();
-            }
-        }
-        finally
-        {
-            Input.SetKey(KeyCode.RightArrow, false);
-        }
+        Assert.True(TestGame.RunRight(() => control.bInstance, 20f, EndPoint - 300f));
         float fLeftAt = X;
         // The room's goods come as asset bundles from StreamingAssets.
         string log = TestGame.Log(() => TestGame.Wait(3f));
@@ -377,7 +327,7 @@ public class BattleFlowTests
     }
 
     [Fact]
-    public void G44_TheCameraFollowsTheHeroAndTheBackgroundScrollsBehind()
+    public void TheCameraFollowsTheHeroAndTheBackgroundScrollsBehind()
     {
         Enter(4);
         Transform camera = GameObject.FindGameObjectWithTag("MainCamera").transform;
@@ -393,7 +343,7 @@ public class BattleFlowTests
     }
 
     [Fact]
-    public void G48_ALevelsTutorialTriggerLeavesTheGuidedButtonsAndPressingOneEndsTheGuide()
+    public void ALevelsTutorialTriggerLeavesTheGuidedButtonsAndPressingOneEndsTheGuide()
     {
         Enter(4);
         Assert.NotNull(GameScene.FindActive("BottomRight/Attack"));

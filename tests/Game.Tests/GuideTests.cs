@@ -3,19 +3,10 @@
 // 1-2's events show, and leaving the game with Back/Escape.
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class GuideTests
 {
-    static UserInfoMgr User
-    {
-        get { return ISingleton<UserInfoMgr>.Instance(); }
-    }
-
-    static GameDataManager Data
-    {
-        get { return ISingleton<GameDataManager>.Instance(); }
-    }
-
     static float X
     {
         get { return Data.Hero.Obj.transform.position.x; }
@@ -55,6 +46,23 @@ public class GuideTests
         return GameScene.FindActive("NewbieGuideUIPanel(Clone)/Widget/NewbieGuideUI" + n) != null;
     }
 
+    // The tutorial's hero step: the hero tab opens the hero screen at that step, the hero of the class tab is put in
+    // its slot, and the level tab goes back to the map.
+    static void UseHeroAsGuided(int step, string classTab, int heroId, int slot)
+    {
+        TestGame.Click("togSelectHero");
+        TestGame.Wait(1f);
+        Assert.Contains("window SelectHeroPanel(Clone)", TestGame.Screen());
+        Assert.True(GuideStep(step));
+        TestGame.Click(classTab);
+        TestGame.Wait(1f);
+        TestGame.Click("H_" + heroId);
+        TestGame.Click("H_" + heroId + "/btnUse");
+        Assert.Equal(heroId, User.GetUsingHeroArray()[slot]);
+        TestGame.Click("togSelectLevel");
+        TestGame.Wait(2f);
+    }
+
     // Level 1 passed: the tutorial leads to the archer, level 2, then (level 2 won in the same run) to the mage. The
     // menu bar's tabs it lends to its window work again once a level is entered. Back to the title closes it.
     [Fact]
@@ -63,8 +71,7 @@ public class GuideTests
         TestGame.Boot();
         User.SetLevelData(1, 3);
         TestGame.Click("LoginRewardPanel(Clone)/btnClose");
-        TestGame.Click("btnStart");
-        TestGame.Wait(3f);
+        TestGame.OpenBook();
         Assert.True(GuideStep(3));
         TestGame.Click("MainMenuPanel(Clone)/Widget/Top/btnBack");
         TestGame.Wait(4f);
@@ -74,17 +81,7 @@ public class GuideTests
         TestGame.Wait(3f);
 
         Assert.True(GuideStep(3));
-        TestGame.Click("togSelectHero");
-        TestGame.Wait(1f);
-        Assert.Contains("window SelectHeroPanel(Clone)", TestGame.Screen());
-        Assert.True(GuideStep(4));
-        TestGame.Click("ToggleRemote");
-        TestGame.Wait(1f);
-        TestGame.Click("H_1002");
-        TestGame.Click("H_1002/btnUse");
-        Assert.Equal(1002, User.GetUsingHeroArray()[1]);
-        TestGame.Click("togSelectLevel");
-        TestGame.Wait(2f);
+        UseHeroAsGuided(4, "ToggleRemote", 1002, 1);
         Assert.True(GuideStep(8));
         TestGame.Click("Level2");
         TestGame.Wait(4f);
@@ -98,17 +95,7 @@ public class GuideTests
         TestGame.Click("btnExit");
         TestGame.Wait(3f);
         Assert.True(GuideStep(9));
-        TestGame.Click("togSelectHero");
-        TestGame.Wait(1f);
-        Assert.Contains("window SelectHeroPanel(Clone)", TestGame.Screen());
-        Assert.True(GuideStep(10));
-        TestGame.Click("ToggleSpell");
-        TestGame.Wait(1f);
-        TestGame.Click("H_1003");
-        TestGame.Click("H_1003/btnUse");
-        Assert.Equal(1003, User.GetUsingHeroArray()[2]);
-        TestGame.Click("togSelectLevel");
-        TestGame.Wait(2f);
+        UseHeroAsGuided(10, "ToggleSpell", 1003, 2);
         TestGame.Click("Level3");
         TestGame.Wait(4f);
 
@@ -121,7 +108,6 @@ public class GuideTests
         TestGame.Click("ToggleRemote");
         TestGame.Wait(1f);
         Assert.NotNull(GameScene.FindActive("Grid/H_1005"));
-
     }
 
     // Only the SDK login panel (never opened) leads to the cut scenes, so they are opened as it would.
@@ -154,8 +140,7 @@ public class GuideTests
         User.SetLevelData(1, 3);
         User.SetUsingHeroArray(new int[] { 1001, 1002, 1001 });
         TestGame.Click("LoginRewardPanel(Clone)/btnClose");
-        TestGame.Click("btnStart");
-        TestGame.Wait(3f);
+        TestGame.OpenBook();
         TestGame.Click("Level2");
         TestGame.Wait(4f);
 

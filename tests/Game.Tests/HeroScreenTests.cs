@@ -2,32 +2,15 @@
 // diamonds in the shop or from its detail window.
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class HeroScreenTests
 {
-	static UserInfoMgr User { get { return ISingleton<UserInfoMgr>.Instance(); } }
-
 	static void OpenMenu(string tab)
 	{
-		TestGame.Click("btnStart");
-		TestGame.Wait(5f);
+		TestGame.OpenBook();
 		TestGame.Click(tab);
 		TestGame.Wait(1f);
-	}
-
-	// Clicks a button of the shop's hero card with that name (the cards share one object name).
-	internal static void ClickShopHero(string heroName, string button)
-	{
-		foreach (ShopHeroItem item in Object.FindObjectsOfType<ShopHeroItem>())
-		{
-			if (item.gameObject.activeInHierarchy && item.labName.text == heroName)
-			{
-				UICamera.Click(item.transform.Find(button).gameObject);
-				EngineHost.Frame();
-				return;
-			}
-		}
-		Assert.Fail("no shop card " + heroName + " on screen:\n" + TestGame.Screen());
 	}
 
 	[Fact]
@@ -74,7 +57,7 @@ public class HeroScreenTests
 		User.Diamond = 200;
 		OpenMenu("togShop");
 
-		ClickShopHero("糖果安妮", "btnBuy");
+		Click(ShopHero("糖果安妮").btnBuy.gameObject);
 		Assert.Equal(40, User.Diamond);
 		Assert.True(User.GetHeroOwnInfo(1004).bGet);
 		Assert.Equal(1004, User.GetUsingHeroArray()[0]);
@@ -88,7 +71,7 @@ public class HeroScreenTests
 		User.Diamond = 100;
 		OpenMenu("togShop");
 
-		ClickShopHero("糖果安妮", "btnBuy");
+		Click(ShopHero("糖果安妮").btnBuy.gameObject);
 		TestGame.Wait(0.5f);
 		Assert.Contains("window BuyDiamondPanel", TestGame.Screen());
 		Assert.Equal(100, User.Diamond);

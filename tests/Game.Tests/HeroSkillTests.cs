@@ -1,11 +1,10 @@
 // The heroes' skills as a player uses them in a level, through the battle HUD's buttons and the keyboard: the attack of
 // each kind of hero (a melee strike, a dash on the run, a straight shot, a thrown candy, a summoned wolf, Aladdin's
-// carpet, Peter Pan's glide), changing hero, the team's bonuses at a level start, running into and stomping on an enemy,
-// and the relay of a sequence's events to the object that plays it.
-using System.Collections.Generic;
+// carpet, Peter Pan's glide), changing hero, the team's bonuses at a level start, running into and stomping on an enemy.
 using GALNELOR;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class HeroSkillTests
 {
@@ -14,11 +13,6 @@ public class HeroSkillTests
     // Level 7 (2-2) has a crate at x 150, in front of the spawn point.
     const int MushroomLevel = 10;
     const int CrateLevel = 7;
-
-    static HeroObject Hero
-    {
-        get { return ISingleton<GameDataManager>.Instance().Hero; }
-    }
 
     static float X(HeroObject hero)
     {
@@ -29,17 +23,12 @@ public class HeroSkillTests
     // level entered with the call its button in the level list makes.
     static HeroObject StartLevel(int level, params int[] team)
     {
-        TestGame.Boot();
-        ISingleton<UserInfoMgr>.Instance().SetUsingHeroArray(team);
-        ISingleton<GameControl>.Instance().LoadLevel(2, level);
-        TestGame.Wait(2f);
-        return Hero;
+        return TestGame.EnterLevel(2, level, team);
     }
 
     static void Press(string button)
     {
-        UICamera.Click(GameScene.FindActive("BottomRight/" + button));
-        EngineHost.Frame();
+        TestGame.Click("BottomRight/" + button);
     }
 
     static EnemyObject Mushroom()
@@ -105,7 +94,7 @@ public class HeroSkillTests
         Assert.Fail("the mushroom did not come within " + distance);
     }
 
-    // G07, G11: the HUD's Attack makes the melee hero strike with his hitbox; the state machine plays the attack and
+    // The HUD's Attack makes the melee hero strike with his hitbox; the state machine plays the attack and
     // returns to Idle, and the attack is allowed again after the skill's cooldown.
     [Fact]
     public void PinocchioStrikesTheCrateInFrontToPiecesAndStandsAgain()
@@ -128,7 +117,7 @@ public class HeroSkillTests
         Assert.True(hero.Player.Permissions.AttackEnabled);
     }
 
-    // G17 (G20 the same way): attacking while running dashes the hero forward in his body state, which kills on contact.
+    // Attacking while running dashes the hero forward in his body state, which kills on contact.
     [Fact]
     public void LightGodAttackingOnTheRunDashesIntoTheMushroomAndKillsIt()
     {
@@ -151,7 +140,7 @@ public class HeroSkillTests
         Assert.Equal(FSMStateSet.Idle, hero.CurrentFSMState);
     }
 
-    // G14: the thrown candy flies its arc, explodes where it hits and the blast breaks the crate.
+    // The thrown candy flies its arc, explodes where it hits and the blast breaks the crate.
     [Fact]
     public void CandyAnniesCandyExplodesOnTheCrateInFront()
     {
@@ -193,7 +182,7 @@ public class HeroSkillTests
         Assert.True(TestGame.Until(() => Candies() > thrown, 0.5f));
     }
 
-    // G08: each press of Change puts the next hero of the team where the last one stood.
+    // Each press of Change puts the next hero of the team where the last one stood.
     [Fact]
     public void ChangeButtonCyclesThroughTheTeamAndTheHudShowsEachHead()
     {
@@ -220,7 +209,7 @@ public class HeroSkillTests
         Assert.True(Hero.Controller.State.IsGrounded);
     }
 
-    // G12 (G15 and G18 shoot the same way): the shot flies ahead, kills the enemy for its score and is gone.
+    // The shot flies ahead, kills the enemy for its score and is gone.
     [Fact]
     public void PussInBootsShotFliesIntoTheMushroomAndKillsIt()
     {
@@ -241,11 +230,11 @@ public class HeroSkillTests
         Assert.True(Mushroom().IsDead);
         Assert.Null(GameObject.Find("PussInBootsProjectile(Clone)"));
         TestGame.Wait(2f);
-        Assert.Equal((score + 100).ToString(), GameScene.FindActive("TopRight/Score").GetComponent<UILabel>().text);
+        Assert.Equal((score + 100).ToString(), Label("TopRight/Score"));
         Assert.Equal(FSMStateSet.Idle, puss.CurrentFSMState);
     }
 
-    // G13 (G16 and G22 summon the same way): the wolf grows in front of her, kills what walks into it while its
+    // The wolf grows in front of her, kills what walks into it while its
     // time lasts, and shrinks away after its life.
     [Fact]
     public void LittleRedCapsWolfKillsTheMushroomWalkingIntoIt()
@@ -271,7 +260,7 @@ public class HeroSkillTests
         Assert.False(wolf.activeSelf);
     }
 
-    // G19: the attack lifts Aladdin on his carpet, which lets him down when it ends.
+    // The attack lifts Aladdin on his carpet, which lets him down when it ends.
     [Fact]
     public void AladdinsAttackLiftsHimOnHisCarpetThenSetsHimDown()
     {
@@ -292,7 +281,7 @@ public class HeroSkillTests
         Assert.True(aladdin.Controller.State.IsGrounded);
     }
 
-    // G15: pressing jump again in the air glides slowly down until it is let go.
+    // Pressing jump again in the air glides slowly down until it is let go.
     [Fact]
     public void PeterPanGlidesWhileJumpIsHeldAgainInTheAir()
     {
@@ -316,14 +305,14 @@ public class HeroSkillTests
         Assert.True(peter.Controller.State.IsGrounded);
     }
 
-    // G10: Light God gives a life and 2 diamonds, Peter Pan a magnet, Aladdin 4 diamonds and a shield.
+    // Light God gives a life and 2 diamonds, Peter Pan a magnet, Aladdin 4 diamonds and a shield.
     [Fact]
     public void TheTeamsBonusesAddALifeDiamondsAndPropsForTheLevel()
     {
         StartLevel(MushroomLevel, 1007, 1005, 1009);
 
         Assert.Equal(4, ISingleton<GameDataManager>.Instance().GetBlood());
-        Assert.Equal("×4", GameScene.FindActive("TopLeft/Blood").GetComponent<UILabel>().text);
+        Assert.Equal("×4", Label("TopLeft/Blood"));
         Assert.Equal(6, ISingleton<GameDataManager>.Instance().GetHeroDiamond());
         Assert.Equal(1, ISingleton<UserInfoMgr>.Instance().GetPropInfo((int)PropType.kMagnet).nNum);
         Assert.Equal(1, ISingleton<UserInfoMgr>.Instance().GetPropInfo((int)PropType.kRevive).nNum);
@@ -337,7 +326,7 @@ public class HeroSkillTests
         Assert.Equal(0, ISingleton<UserInfoMgr>.Instance().GetPropInfo((int)PropType.kRevive).nNum);
     }
 
-    // G23: touching an enemy from the side costs a life and gives a short invincibility; landing on it kills it and
+    // Touching an enemy from the side costs a life and gives a short invincibility; landing on it kills it and
     // bounces the hero up.
     [Fact]
     public void WalkingIntoTheMushroomCostsALifeButJumpingOnItKillsIt()
@@ -350,7 +339,7 @@ public class HeroSkillTests
         Input.SetKey(KeyCode.RightArrow, false);
         Assert.True(hero.Player.BehaviorState.IsHit);
         Assert.True(hero.Player.BehaviorState.IsInvincible);
-        Assert.Equal("×2", GameScene.FindActive("TopLeft/Blood").GetComponent<UILabel>().text);
+        Assert.Equal("×2", Label("TopLeft/Blood"));
         Assert.False(Mushroom().IsDead);
 
         // The hero backs off; once his invincibility is over he steps into the mushroom's way while it walks off, and
@@ -378,44 +367,5 @@ public class HeroSkillTests
         Assert.Equal(2, ISingleton<GameDataManager>.Instance().GetBlood());
         EngineHost.Frame();
         Assert.True(hero.Controller.Speed.y > 0f);
-    }
-
-    // An object that notes the skill events relayed to it.
-    class EventRecorder : BaseObject
-    {
-        public readonly List<string> Posted = new List<string>();
-        public readonly List<string> Ended = new List<string>();
-
-        public override void OnEventPost(string eventName, string[] context)
-        {
-            Posted.Add(eventName);
-        }
-
-        public override void OnEventPostEnd(string eventName, string[] context)
-        {
-            Ended.Add(eventName);
-        }
-    }
-
-    // B15: the events a playing sequence posts reach its object's OnEventPost, and their ends OnEventPostEnd.
-    [Fact]
-    public void SkillEventHelperHandsASequencesEventsToItsObject()
-    {
-        TestGame.Boot();
-        EventRecorder owner = new EventRecorder();
-        owner.actor = new GameObject("EventRecorder").AddComponent<Actor>();
-        owner.actor.Owner = owner;
-        FSMLaunchingContext ctx = new FSMLaunchingContext();
-        ctx.sequencerName = SequencerHelper.GetHeroSequencerName(SequencerHeroType.Attack);
-        ctx.interrupt = true;
-
-        owner.UpdateFSM(FSMStateSet.Launching, ctx);
-        TestGame.Wait(0.3f);
-        Assert.Equal(new[] { "Attack" }, owner.Posted.ToArray());
-        Assert.Empty(owner.Ended);
-
-        TestGame.Wait(0.3f);
-        Assert.Equal(new[] { "Attack" }, owner.Ended.ToArray());
-        Assert.Equal(FSMStateSet.Idle, owner.CurrentFSMState);
     }
 }

@@ -9,6 +9,7 @@
 // to 450, the second spawn point (the boss lock in the arenas) at x 600 or 700.
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class LevelObjectTests
 {
@@ -27,15 +28,6 @@ public class LevelObjectTests
         return o.Obj.transform.position.y;
     }
 
-    static GameDataManager Data
-    {
-        get { return ISingleton<GameDataManager>.Instance(); }
-    }
-
-    static string Blood()
-    {
-        return GameScene.FindActive("TopLeft/Blood").GetComponent<UILabel>().text;
-    }
 
     static NatureObject Nature(int id, int nth = 0)
     {
@@ -62,13 +54,13 @@ public class LevelObjectTests
             TestGame.Key(KeyCode.F);
             Assert.True(TestGame.Until(() => mushroom.IsDead, 1f));
             Assert.Equal(100, Data.GetScore());
-            Assert.Equal("×3", Blood());
+            Assert.Equal("×3", Label("TopLeft/Blood"));
             Assert.True(TestGame.Until(() => !mushroom.Obj.activeSelf, 3f));
 
             // The shooter on the far side fires when it turns; its bullet flies back to the hero and costs a life.
             Assert.True(TestGame.Until(() => GameObject.Find("Bullet(Clone)") != null, 6f));
             Assert.True(TestGame.Until(() => Data.GetBlood() == 2, 6f));
-            Assert.Equal("×2", Blood());
+            Assert.Equal("×2", Label("TopLeft/Blood"));
         }
         finally
         {
@@ -153,7 +145,7 @@ public class LevelObjectTests
             Hold(KeyCode.LeftArrow, false);
             Assert.True(TestGame.Until(() => Y(rock) < 390f, 1f));
             Assert.True(TestGame.Until(() => Data.GetBlood() == 2, 3f));
-            Assert.Equal("×2", Blood());
+            Assert.Equal("×2", Label("TopLeft/Blood"));
             Assert.True(Y(rock) > 10000f);
         }
         finally
@@ -278,11 +270,8 @@ public class LevelObjectTests
     [Fact]
     public void ShootingTheRisingBalloonsWinsTheMiniGameAndTakesTheBarrierAway()
     {
-        TestGame.Boot();
         // The team as the hero screen saves it: the ranged hero in the second slot.
-        ISingleton<UserInfoMgr>.Instance().SetUsingHeroArray(new[] { 1001, 1002, 1003 });
-        ISingleton<GameControl>.Instance().LoadLevel(2, 6);
-        EngineHost.Run(2f);
+        TestGame.EnterLevel(2, 6, Team);
         try
         {
             // The hero stands in the game's start trigger: balloons rise in groups of three at x 250 to 280. Puss in
@@ -336,7 +325,7 @@ public class LevelObjectTests
             Assert.True(TestGame.Until(() => !bomb.Obj.activeSelf, 3f));
             Assert.True(farCrate.Obj.activeSelf);
             Assert.True(TestGame.Until(() => !farCrate.Obj.activeSelf, 4f));
-            Assert.Equal("×3", Blood());
+            Assert.Equal("×3", Label("TopLeft/Blood"));
         }
         finally
         {
@@ -383,7 +372,7 @@ public class LevelObjectTests
             Hold(KeyCode.LeftArrow, true);
             Assert.True(TestGame.Until(() => Data.GetBlood() == 2, 2f));
             Hold(KeyCode.LeftArrow, false);
-            Assert.Equal("×2", Blood());
+            Assert.Equal("×2", Label("TopLeft/Blood"));
             EngineHost.Run(2.5f);
 
             // The platform over the gap (x 275 to 475) falls a second after the hero steps on it.

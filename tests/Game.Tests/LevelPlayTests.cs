@@ -3,6 +3,7 @@
 // checkpoint passed), dying (the lose screen) and reaching the end (the win screen, the level saved as passed).
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class LevelPlayTests
 {
@@ -27,16 +28,6 @@ public class LevelPlayTests
         return hero.Obj.transform.position;
     }
 
-    static string Blood()
-    {
-        return GameScene.FindActive("TopLeft/Blood").GetComponent<UILabel>().text;
-    }
-
-    static bool ResultShown()
-    {
-        return GameScene.FindActive("ResultPanel(Clone)") != null;
-    }
-
     // Holds the key until the hero has died (at most 4 s), then waits out the death.
     static void WalkUntilDead(HeroObject hero, KeyCode key)
     {
@@ -45,6 +36,17 @@ public class LevelPlayTests
             EngineHost.Frame();
         Input.SetKey(key, false);
         TestGame.Wait(hero.Player.BehaviorParameters.DeathTime + 0.5f);
+    }
+
+    // Holds Right, jumps the gap from its edge and runs on until the hero stands beyond x; Right stays held.
+    static void RunOverTheGapTo(HeroObject hero, float x)
+    {
+        Input.SetKey(KeyCode.RightArrow, true);
+        for (int i = 0; i < 120 && Position(hero).x < GapStart - 60f; i++)
+            EngineHost.Frame();
+        TestGame.Key(KeyCode.Space);
+        for (int i = 0; i < 120 && !(hero.Controller.State.IsGrounded && Position(hero).x > x); i++)
+            EngineHost.Frame();
     }
 
     [Fact]
@@ -58,7 +60,7 @@ public class LevelPlayTests
         Assert.Equal(0f, Position(hero).y, 1);
         Assert.True(hero.Controller.State.IsGrounded);
         Assert.Contains("window prefab_ui_battle_panel", TestGame.Screen());
-        Assert.Equal("×3", Blood());
+        Assert.Equal("×3", Label("TopLeft/Blood"));
         Assert.Equal("battle_hero_1001", GameScene.FindActive("TopLeft/HeroHead").GetComponent<UISprite>().spriteName);
     }
 
@@ -123,7 +125,7 @@ public class LevelPlayTests
         WalkUntilDead(hero, KeyCode.RightArrow);
 
         Assert.Equal(2, ISingleton<GameDataManager>.Instance().GetBlood());
-        Assert.Equal("×2", Blood());
+        Assert.Equal("×2", Label("TopLeft/Blood"));
         Assert.False(hero.Player.BehaviorState.IsDead);
         Assert.Equal(0f, Position(hero).x, 1);
         Assert.Equal(0f, Position(hero).y, 1);
@@ -136,12 +138,7 @@ public class LevelPlayTests
         HeroObject hero = StartLevelOne();
 
         // Over the gap and on to the checkpoint, then back left into the gap.
-        Input.SetKey(KeyCode.RightArrow, true);
-        for (int i = 0; i < 120 && Position(hero).x < GapStart - 60f; i++)
-            EngineHost.Frame();
-        TestGame.Key(KeyCode.Space);
-        for (int i = 0; i < 120 && !(hero.Controller.State.IsGrounded && Position(hero).x > Checkpoint - 100f); i++)
-            EngineHost.Frame();
+        RunOverTheGapTo(hero, Checkpoint - 100f);
         Input.SetKey(KeyCode.RightArrow, false);
         WalkUntilDead(hero, KeyCode.LeftArrow);
 
@@ -158,12 +155,7 @@ public class LevelPlayTests
     {
         HeroObject hero = StartLevelOne();
 
-        Input.SetKey(KeyCode.RightArrow, true);
-        for (int i = 0; i < 120 && Position(hero).x < GapStart - 60f; i++)
-            EngineHost.Frame();
-        TestGame.Key(KeyCode.Space);
-        for (int i = 0; i < 120 && !(hero.Controller.State.IsGrounded && Position(hero).x > Checkpoint + 40f); i++)
-            EngineHost.Frame();
+        RunOverTheGapTo(hero, Checkpoint + 40f);
         int score = ISingleton<GameDataManager>.Instance().GetScore();
         TestGame.Key(KeyCode.Space);
         Input.SetKey(KeyCode.RightArrow, false);
@@ -193,16 +185,7 @@ public class LevelPlayTests
 
         // Right all the way, hopping from the gap's edge over the gap and the enemy, then walking into the end point
         // (its chest drops and opens, then the result screen shows).
-        Input.SetKey(KeyCode.RightArrow, true);
-        for (int i = 0; i < 600 && !ResultShown(); i++)
-        {
-            float x = Position(hero).x;
-            if (hero.Controller.State.IsGrounded && x > GapStart - 80f && x < EndPoint - 300f)
-                TestGame.Key(KeyCode.Space);
-            else
-                EngineHost.Frame();
-        }
-        Input.SetKey(KeyCode.RightArrow, false);
+        TestGame.RunRight(ResultShown, 20f, EndPoint - 300f);
         TestGame.Wait(1f);
 
         Assert.True(ResultShown());

@@ -2,17 +2,10 @@
 // unlocking a chapter, and entering a boss level with a key.
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class LevelSelectTests
 {
-	static UserInfoMgr User { get { return ISingleton<UserInfoMgr>.Instance(); } }
-
-	static void OpenBook()
-	{
-		TestGame.Click("btnStart");
-		TestGame.Wait(5f);
-	}
-
 	static void Swipe(float dx)
 	{
 		UICamera.Drag(GameScene.FindActive("SelectLevelPanel(Clone)/btnSlider"), new Vector2(dx, 0f));

@@ -2,17 +2,10 @@
 // settings, about and gold-finger windows, the bar's numbers and red dots, and going back to the title (quitting with Escape is in GuideTests).
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class MainScreenTests
 {
-	static UserInfoMgr User { get { return ISingleton<UserInfoMgr>.Instance(); } }
-
-	static void OpenBook()
-	{
-		TestGame.Click("btnStart");
-		TestGame.Wait(5f);
-	}
-
 	[Fact]
 	public void OpeningTheBookShowsTheLevelMapAndTheMainMenu()
 	{
@@ -143,7 +136,7 @@ public class MainScreenTests
 		User.Diamond = 200;
 		TestGame.Click("togShop");
 		TestGame.Wait(1f);
-		HeroScreenTests.ClickShopHero("糖果安妮", "btnBuy");
+		Click(ShopHero("糖果安妮").btnBuy.gameObject);
 
 		Assert.Contains("goAchievementRedPoint sprite=common_red_point", TestGame.Screen());
 		Assert.Equal("[false,true,false]", PlayerPrefs.GetString("NewTipsState"));
@@ -183,7 +176,7 @@ public class MainScreenTests
 		TestGame.Click("GetPanel(Clone)/btnClose");
 		TestGame.Click("togShop");
 		TestGame.Wait(1f);
-		HeroScreenTests.ClickShopHero("糖果安妮", "btnBuy");
+		Click(ShopHero("糖果安妮").btnBuy.gameObject);
 		Assert.True(User.GetHeroOwnInfo(1004).bGet);
 		Assert.DoesNotContain("goShopRedPoint", TestGame.Screen());
 	}

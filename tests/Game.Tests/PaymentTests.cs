@@ -6,6 +6,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class PaymentTests : IDisposable
 {
@@ -22,11 +23,6 @@ public class PaymentTests : IDisposable
         Console.SetError(_stderr);
     }
 
-    static UserInfoMgr User
-    {
-        get { return ISingleton<UserInfoMgr>.Instance(); }
-    }
-
     static SDKController Sdk
     {
         get { return GALNELOR.MonoSingleton<SDKController>.GetSingleton(); }
@@ -35,27 +31,6 @@ public class PaymentTests : IDisposable
     static RootManager Orders
     {
         get { return GALNELOR.MonoSingleton<RootManager>.GetSingleton(); }
-    }
-
-    static void OpenBook()
-    {
-        TestGame.Click("btnStart");
-        TestGame.Wait(3f);
-    }
-
-    static void ClickObject(GameObject go)
-    {
-        Assert.True(go.activeInHierarchy, go.name + " is not on screen:\n" + TestGame.Screen());
-        UICamera.Click(go);
-        EngineHost.Frame();
-    }
-
-    static ShopHeroItem HeroOffer(string name)
-    {
-        foreach (ShopHeroItem item in UnityEngine.Object.FindObjectsOfType<ShopHeroItem>())
-            if (item.gameObject.activeInHierarchy && item.labName.text == name)
-                return item;
-        throw new Exception("no hero offer " + name + " on screen:\n" + TestGame.Screen());
     }
 
     static int CountOf(string text, string part)
@@ -81,7 +56,7 @@ public class PaymentTests : IDisposable
     [InlineData("HuaWei", "调用华为的支付SDK，产品ID为：003。", "onHuaWeiPayResult", "0")]
     [InlineData("YiJie", "调用易接的支付SDK，产品ID为：3。", "onPayResult", "{\"result\":\"0\",\"customParams\":\"\"}")]
     [InlineData("SDK", "调用支付SDK，产品信息为：", "onSDKPayResult", "0")]
-    public void U15_BuyingDiamondsGoesToTheChannelsStoreOnceEndsUnpaidAndOnlyAPaidAnswerCreditsThem(string channel, string request, string callback, string paid)
+    public void BuyingDiamondsGoesToTheChannelsStoreOnceEndsUnpaidAndOnlyAPaidAnswerCreditsThem(string channel, string request, string callback, string paid)
     {
         TestGame.Boot(channel: channel, age: 20);
         OpenDiamondShop();
@@ -103,7 +78,7 @@ public class PaymentTests : IDisposable
     }
 
     [Fact]
-    public void U13_BuyingAHeroWithMoneyEndsUnpaidAndOnlyAPaidAnswerGivesTheHero()
+    public void BuyingAHeroWithMoneyEndsUnpaidAndOnlyAPaidAnswerGivesTheHero()
     {
         TestGame.Boot();
         // The hero table sells Light God for money (22 yuan); the Lenovo channel knows it as product 260957.
@@ -111,11 +86,11 @@ public class PaymentTests : IDisposable
         TestGame.Click("togShop");
         TestGame.Wait(1f);
 
-        ShopHeroItem offer = HeroOffer("光明之神");
+        ShopHeroItem offer = ShopHero("光明之神");
         Assert.Equal("22元", offer.labMoney.text);
         Assert.True(offer.labMoney.gameObject.activeInHierarchy);
         int diamonds = User.Diamond;
-        ClickObject(offer.btnBuy.gameObject);
+        Click(offer.btnBuy.gameObject);
         TestGame.Wait(1f);
 
         Assert.Contains("调用联想的支付SDK，产品ID为：260957。", _log.ToString());
@@ -125,7 +100,7 @@ public class PaymentTests : IDisposable
         Assert.True(offer.btnBuy.gameObject.activeInHierarchy);
 
         // The same from the hero's detail panel.
-        ClickObject(offer.btnShowDetail.gameObject);
+        Click(offer.btnShowDetail.gameObject);
         TestGame.Wait(1f);
         Assert.Contains("window HeroDetailPanel(Clone)", TestGame.Screen());
         int payCalls = CountOf(_log.ToString(), "调用联想的支付SDK，产品ID为：260957。");
@@ -145,7 +120,7 @@ public class PaymentTests : IDisposable
     }
 
     [Fact]
-    public void B07_OrdersPendingAtTheLastQuitAreAskedAfterAtTheNextStartAndClearedAsUnpaid()
+    public void OrdersPendingAtTheLastQuitAreAskedAfterAtTheNextStartAndClearedAsUnpaid()
     {
         // A save holding two orders sent to the store and not answered before the player quit.
         string save = TestGame.Boot();
@@ -179,7 +154,7 @@ public class PaymentTests : IDisposable
     [Theory]
     [InlineData(7, "btnBuy#1", "实名认证失败或未满八周岁，无法进行充值")]
     [InlineData(12, "btnBuy#3", "充值限额，无法继续充值")]
-    public void B08_AMinorsPurchaseOverTheLimitOfTheAgeIsRefusedWithItsTip(int age, string pack, string tip)
+    public void AMinorsPurchaseOverTheLimitOfTheAgeIsRefusedWithItsTip(int age, string pack, string tip)
     {
         TestGame.Boot(channel: "SDK", age: age);
         OpenDiamondShop();
@@ -192,7 +167,7 @@ public class PaymentTests : IDisposable
     }
 
     [Fact]
-    public void B08_AMinorsDailyPlayTimeRunsOutWithATip()
+    public void AMinorsDailyPlayTimeRunsOutWithATip()
     {
         long left = -1;
         Action<TimesMgrItemInfo, bool> onGameTime = (info, finished) => left = info.lLeftTime;
@@ -223,7 +198,7 @@ public class PaymentTests : IDisposable
     // With the community on, the scene's KTPlay object is switched on and the pause menu shows the community button.
     // Its click asks the community to show itself; a login is refused.
     [Fact]
-    public void U36_TheCommunityButtonShowsInThePauseMenuAndTheCommunityLoginIsRefused()
+    public void TheCommunityButtonShowsInThePauseMenuAndTheCommunityLoginIsRefused()
     {
         TestGame.Boot(channel: "Lenovo,KTPlay");
         Assert.True(GameObject.Find("KTPlay") != null);
@@ -243,7 +218,7 @@ public class PaymentTests : IDisposable
     }
 
     [Fact]
-    public void U37_TheSdkLoginPanelCountsThePlayerLoggedInAndStartsLoading()
+    public void TheSdkLoginPanelCountsThePlayerLoggedInAndStartsLoading()
     {
         // Nothing in the game opens the login panel (its start was replaced by the loading at GameMain.Start).
         TestGame.Boot();
@@ -260,7 +235,7 @@ public class PaymentTests : IDisposable
     }
 
     [Fact]
-    public void B09_ALevelsStartRestartAndWinAreReportedToDataEye()
+    public void ALevelsStartRestartAndWinAreReportedToDataEye()
     {
         TestGame.Boot();
         OpenBook();
@@ -275,26 +250,8 @@ public class PaymentTests : IDisposable
         Assert.Contains("[DataEye] DCEvent.onEvent(单击暂停界面重新开始按钮)", _log.ToString());
         Assert.Equal(2, CountOf(_log.ToString(), "[DataEye] DCLevels.begin(1_1)"));
 
-        // Past the tutorial popup, then right all the way, hopping over the gap and the enemy, into the end point.
-        TestGame.PassTutorial();
-        HeroObject hero = ISingleton<GameDataManager>.Instance().Hero;
-        try
-        {
-            Input.SetKey(KeyCode.RightArrow, true);
-            for (int i = 0; i < 600 && GameScene.FindActive("ResultPanel(Clone)") == null; i++)
-            {
-                float x = hero.Obj.transform.position.x;
-                if (hero.Controller.State.IsGrounded && x > 220f && x < 1200f)
-                    TestGame.Key(KeyCode.Space);
-                else
-                    EngineHost.Frame();
-            }
-        }
-        finally
-        {
-            Input.SetKey(KeyCode.RightArrow, false);
-        }
-        TestGame.Wait(1f);
+        // Right all the way, hopping over the gap and the enemy, into the end point.
+        Assert.True(TestGame.RunRight(ResultShown, 20f, 1200f));
         Assert.Contains("[DataEye] DCLevels.complete(1_1)", _log.ToString());
     }
 }

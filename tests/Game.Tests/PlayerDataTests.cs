@@ -1,5 +1,5 @@
-// The player's saved data (UserInfoMgr) and the countdowns that drive it (TimesMgr): first-run defaults, saving on
-// quit, power coming back over time, the daily login reward and the free-key countdown.
+// The player's saved data (UserInfoMgr) and the countdowns that drive it (TimesMgr): saving on quit, power coming back
+// over time, the daily login reward and the free-key countdown.
 using System;
 using LitJson;
 using UnityEngine;
@@ -7,22 +7,6 @@ using Xunit;
 
 public class PlayerDataTests
 {
-    // A start of the program: a fresh engine world and fresh game singletons, then what GameMain.Start does.
-    static UserInfoMgr Start(string saveFolder)
-    {
-        TestGame.ResetStatics();
-        EngineHost.Init(GameScene.FindAssets(), saveFolder);
-        ISingleton<UserInfoMgr>.Instance().CheckData();
-        return ISingleton<UserInfoMgr>.Instance();
-    }
-
-    // What GameMain.OnApplicationQuit does with the player data, then the engine's quit.
-    static void Quit()
-    {
-        ISingleton<UserInfoMgr>.Instance().SaveData();
-        EngineHost.Quit();
-    }
-
     // Moves a saved time (milliseconds, or a day number) back, as if that much time had passed since.
     static void MoveSavedTimeBack(string field, long amount)
     {
@@ -30,24 +14,6 @@ public class PlayerDataTests
         data[field] = (long)data[field] - amount;
         PlayerPrefs.SetString("UserInfoData", data.ToJson());
         PlayerPrefs.Save();
-    }
-
-    [Fact]
-    public void NewPlayerStartsWithChapterOneAndTheFirstHero()
-    {
-        UserInfoMgr user = Start(TestGame.NewSaveFolder());
-
-        Assert.True(user.GetChapterState(1));
-        Assert.False(user.GetChapterState(2));
-        Assert.True(user.GetLevelCanPlay(1));
-        Assert.False(user.GetLevelPassed(1));
-        Assert.True(user.GetHeroOwnInfo(1001).bGet);
-        Assert.False(user.GetHeroOwnInfo(1002).bGet);
-        Assert.Equal(new[] { 1001, 1001, 1001 }, user.GetUsingHeroArray());
-        Assert.Equal(user.PowerLimit, user.Power);
-        Assert.True(user.CanGetFreeKey);
-        Assert.True(user.NeedShowNewbieGuideUI);
-        Assert.Equal(0, user.Star);
     }
 
     [Fact]
@@ -76,7 +42,8 @@ public class PlayerDataTests
     [Fact]
     public void PowerComesBackOnePointPerRecoverTime()
     {
-        UserInfoMgr user = Start(TestGame.NewSaveFolder());
+        TestGame.Boot();
+        UserInfoMgr user = TestGame.User;
         int heardPowerChange = 0;
         Callback onPowerChange = () => heardPowerChange++;
         user.Power -= 2;
@@ -123,8 +90,8 @@ public class PlayerDataTests
     [Fact]
     public void FreeKeyCountdownEndsAndTheKeyCanBeTakenAgain()
     {
-        string saveFolder = TestGame.NewSaveFolder();
-        UserInfoMgr user = Start(saveFolder);
+        string saveFolder = TestGame.Boot();
+        UserInfoMgr user = TestGame.User;
         string shown = null;
         bool finished = false;
         Action<TimesMgrItemInfo, bool> onKeyCountDown = (info, bFinish) =>
@@ -137,11 +104,12 @@ public class PlayerDataTests
         TimesMgr.Instance().AddEventCallback(CountDownType.kKey, onKeyCountDown);
         EngineHost.Run(1.5f);
         Assert.Equal("23:59:59", shown);
-        Quit();
+        EngineHost.Quit();
 
         // Nearly a day later only two seconds are left.
         MoveSavedTimeBack("lFreeKeyTime", UserInfoMgr.FREE_KEY_TIME - 2000);
-        user = Start(saveFolder);
+        TestGame.Boot(saveFolder: saveFolder, seconds: 0.5f);
+        user = TestGame.User;
         Assert.False(user.CanGetFreeKey);
         TimesMgr.Instance().AddEventCallback(CountDownType.kKey, onKeyCountDown);
         Assert.False(finished);

@@ -3,22 +3,17 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class RewardTests
 {
-    static UserInfoMgr User
-    {
-        get { return ISingleton<UserInfoMgr>.Instance(); }
-    }
-
     static void ClickEnabled<T>(System.Func<T, UIButton> button) where T : Component
     {
         foreach (T item in Object.FindObjectsOfType<T>())
         {
             if (item.gameObject.activeInHierarchy && button(item).isEnabled)
             {
-                UICamera.Click(button(item).gameObject);
-                EngineHost.Frame();
+                Click(button(item).gameObject);
                 return;
             }
         }

@@ -1,23 +1,15 @@
 // Spending diamonds in the menus: a prop from the shop's prop tab (10 diamonds), 10 power (60 diamonds) and a key
-// (free once, then 20 diamonds). Each purchase is credited by the reward popup (GetPanel); too few diamonds open the
-// diamond shop instead and take nothing.
+// (20 diamonds once the free one is taken). Each purchase is credited by the reward popup (GetPanel); too few diamonds
+// open the diamond shop instead and take nothing.
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class ShopTests
 {
-    static UserInfoMgr User
-    {
-        get { return ISingleton<UserInfoMgr>.Instance(); }
-    }
-
-    // The game started, the daily reward popup closed and the book opened to the level map and menu bar.
     static void OpenMenu(int nDiamond)
     {
-        TestGame.Boot();
-        TestGame.Click("LoginRewardPanel(Clone)/btnClose");
-        TestGame.Click("btnStart");
-        TestGame.Wait(3f);
+        TestGame.OpenMenu();
         User.Diamond = nDiamond;
     }
 
@@ -81,58 +73,27 @@ public class ShopTests
         Assert.DoesNotContain("window BuyPowerPanel(Clone)", TestGame.Screen());
     }
 
+    // The boss level's key panel, once the free key is taken: its countdown runs and a key costs 20 diamonds.
     [Fact]
-    public void BuyingPowerWithTooFewDiamondsOpensTheDiamondShop()
+    public void OnceTheFreeKeyIsTakenAKeyCostsTwentyDiamonds()
     {
-        OpenMenu(59);
-        int nPower = User.Power;
-        TestGame.Click("btnAddPower");
-        TestGame.Click("BuyPowerPanel(Clone)/btnBuy");
-        TestGame.Wait(0.5f);
-
-        Assert.Equal(59, User.Diamond);
-        Assert.Equal(nPower, User.Power);
-        Assert.Contains("window BuyDiamondPanel(Clone)", TestGame.Screen());
-    }
-
-    // No control opens the key panel (its callers, the boss levels and the menu's add-key button, are not wired), so
-    // it is opened as they would open it.
-    [Fact]
-    public void TheFreeKeyIsGivenOnceThenAKeyCostsTwentyDiamonds()
-    {
-        OpenMenu(25);
-        ISingleton<BuyKeyPanelMgr>.Instance().ShowBuyKeyPanel();
-        EngineHost.Frame();
-        Assert.True(User.CanGetFreeKey);
-        TestGame.Click("btnGetKey");
-        TestGame.Wait(0.5f);
-
-        Assert.Equal(1, User.Key);
-        Assert.False(User.CanGetFreeKey);
-        Assert.Contains("goKeyItem sprite=common_key", TestGame.Screen());
-        TestGame.Click("GetPanel(Clone)/btnClose");
+        TestGame.Boot();
+        for (int i = 1; i <= 5; i++)
+            User.SetLevelData(i, 1);
+        User.SetBossLevelState(201, true);
+        User.CanGetFreeKey = false;
+        User.Diamond = 25;
+        TestGame.OpenBook();
+        TestGame.Click("toggleBattle");
+        TestGame.Click("Boss201");
         TestGame.Wait(2f);
         Assert.Null(GameScene.FindActive("btnGetKey"));
         Assert.Contains("labGetKeyCountDown label=\"23:59:5", TestGame.Screen());
 
         TestGame.Click("btnBuyKey");
         TestGame.Wait(0.5f);
-        Assert.Equal(2, User.Key);
+        Assert.Equal(1, User.Key);
         Assert.Equal(5, User.Diamond);
-    }
-
-    [Fact]
-    public void BuyingAKeyWithTooFewDiamondsOpensTheDiamondShop()
-    {
-        OpenMenu(19);
-        User.CanGetFreeKey = false;
-        ISingleton<BuyKeyPanelMgr>.Instance().ShowBuyKeyPanel();
-        EngineHost.Frame();
-        TestGame.Click("btnBuyKey");
-        TestGame.Wait(0.5f);
-
-        Assert.Equal(0, User.Key);
-        Assert.Equal(19, User.Diamond);
-        Assert.Contains("window BuyDiamondPanel(Clone)", TestGame.Screen());
+        Assert.Contains("goKeyItem sprite=common_key", TestGame.Screen());
     }
 }

@@ -9,6 +9,10 @@ using Xunit;
 
 public static class TestGame
 {
+	public static UserInfoMgr User { get { return ISingleton<UserInfoMgr>.Instance(); } }
+	public static GameDataManager Data { get { return ISingleton<GameDataManager>.Instance(); } }
+	public static HeroObject Hero { get { return ISingleton<GameDataManager>.Instance().Hero; } }
+
 	public static string NewSaveFolder()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
@@ -46,13 +50,19 @@ public static class TestGame
 		return saveFolder;
 	}
 
-	// The title screen's daily reward closed and the book opened to the level map and the main menu.
+	// The title screen's book opened to the level map and the main menu.
+	public static void OpenBook()
+	{
+		Click("btnStart");
+		Wait(5f);
+	}
+
+	// The game started, the title screen's daily reward closed and the book opened.
 	public static void OpenMenu()
 	{
 		Boot();
 		Click("LoginRewardPanel(Clone)/btnClose");
-		Click("btnStart");
-		Wait(3f);
+		OpenBook();
 	}
 
 	// The team the menu tutorial leaves (melee, ranged and spell hero): level 1-2 is Puss in Boots', 1-3 Little Red Cap's.
@@ -89,9 +99,9 @@ public static class TestGame
 	}
 
 	// Holds Right as a player crosses a level until the condition holds (at most the given seconds); true if it did.
-	// He hops the gap from its edge (x 240 to 300) and hops where a wall holds him; a tutorial popup is closed with
-	// Continue and a story line read on with Next.
-	public static bool RunRight(Func<bool> done, float seconds)
+	// He hops the gap from its edge (x 240 to 300), every enemy and obstacle from there to x hopUntil and where a wall
+	// holds him; a tutorial popup is closed with Continue and a story line read on with Next.
+	public static bool RunRight(Func<bool> done, float seconds, float hopUntil = 0f)
 	{
 		HeroObject hero = ISingleton<GameDataManager>.Instance().Hero;
 		float last = float.NaN;
@@ -107,7 +117,7 @@ public static class TestGame
 					Click("NewbieGuidePanel(Clone)/Widget/btnContinue");
 				else if (GameScene.FindActive("StoryUIPanel(Clone)") != null)
 					Click("StoryUIPanel(Clone)/btnNext");
-				else if (hero.Controller.State.IsGrounded && ((x > 240f && x < 300f) || stopped > 2))
+				else if (hero.Controller.State.IsGrounded && ((x > 240f && x < Mathf.Max(300f, hopUntil)) || stopped > 2))
 					Key(KeyCode.Space);
 				else
 					EngineHost.Frame();
@@ -133,7 +143,22 @@ public static class TestGame
 	{
 		GameObject go = GameScene.FindActive(name);
 		Assert.True(go != null, "no active object " + name + " on screen:\n" + GameScene.Dump());
+		Click(go);
+	}
+
+	public static void Click(GameObject go)
+	{
+		Assert.True(go.activeInHierarchy, go.name + " is not on screen:\n" + Screen());
 		EngineHost.Frame(() => UICamera.Click(go));
+	}
+
+	// The shop's hero card with that name (the cards share one object name).
+	public static ShopHeroItem ShopHero(string name)
+	{
+		foreach (ShopHeroItem item in UnityEngine.Object.FindObjectsOfType<ShopHeroItem>())
+			if (item.gameObject.activeInHierarchy && item.labName.text == name)
+				return item;
+		throw new Exception("no shop card " + name + " on screen:\n" + Screen());
 	}
 
 	public static void Key(KeyCode key)
@@ -152,6 +177,16 @@ public static class TestGame
 	public static string Screen()
 	{
 		return GameScene.Dump();
+	}
+
+	public static string Label(string path)
+	{
+		return GameScene.FindActive(path).GetComponent<UILabel>().text;
+	}
+
+	public static bool ResultShown()
+	{
+		return GameScene.FindActive("ResultPanel(Clone)") != null;
 	}
 
 	// Plays with the log (the error stream, where Debug writes) caught; gives what was logged meanwhile.
