@@ -26,6 +26,5 @@ namespace UnityEngine
         public float normalizedTime { get { return m_NormalizedTime; } }
         public float length { get { return m_Length; } }
         public float speed { get { return m_Speed; } }
-        public bool loop { get { return false; } }
     }
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
         const float ContactSlop = 0.01f;
 
         static Vector2 s_Gravity = new Vector2(0f, -9.81f);
-        static readonly bool[,] s_Ignore = new bool[32, 32];
         static Dictionary<Pair, bool> s_Contacts = new Dictionary<Pair, bool>();
 
         public static Vector2 gravity { get { return s_Gravity; } set { s_Gravity = value; } }
@@ -211,7 +210,6 @@ namespace UnityEngine
                     if (ReferenceEquals(ra, rb)) continue;
                     if ((!ReferenceEquals(ra, null) && !ra.simulated) || (!ReferenceEquals(rb, null) && !rb.simulated)) continue;
                     Collider2D a = shapes[i].collider, b = shapes[j].collider;
-                    if (s_Ignore[a.gameObject.layer, b.gameObject.layer]) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (!trigger && !IsDynamic(ra) && !IsDynamic(rb)) continue;
                     if (Overlaps(shapes[i], shapes[j], ContactSlop)) current[new Pair(a, b)] = trigger;
@@ -251,7 +249,6 @@ namespace UnityEngine
                     bool otherDynamic = IsDynamic(rb);
                     if (otherDynamic && j < i) continue; // each dynamic pair once
                     if (!ReferenceEquals(rb, null) && !rb.simulated) continue;
-                    if (s_Ignore[shapes[i].collider.gameObject.layer, shapes[j].collider.gameObject.layer]) continue;
 
                     Shape sa = new Shape(shapes[i].collider), sb = new Shape(shapes[j].collider);
                     Vector2 delta = sa.center - sb.center;
@@ -297,8 +294,8 @@ namespace UnityEngine
             else
             {
                 string message = "OnCollision" + phase + "2D";
-                Send(a, message, MakeCollision(a, b));
-                Send(b, message, MakeCollision(b, a));
+                Send(a, message, MakeCollision(b));
+                Send(b, message, MakeCollision(a));
             }
         }
 
@@ -313,27 +310,11 @@ namespace UnityEngine
                 rb.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
         }
 
-        // The collision as seen by `self`: collider/gameObject/transform are the other one's.
-        static Collision2D MakeCollision(Collider2D self, Collider2D other)
+        // The collision as its receiver sees it: collider/gameObject/transform are the other one's.
+        static Collision2D MakeCollision(Collider2D other)
         {
             Collision2D c = new Collision2D();
             c.m_Collider = other;
-            c.m_OtherCollider = self;
-            Rigidbody2D rs = self.attachedRigidbody, ro = other.attachedRigidbody;
-            Vector2 vs = rs != null ? rs.velocity : Vector2.zero, vo = ro != null ? ro.velocity : Vector2.zero;
-            c.m_RelativeVelocity = vo - vs;
-
-            Shape ss = new Shape(self), so = new Shape(other);
-            Vector2 lo = new Vector2(Mathf.Max(ss.Min.x, so.Min.x), Mathf.Max(ss.Min.y, so.Min.y));
-            Vector2 hi = new Vector2(Mathf.Min(ss.Max.x, so.Max.x), Mathf.Min(ss.Max.y, so.Max.y));
-            Vector2 delta = ss.center - so.center;
-            float px = ss.half.x + so.half.x - Mathf.Abs(delta.x), py = ss.half.y + so.half.y - Mathf.Abs(delta.y);
-            ContactPoint2D cp = new ContactPoint2D();
-            cp.m_Point = (lo + hi) / 2f;
-            cp.m_Normal = px < py ? new Vector2(delta.x < 0f ? -1f : 1f, 0f) : new Vector2(0f, delta.y < 0f ? -1f : 1f);
-            cp.m_Collider = other;
-            cp.m_OtherCollider = self;
-            c.m_Contacts = new ContactPoint2D[] { cp };
             return c;
         }
     }
