@@ -1,7 +1,10 @@
 // Stand-in for UnityEngine.Animator (Unity 5): keeps the current state, its time and the parameters the code sets.
-// No state machine runs: a state changes only by Play/CrossFade. State lengths come from the prefab's m_Clips
-// entries ("Name=seconds"), else 1 s; m_DefaultState is the state it starts in. Animation events come from m_Events
-// entries ("State=Method"): the message is sent to the object when that state's clip passes its end.
+// A state changes by Play/CrossFade, and by the prefab's m_Transitions entries ("Param=State"): while the bool Param
+// is true the Animator goes to State, and back to m_DefaultState once it is false. State lengths come from the
+// prefab's m_Clips entries ("Name=seconds"), else 1 s; m_DefaultState is the state it starts in. A state's clip moves
+// a child by m_Moves entries ("State=Child:x,y"): over the clip's length the child's local position goes to (x, y).
+// Animation events come from m_Events entries ("State=Method"): the message is sent to the object when that state's
+// clip passes its end.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,6 +17,8 @@ namespace UnityEngine
         [SerializeField] string m_DefaultState = "";
         [SerializeField] float m_Speed = 1f;
         [SerializeField] string[] m_Events = new string[0];
+        [SerializeField] string[] m_Transitions = new string[0];
+        [SerializeField] string[] m_Moves = new string[0];
 
         [NonSerialized] readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
         [NonSerialized] string m_State;
@@ -62,9 +67,28 @@ namespace UnityEngine
         void Update()
         {
             if (!enabled) return;
+            foreach (string entry in m_Transitions)
+            {
+                int eq = entry.IndexOf('=');
+                string state = entry.Substring(eq + 1).Trim();
+                bool on = GetBool(entry.Substring(0, eq).Trim());
+                if (on && State != state) Play(state);
+                else if (!on && State == state) Play(m_DefaultState);
+            }
             float length = ClipLength(m_Clips, State);
             bool wasPlaying = m_Time < length;
-            m_Time += Time.deltaTime * m_Speed;
+            float step = Time.deltaTime * m_Speed;
+            foreach (string entry in m_Moves)
+            {
+                // "State=Child:x,y": the child covers what is left of its way in what is left of the clip.
+                int eq = entry.IndexOf('='), colon = entry.LastIndexOf(':');
+                if (!wasPlaying || entry.Substring(0, eq).Trim() != State) continue;
+                Transform child = transform.Find(entry.Substring(eq + 1, colon - eq - 1).Trim());
+                string[] xy = entry.Substring(colon + 1).Split(',');
+                Vector3 to = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), child.localPosition.z);
+                child.localPosition = Vector3.Lerp(child.localPosition, to, Mathf.Min(1f, step / (length - m_Time)));
+            }
+            m_Time += step;
             if (!wasPlaying || m_Time < length) return;
             foreach (string entry in m_Events)
             {

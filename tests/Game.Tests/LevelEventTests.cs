@@ -64,7 +64,7 @@ public class LevelEventTests
 
     // Level 1-3 (Little Red Cap plays it): past the gap a trigger (x 520) shows its two switches (x 580, 660) spinning in
     // turn; touched in that order they open door 1 (x 740). Crossed, the block at x 900 sinks 20 and the one at x 1000
-    // rises 20: both in place open door 2 (x 1080).
+    // rises 20: both in place open door 2 (x 1080), and the hero walks through.
     [Fact]
     public void SwitchesTouchedInOrderAndBlocksMovedIntoPlaceOpenTheirDoors()
     {
@@ -83,6 +83,7 @@ public class LevelEventTests
             Assert.Equal(-20f, press.localPosition.y);
             Assert.Equal(20f, lift.localPosition.y);
             Assert.True(hero.position.x > 930f, "hero at " + hero.position.x);
+            Assert.True(TestGame.RunRight(() => hero.position.x > 1100f, 3f));
         }
         finally
         {

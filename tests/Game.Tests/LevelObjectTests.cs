@@ -160,9 +160,16 @@ public class LevelObjectTests
         HeroObject hero = TestGame.EnterLevel(2, 9);
         try
         {
-            // The plate at x -100 is wired to door 1 (x 470, at the gap's far edge).
+            // The plate at x -100 is wired to door 1 (x 470, at the gap's far edge). Shut, the door stops the hero's jump
+            // over the gap (once the mushroom on his way is beaten) and he falls in.
             NatureObject plate = Nature(15), door = Nature(16);
             Animator doorAnimator = door.Obj.transform.Find("Model").GetComponent<Animator>();
+            EnemyObject mushroom = ISingleton<GameObjectManager>.Instance().FindEnemyObjectById(2);
+            Assert.True(TestGame.Until(() => mushroom.Obj.transform.localScale.x < 0f && X(mushroom) - X(hero) < 110f, 9f));
+            TestGame.Key(KeyCode.F);
+            Assert.True(TestGame.Until(() => mushroom.IsDead, 1f));
+            Assert.False(TestGame.RunRight(() => X(hero) > 500f, 3f));
+            Assert.Equal(2, Data.GetBlood());
             Assert.False(doorAnimator.GetBool("Open"));
             Hold(KeyCode.LeftArrow, true);
             TestGame.Until(() => X(hero) < -60f, 1f);
@@ -171,6 +178,8 @@ public class LevelObjectTests
             Assert.False(doorAnimator.GetBool("Open"));
             EngineHost.Run(0.5f);
             Assert.True(doorAnimator.GetBool("Open"));
+            // Open, it has risen clear of his jump: he crosses to the far side.
+            Assert.True(TestGame.RunRight(() => X(hero) > 500f, 4f));
         }
         finally
         {
