@@ -95,6 +95,7 @@ public class HeroDetailPanel : BaseWindow
             ownInfo.bGet = true;
             ownInfo.nHeroID = info.nID;
             ISingleton<UserInfoMgr>.Instance().SetHeroOwnInfo(info.nID, ownInfo);
+            ISingleton<UserInfoMgr>.Instance().reflashHeroAchievement();
 
             int[] nHeroArray = ISingleton<UserInfoMgr>.Instance().GetUsingHeroArray();
             nHeroArray[(int)info._eHeroType] = info.nID;

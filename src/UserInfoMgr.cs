@@ -586,6 +586,7 @@ public class UserInfoMgr : ISingleton<UserInfoMgr>
         if (nLevelID == 1 || nLevelID == 2)
         {
             Data.dictHeroOwn[(FIRST_HERO_ID + nLevelID).ToString()] = true;
+            reflashHeroAchievement();
         }
 
         if (Star != nOldStar)
