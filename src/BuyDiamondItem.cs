@@ -150,7 +150,7 @@ public class BuyDiamondItem : MonoBehaviour ,PayInterface
         {
             strNum = "[b]+" + (info.nNum + info.nGive) + "[-]";
         }
-        labGivePercent.text ="+"+ (info.fGivePercent*100) + "%";
+        labGivePercent.text ="+"+ Mathf.RoundToInt(info.fGivePercent*100) + "%";
         sprTips.gameObject.SetActive(info.fGivePercent > 0);
         labBuy.text = "[b]"+info.fCost+"[-]";
         
