@@ -1,6 +1,6 @@
 // Stand-in for the KTPlay community SDK: its client reports itself available, but there is no community server
-// here, so showing the community only writes to the log, and a login is refused through the callback the game
-// hands in.
+// here, so showing the community or sharing to it only writes to the log, and a login is refused through the
+// callback the game hands in.
 public class KTError
 {
 	public string description;
@@ -36,7 +36,10 @@ public class KTPlay
 	{
 		UnityEngine.Debug.Log("[KTPlay] Show: no community server here");
 	}
-	public static void ShareImageToKT(string imagePath, string title, string description) { }
+	public static void ShareImageToKT(string imagePath, string title, string description)
+	{
+		UnityEngine.Debug.Log("[KTPlay] ShareImageToKT(" + imagePath + ", " + title + ", " + description + "): no community server here");
+	}
 }
 
 public class KTAccountManager
