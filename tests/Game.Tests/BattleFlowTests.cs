@@ -146,6 +146,8 @@ public class BattleFlowTests
         Assert.True(result.Star >= 1);
         Assert.NotNull(GameScene.FindActive("goWin/Star" + result.Star));
         Assert.True(User.GetLevelPassed(1));
+        // The archer it gives is a second hero: "own 2 heroes" can be claimed.
+        Assert.Equal(AchievementGetType.kCanGet, User.GetAchievementState(13));
         Assert.Equal(result.Star, User.GetLevelStar(1));
         Assert.Equal(result.Score, User.GetBestScore(1));
         // The level's chest score is added to what was picked up.
@@ -178,6 +180,8 @@ public class BattleFlowTests
         RunRightTo(EndPoint + 300f);
         TestGame.Wait(2f);
         Assert.True(ISingleton<ResultPanelMgr>.Instance().Win);
+        // Its chest adds 1500.
+        Assert.Equal((ISingleton<ResultPanelMgr>.Instance().Score + 1500).ToString(), Label("goWin/labScore"));
 
         TestGame.Click("goWin/btnContinue");
         TestGame.Wait(2f);

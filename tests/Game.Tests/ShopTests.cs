@@ -50,6 +50,7 @@ public class ShopTests
         Assert.Equal(0, User.GetPropInfo((int)PropType.kCover).nNum);
         string screen = TestGame.Screen();
         Assert.Contains("window BuyDiamondPanel(Clone)", screen);
+        Assert.Contains("labGivePercent label=\"+15%\"", screen);
         Assert.DoesNotContain("window GetPanel(Clone)", screen);
     }
 
