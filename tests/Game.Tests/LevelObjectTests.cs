@@ -603,7 +603,7 @@ public class LevelObjectTests
     [Fact]
     public void TheWitchFliesInAttacksWithInkAndHerWandAndFallsWhenTheHeroBreaksHerCrystals()
     {
-        HeroObject hero = TestGame.EnterLevel(7, 202);
+        HeroObject hero = TestGame.EnterLevel(7, 202, new int[] { 1010, 1007, 1008 });
         try
         {
             EnemyObject witch = ISingleton<GameObjectManager>.Instance().FindEnemyObjectById(10);
@@ -613,16 +613,42 @@ public class LevelObjectTests
             Hold(KeyCode.RightArrow, false);
             WalkIntoTheArena(hero, witch);
 
-            // Born at her place (900, 200), she flies to the middle of the view, lets ink drip down and comes at the
-            // hero with her wand: he loses lives while he stands there.
+            // Born at her place (900, 0), she flies to the middle of the view, lets ink drip down and comes at the
+            // hero with her wand: he loses lives while he stands there (his team brings him 7: Trouble Bear 2 more,
+            // Light God and Christmas Sprite one each).
             Vector3 born = witch.Obj.transform.position;
             Assert.True(TestGame.Until(() => GameObject.Find("WitchDrip(Clone)") != null, 6f));
             Assert.NotEqual(born, witch.Obj.transform.position);
-            Assert.True(TestGame.Until(() => Data.GetBlood() < 3, 10f));
+            Assert.True(TestGame.Until(() => Data.GetBlood() < 7, 10f));
             Assert.False(witch.IsDead);
 
             // Each crystal in the arena (x 700 to 1500, 200 apart) the hero touches breaks and wounds her: three lives,
-            // and at the last one the two crystals more must break first. Walking through all five beats her.
+            // and at the last one the two crystals more must break first. With two broken she raises two fountains from
+            // the floor within 300 of the view's middle (x 1000) and shines her laser along the floor from her place:
+            // the hero walks into a fountain, then waits beyond their reach (x 1400) for the laser; each costs a life.
+            Hold(KeyCode.RightArrow, true);
+            Assert.True(TestGame.Until(() => X(hero) > 960f, 3f));
+            GameObject laser = witch.Obj.transform.Find("Attack/Laser/LaserEffect").gameObject;
+            bool byFountain = false, byLaser = false;
+            for (int i = 0; i < 30 * 30 && !(byFountain && byLaser); i++)
+            {
+                float gap = byFountain ? 1400f - X(hero) : 0f;
+                foreach (WitchFountain f in Object.FindObjectsOfType<WitchFountain>())
+                    if (!byFountain && (gap == 0f || Mathf.Abs(f.transform.position.x - X(hero)) < Mathf.Abs(gap)))
+                        gap = f.transform.position.x - X(hero);
+                Hold(KeyCode.RightArrow, gap > 20f);
+                Hold(KeyCode.LeftArrow, gap < -20f);
+                int blood = Data.GetBlood();
+                EngineHost.Frame();
+                if (Data.GetBlood() < blood)
+                {
+                    byLaser |= laser.activeSelf;
+                    byFountain |= !laser.activeSelf && gap != 0f && Mathf.Abs(gap) < 80f;
+                }
+            }
+            Assert.True(byFountain && byLaser);
+            // Walking on through the last one (x 1500) beats her.
+            Hold(KeyCode.LeftArrow, false);
             Hold(KeyCode.RightArrow, true);
             Assert.True(TestGame.Until(() => X(hero) > 1520f, 8f));
             Hold(KeyCode.RightArrow, false);
