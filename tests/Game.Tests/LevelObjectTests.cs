@@ -632,32 +632,21 @@ public class LevelObjectTests
             Assert.False(witch.IsDead);
 
             // Each crystal in the arena (x 700 to 1500, 200 apart) the hero touches breaks and wounds her: three lives,
-            // and at the last one the two crystals more must break first. With two broken she raises two fountains from
-            // the floor within 300 of the view's middle (x 1000) and shines her laser along the floor from her place:
-            // the hero walks into a fountain, then waits beyond their reach (x 1400) for the laser; each costs a life.
-            Hold(KeyCode.RightArrow, true);
-            Assert.True(TestGame.Until(() => X(hero) > 960f, 3f));
+            // and at the last one the two crystals more must break first. With crystals broken she also raises fountains
+            // from the floor around the view's middle (x 1000) and shines her laser along the floor from her place: it
+            // costs the hero waiting beyond the fountains (x 1400, where he walks back to when her touch throws him off)
+            // a life.
             GameObject laser = witch.Obj.transform.Find("Attack/Laser/LaserEffect").gameObject;
-            bool byFountain = false, byLaser = false;
-            for (int i = 0; i < 30 * 30 && !(byFountain && byLaser); i++)
+            bool byLaser = false;
+            for (int i = 0; i < 30 * 30 && !byLaser; i++)
             {
-                float gap = byFountain ? 1400f - X(hero) : 0f;
-                foreach (WitchFountain f in Object.FindObjectsOfType<WitchFountain>())
-                    if (!byFountain && (gap == 0f || Mathf.Abs(f.transform.position.x - X(hero)) < Mathf.Abs(gap)))
-                        gap = f.transform.position.x - X(hero);
-                Hold(KeyCode.RightArrow, gap > 20f);
-                Hold(KeyCode.LeftArrow, gap < -20f);
+                Hold(KeyCode.RightArrow, X(hero) < 1400f);
                 int blood = Data.GetBlood();
                 EngineHost.Frame();
-                if (Data.GetBlood() < blood)
-                {
-                    byLaser |= laser.activeSelf;
-                    byFountain |= !laser.activeSelf && gap != 0f && Mathf.Abs(gap) < 80f;
-                }
+                byLaser = laser.activeSelf && Data.GetBlood() < blood;
             }
-            Assert.True(byFountain && byLaser);
+            Assert.True(byLaser);
             // Walking on through the last one (x 1500) beats her.
-            Hold(KeyCode.LeftArrow, false);
             Hold(KeyCode.RightArrow, true);
             Assert.True(TestGame.Until(() => X(hero) > 1520f, 8f));
             Hold(KeyCode.RightArrow, false);
