@@ -86,7 +86,7 @@ namespace UnityEngine
                 Transform child = transform.Find(entry.Substring(eq + 1, colon - eq - 1).Trim());
                 string[] xy = entry.Substring(colon + 1).Split(',');
                 Vector3 to = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), child.localPosition.z);
-                child.localPosition = Vector3.Lerp(child.localPosition, to, Mathf.Min(1f, step / (length - m_Time)));
+                child.localPosition = Vector3.Lerp(child.localPosition, to, step / (length - m_Time));
             }
             m_Time += step;
             if (!wasPlaying || m_Time < length) return;

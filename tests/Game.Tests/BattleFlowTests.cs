@@ -171,8 +171,7 @@ public class BattleFlowTests
     public void WinningTheLastLevelOfChapterThreeOpensItsBossLevel()
     {
         TestGame.Boot();
-        for (int i = 1; i <= 14; i++)
-            User.SetLevelData(i, 1);
+        PassLevelsUpTo(14);
         User.SetChapterState(3, true);
         User.Key = 1;
         ISingleton<GameControl>.Instance().LoadLevel(3, 15);

@@ -12,13 +12,6 @@ public class LevelSelectTests
 		EngineHost.Frame();
 	}
 
-	// What winning the levels of chapters 1 and 2 leaves in the save (one star each).
-	static void PassLevelsUpTo(int nLastLevelID)
-	{
-		for (int i = 1; i <= nLastLevelID; i++)
-			User.SetLevelData(i, 1);
-	}
-
 	[Fact]
 	public void SwipingTurnsTheChaptersAndTheBattleTabShowsTheBossChapter()
 	{

@@ -79,8 +79,7 @@ public class ShopTests
     public void OnceTheFreeKeyIsTakenAKeyCostsTwentyDiamonds()
     {
         TestGame.Boot();
-        for (int i = 1; i <= 5; i++)
-            User.SetLevelData(i, 1);
+        PassLevelsUpTo(5);
         User.SetBossLevelState(201, true);
         User.CanGetFreeKey = false;
         User.Diamond = 25;

@@ -65,6 +65,13 @@ public static class TestGame
 		OpenBook();
 	}
 
+	// What winning the levels up to that one leaves in the save (one star each).
+	public static void PassLevelsUpTo(int nLastLevelID)
+	{
+		for (int i = 1; i <= nLastLevelID; i++)
+			User.SetLevelData(i, 1);
+	}
+
 	// The team the menu tutorial leaves (melee, ranged and spell hero): level 1-2 is Puss in Boots', 1-3 Little Red Cap's.
 	public static readonly int[] Team = { 1001, 1002, 1003 };
 
