@@ -85,12 +85,14 @@ public class BaseWindow : MonoBehaviour
             BeiYing_.SetActive(false);
         }
       
-        TweenScale tweenScale = this.gameObject.AddComponent<TweenScale>() as TweenScale; //把脚本名字  改成你需要执行窗口动画的名字TweenScale 
+        TweenScale tweenScale = this.gameObject.GetComponent<TweenScale>();
+        if (tweenScale == null) tweenScale = this.gameObject.AddComponent<TweenScale>() as TweenScale; //把脚本名字  改成你需要执行窗口动画的名字TweenScale 
         tweenScale.from = new Vector3(0, 0, 0);
         tweenScale.to = new Vector3(1, 1, 1);
         tweenScale.duration = 0.3f;
+        tweenScale.ResetToBeginning();
         tweenScale.enabled = true;
-        EventDelegate.Add(tweenScale.onFinished, OnTweenStartCallBack);
+        EventDelegate.Set(tweenScale.onFinished, OnTweenStartCallBack);
 
     }
     public virtual void OnTweenStartCallBack()
@@ -107,14 +109,16 @@ public class BaseWindow : MonoBehaviour
         {
             BeiYing_.SetActive(false);
         }
-        TweenScale tweenScale = this.gameObject.AddComponent<TweenScale>() as TweenScale; //把脚本名字  改成你需要执行窗口动画的名字TweenScale 
+        TweenScale tweenScale = this.gameObject.GetComponent<TweenScale>();
+        if (tweenScale == null) tweenScale = this.gameObject.AddComponent<TweenScale>() as TweenScale; //把脚本名字  改成你需要执行窗口动画的名字TweenScale 
         tweenScale.from = new Vector3(1, 1, 1);
         tweenScale.to = new Vector3(0, 0, 0);
         tweenScale.duration = 0.3f;
         tweenScale.eventReceiver = gameObject;
+        tweenScale.ResetToBeginning();
         tweenScale.enabled = true;
 
-        EventDelegate.Add(tweenScale.onFinished, OnTweenEndCallBack); 
+        EventDelegate.Set(tweenScale.onFinished, OnTweenEndCallBack); 
     }
     public virtual void OnTweenEndCallBack()
     {
@@ -221,6 +225,7 @@ public class BaseWindow : MonoBehaviour
                                     callback();
                                 }
                             });
+                        m_tfWidget.DOKill(true);
                         Vector3 pos = m_tfWidget.localPosition;
                         m_tfWidget.localPosition = new Vector3(pos.x, pos.y + 100, pos.z);
                         Transform column = m_tfWidget;
@@ -246,7 +251,9 @@ public class BaseWindow : MonoBehaviour
                     Transform m_tfWidget = transform.FindChild("Widget");
                     if (panel != null && m_tfWidget != null)
                     {
-                        m_tfWidget.DOLocalMoveY(m_tfWidget.localPosition.y + 100, 0.5f, false).SetUpdate(true);
+                        Vector3 origin = m_tfWidget.localPosition;
+                        m_tfWidget.DOLocalMoveY(origin.y + 100, 0.5f, false).SetUpdate(true)
+                            .OnComplete(() => m_tfWidget.localPosition = origin);
 
                         DOTween.To(x =>
                         {
@@ -308,6 +315,7 @@ public class BaseWindow : MonoBehaviour
                     Transform m_tfWidget = transform.FindChild("Widget");
                     if (m_tfWidget != null)
                     {
+                        Vector3 scale = m_tfWidget.localScale;
                         //缩小到0
                          m_tfWidget.DOScale(0, 0.5f).SetEase(Ease.InBack)
                       .SetUpdate(true)
@@ -317,6 +325,7 @@ public class BaseWindow : MonoBehaviour
                           {
                               callback();
                           }
+                          m_tfWidget.localScale = scale;
                       });
                     }
                     else

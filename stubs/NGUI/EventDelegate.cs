@@ -62,6 +62,14 @@ public class EventDelegate
 		return ed;
 	}
 
+	// Makes the callback the list's only delegate.
+	public static EventDelegate Set(List<EventDelegate> list, Callback callback)
+	{
+		if (list == null) return null;
+		list.Clear();
+		return Add(list, callback);
+	}
+
 	public static void Add(List<EventDelegate> list, EventDelegate ev) { Add(list, ev, ev != null && ev.oneShot); }
 
 	public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
