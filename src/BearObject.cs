@@ -198,7 +198,7 @@ class BearObject : EnemyObject
     public override void SetChildProp()
     {
         // Restores full life and the first stage, using the same count as at load.
-        blood = bearSkill.conditions.Length;
+        blood = bearSkill.conditions != null ? bearSkill.conditions.Length : 0;
         bearSkill.Index = 0;
         bearSkill.ResetParams();
         bearSkill.ResetPosition();
