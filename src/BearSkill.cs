@@ -490,11 +490,11 @@ internal class BearSkill : MonoBehaviour
 			mountPoint = _transform;
 		}
 		Vector2 source = mountPoint.position;
-		// Direction is hero minus mount, normalized; Vector2.Angle gives its unsigned angle to the
-		// right axis, between 0 and 180 degrees, which is used as the z rotation.
+		// Direction is hero minus mount, normalized; Atan2 gives its signed angle to the right
+		// axis, between -180 and 180 degrees, which is used as the z rotation.
 		Vector2 direction = (target - source).normalized;
 		/// 计算旋转角度
-		float angle = Vector2.Angle(direction, Vector2.right);
+		float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
 		/// 生成骨棒位置
 		Vector3 position = new Vector3(mountPoint.position.x, mountPoint.position.y, lollipop.transform.position.z);
 		/// 骨棒角度
