@@ -51,11 +51,12 @@ public class BundleManager : MonoBehaviour
 	void FixedUpdate()
     {
         if (PluginManager.needClear) {
-            var bundles = _cache.Values.OrderByDescending(bundle => 1f);
+            var bundles = _cache.OrderBy(pair => pair.Value.nealyTime);
 
             var bundleItr = bundles.GetEnumerator();
             if (bundleItr.MoveNext()) {
-                Destroy(bundleItr.Current.res);
+                Destroy(bundleItr.Current.Value.res);
+                _cache.Remove(bundleItr.Current.Key);
             }
             Resources.UnloadUnusedAssets();
             GC.Collect();
@@ -73,7 +74,9 @@ public class BundleManager : MonoBehaviour
             var item = new Bundle();            
             item.nealyTime = Time.time;
             item.count++;
-            item.res = www.assetBundle.mainAsset;
+            var assetBundle = www.assetBundle;
+            item.res = assetBundle.mainAsset;
+            assetBundle.Unload(false);
             
             this._cache.Add(_currentRequest.path,item);
             if (_currentRequest.callback != null)
