@@ -100,6 +100,8 @@ public class CandyAnnieProjectile : MonoBehaviour
     /// <param name="pc">PC.</param>
     void ColliderObject(ProjectileController pc)
     {
+        if (pc.gameObject != gameObject)
+            return;
         // The position, parent and size all come from the controller passed with the event, not
         // from this object, and that controller's object is destroyed at the end.
         ISingleton<SoundManager>.Instance().PlayAudio("effect_annie_attack_hit", false, true);
@@ -123,11 +125,11 @@ public class CandyAnnieProjectile : MonoBehaviour
 
         if (srcBc2d != null)
         {
-            // Size is the source collider's bounds times the source's local scale, plus the range.
-            // Example: bounds 30 by 20 at scale 1 gives 30 by 20 plus 40 by 40, which is 70 by 60.
+            // Size is the source collider's size times the magnitude of the source's local scale, plus the range.
+            // Example: size 30 by 20 at scale 1 gives 30 by 20 plus 40 by 40, which is 70 by 60.
             // Without a source BoxCollider2D the box keeps its default size and is not made a
             // trigger.
-            bc2d.size = new Vector2(srcBc2d.bounds.size.x * pc.transform.localScale.x, srcBc2d.bounds.size.y * pc.transform.localScale.y);
+            bc2d.size = new Vector2(srcBc2d.size.x * Mathf.Abs(pc.transform.localScale.x), srcBc2d.size.y * Mathf.Abs(pc.transform.localScale.y));
             bc2d.size += BombAddBoxRange;
             bc2d.offset = srcBc2d.offset;
             bc2d.isTrigger = true;
