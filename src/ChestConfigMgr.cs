@@ -7,6 +7,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using UnityEngine;
@@ -71,7 +72,7 @@ public class ChestConfigMgr : ISingleton<ChestConfigMgr>
             // under its own key.
             config.eChestType = (ChestType)(int.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++])));
             config.nFragmentLevel = int.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]));
-            config.fProbability = float.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]));
+            config.fProbability = float.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]), CultureInfo.InvariantCulture);
 
             // Creates the list on the first row of a type and appends on later ones. Rows of types
             // 1, 2, 1 give two keys, and type 1 holds two entries.
@@ -126,7 +127,7 @@ public class ChestConfigMgr : ISingleton<ChestConfigMgr>
             config.strChestName = UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]);
             config.eChestType = (ChestType)(int.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++])));
             config.nFragmentLevel = int.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]));
-            config.fProbability = float.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]));
+            config.fProbability = float.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]), CultureInfo.InvariantCulture);
 
             if (_table.ContainsKey(config.eChestType))
             {
