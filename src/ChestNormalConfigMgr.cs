@@ -7,6 +7,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using UnityEngine;
@@ -68,8 +69,8 @@ public class ChestNormalConfigMgr : ISingleton<ChestNormalConfigMgr>
             config.nID = int.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]));
             config.nScore = int.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]));
             config.nFragmentLevel = int.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]));
-            config.fFragmentProbability = float.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]));
-            config.fKeyProbability = float.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]));
+            config.fFragmentProbability = float.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]), CultureInfo.InvariantCulture);
+            config.fKeyProbability = float.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]), CultureInfo.InvariantCulture);
 
             // Duplicate IDs throw from Add, and a bad number throws from Parse. Both end the load
             // with a partial table and no broadcast.
@@ -112,8 +113,8 @@ public class ChestNormalConfigMgr : ISingleton<ChestNormalConfigMgr>
             config.nID = int.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]));
             config.nScore = int.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]));
             config.nFragmentLevel = int.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]));
-            config.fFragmentProbability = float.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]));
-            config.fKeyProbability = float.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]));
+            config.fFragmentProbability = float.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]), CultureInfo.InvariantCulture);
+            config.fKeyProbability = float.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]), CultureInfo.InvariantCulture);
 
             _table.Add(config.nID, config);
         }
