@@ -59,6 +59,7 @@ public class DoorController : MonoBehaviour {
 	}
 	
 	private Vector3 LastPointPos = Vector3.zero;
+	private bool HasLastPointPos_ = false;
 	void ChangeColliderOffset()
 	{
 		if (ColliderFollowPoint == null)
@@ -74,14 +75,15 @@ public class DoorController : MonoBehaviour {
 			return;
 		}
 		
-		if (LastPointPos == Vector3.zero)
+		if (!HasLastPointPos_)
 		{
 			LastPointPos = ColliderFollowPoint.transform.position;
+			HasLastPointPos_ = true;
 		}
 		
 		Vector2 offset = ColliderFollowPoint.transform.position - LastPointPos;
 		
-		if (Mathf.Abs(base.transform.localEulerAngles.z) < 10) 
+		if (Mathf.Abs(Mathf.DeltaAngle(base.transform.localEulerAngles.z, 0.0f)) < 10) 
 		{
 			MyCollider_.offset += new Vector2(0, offset.y / base.transform.localScale.y);
 		}
@@ -203,7 +205,7 @@ public class DoorController : MonoBehaviour {
 			return;
 		}
 		IsOpenTheDoor_ = true;
-		if (CloseCameraWaitTime != 0)
+		if (CameraWaitTime != 0)
 		{
 			ISingleton<GameDataManager>.Instance().CameraControl.SetCameraPos(transform,false);
 			ISingleton<GameDataManager>.Instance().Hero.Player.ResetSpeedHero();
