@@ -37,6 +37,7 @@ public class DownLoadResources : MonoBehaviour {
             }
         } else {            
             Logger.i("下载出错" + bundle.error);     
+            bundle.Dispose();
             onComplete (null,DownLoadResult.EN_DOWNLOAD_FAILED);
         }
     }
@@ -61,6 +62,7 @@ public class DownLoadResources : MonoBehaviour {
             }
         } else {            
             Logger.i("下载出错" + bundle.error);  
+            bundle.Dispose();
             assetResult.AssetBundleObj = null;
             assetResult.strName = name;
             onComplete(assetResult,DownLoadResult.EN_DOWNLOAD_FAILED);
