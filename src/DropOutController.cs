@@ -16,6 +16,7 @@ public class DropOutController : MonoBehaviour {
 	void OnEnable()		//在每次打开场景后执行
 	{
 		_config = ISingleton<DropOutConfigMgr>.Instance().GetDropOutConfig(SceneID);
+		_nIndex = 0;
 	}
 	
 	void FixedUpdate () {
