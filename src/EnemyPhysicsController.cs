@@ -97,6 +97,10 @@ public class EnemyPhysicsController : MonoBehaviour {
             }
             _newPosition = Vector2.zero;
         }
+        else if (_EnemyObject == null)
+        {
+            _EnemyObject = ISingleton<GameObjectManager>.Instance().GetEnemyObject(gameObject);
+        }
         else if (_EnemyObject.IsDead)
         {
             //If the GameController died, then we will update for our GameController fall.
