@@ -57,7 +57,7 @@ public class EventExecutor: MonoBehaviour {
 			{
 				bool bSwitch = false;
 				if(o != null) {
-					bSwitch = (bool)o;
+					bSwitch = (o is TriggerParam) ? ((TriggerParam)o).bSwitch : (bool)o;
 				}
 				DG.Tweening.DOTweenPath[] doTweenPathList = target.transform.GetComponentsInChildren<DG.Tweening.DOTweenPath>();
 				DG.Tweening.DOTweenAnimation[] doTweenAniList = target.transform.GetComponentsInChildren<DG.Tweening.DOTweenAnimation>();
