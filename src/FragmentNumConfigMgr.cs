@@ -71,7 +71,7 @@ public class FragmentNumConfigMgr : ISingleton<FragmentNumConfigMgr>
             
             item.nID = int.Parse(UtilityFunction.StringIsNullOrEmpty(words[nIndex++]));
             item.nNum = int.Parse(UtilityFunction.StringIsNullOrEmpty(words[nIndex++]));
-            item.fProbability = float.Parse(UtilityFunction.StringIsNullOrEmpty(words[nIndex++]));
+            item.fProbability = float.Parse(UtilityFunction.StringIsNullOrEmpty(words[nIndex++]), System.Globalization.CultureInfo.InvariantCulture);
 
             // Duplicate IDs make Add throw and end the load without the broadcast.
             _table.Add(item.nID, item);
@@ -112,7 +112,7 @@ public class FragmentNumConfigMgr : ISingleton<FragmentNumConfigMgr>
 
             item.nID = int.Parse(UtilityFunction.StringIsNullOrEmpty(words[nIndex++]));
             item.nNum = int.Parse(UtilityFunction.StringIsNullOrEmpty(words[nIndex++]));
-            item.fProbability = float.Parse(UtilityFunction.StringIsNullOrEmpty(words[nIndex++]));
+            item.fProbability = float.Parse(UtilityFunction.StringIsNullOrEmpty(words[nIndex++]), System.Globalization.CultureInfo.InvariantCulture);
 
             _table.Add(item.nID, item);
         }
