@@ -74,9 +74,9 @@ public class FragmentTypeConfigMgr : ISingleton<FragmentTypeConfigMgr>
             item.nID = int.Parse(UtilityFunction.StringIsNullOrEmpty(words[nIndex++]));
             item.strTypeName = UtilityFunction.StringIsNullOrEmpty(words[nIndex++]);
             item.eType = (SelectHeroType)( int.Parse(UtilityFunction.StringIsNullOrEmpty(words[nIndex++])) );
-            // float.Parse uses the current culture, so the decimal separator in the file must
-            // match it.
-            item.fProbability = float.Parse(UtilityFunction.StringIsNullOrEmpty(words[nIndex++]));
+            // float.Parse uses the invariant culture, so the file must use '.' as the decimal
+            // separator.
+            item.fProbability = float.Parse(UtilityFunction.StringIsNullOrEmpty(words[nIndex++]), System.Globalization.CultureInfo.InvariantCulture);
 
             // A repeated ID throws from Add, leaving later rows unread.
             _table.Add(item.nID, item);
@@ -117,7 +117,7 @@ public class FragmentTypeConfigMgr : ISingleton<FragmentTypeConfigMgr>
             item.nID = int.Parse(UtilityFunction.StringIsNullOrEmpty(words[nIndex++]));
             item.strTypeName = UtilityFunction.StringIsNullOrEmpty(words[nIndex++]);
             item.eType = (SelectHeroType)(int.Parse(UtilityFunction.StringIsNullOrEmpty(words[nIndex++])));
-            item.fProbability = float.Parse(UtilityFunction.StringIsNullOrEmpty(words[nIndex++]));
+            item.fProbability = float.Parse(UtilityFunction.StringIsNullOrEmpty(words[nIndex++]), System.Globalization.CultureInfo.InvariantCulture);
 
             _table.Add(item.nID, item);
         }
