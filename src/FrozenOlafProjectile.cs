@@ -61,6 +61,7 @@ public class FrozenOlafProjectile : MonoBehaviour
     }
     IEnumerator CloseTrigger()
     {
+        yield return new WaitUntil(() => _collider.enabled);
         yield return new WaitForSeconds(TriggerTime);
         IsCanTrigger = false;
     }

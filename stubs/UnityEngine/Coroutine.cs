@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.YieldInstruction, Coroutine, WaitForSeconds and WaitForEndOfFrame, with the scheduler
+// Stand-in for UnityEngine.YieldInstruction, Coroutine, WaitForSeconds, WaitForEndOfFrame and WaitUntil, with the scheduler
 // that runs coroutines in the frame loop (class Coroutines), and the Invoke timers (class Invokes).
 // A coroutine runs at once up to its first yield; then it resumes after Update: `null` (or any other value) the
 // next frame, WaitForSeconds after that much scaled time, WaitForEndOfFrame at the end of the frame,
@@ -24,6 +24,16 @@ namespace UnityEngine
 
 	public sealed class WaitForEndOfFrame : YieldInstruction
 	{
+	}
+
+	// Waits until the predicate is true, asked once a frame (it runs as a nested IEnumerator).
+	public sealed class WaitUntil : IEnumerator
+	{
+		readonly Func<bool> m_Predicate;
+		public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
+		public object Current { get { return null; } }
+		public bool MoveNext() { return !m_Predicate(); }
+		public void Reset() { }
 	}
 
 	public sealed class Coroutine : YieldInstruction
