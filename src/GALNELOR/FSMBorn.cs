@@ -160,8 +160,9 @@ namespace GALNELOR
                     }
                 }
     
-                if (!string.IsNullOrEmpty(ctx.sequencerName))
+                if (!string.IsNullOrEmpty(ctx.sequencerName) && seqComplete)
                 {
+                    seqComplete = false;
                     SequencerProcessor seqProcessor = Processor<int, Sequencer>.GetProcessor<SequencerProcessor>(owner);
                     System.Action<Sequencer> regCall = delegate(Sequencer sequencer)
                     {
