@@ -11,6 +11,7 @@ namespace GALNELOR
     
         private SchedulerID timerID;
         private int sequencerID;
+        private bool sequencerStarted;
     
         public FSMDead(IFSM fsm)
         {
@@ -34,6 +35,7 @@ namespace GALNELOR
         public void Enter(IFSMContext context)
         {
             sequencerID = 0;
+            sequencerStarted = false;
         }
     
         public bool Start(IFSMContext context)
@@ -73,8 +75,9 @@ namespace GALNELOR
                     }
                 }
     
-                if (!string.IsNullOrEmpty(ctx.sequencerName))
+                if (!sequencerStarted && !string.IsNullOrEmpty(ctx.sequencerName))
                 {
+                    sequencerStarted = true;
                     SequencerProcessor seqProcessor = Processor<int, Sequencer>.GetProcessor<SequencerProcessor>(owner);
                     System.Action<Sequencer> regCall = delegate(Sequencer sequencer)
                     {
