@@ -51,7 +51,7 @@ namespace GALNELOR
 				}
 				return false;
 			}
-			return true;
+			return false;
 		}
 
 		public void Enter(IFSMContext context)
@@ -139,6 +139,11 @@ namespace GALNELOR
 					if (!this.endSeqComplete)
 						return false;
 					this.endSeqComplete = false;
+					if (this.sequencerID != 0)
+					{
+						SequencerModule.Stop(this.owner, this.sequencerID, false);
+						this.sequencerID = 0;
+					}
 					SequencerProcessor processor = Processor<int, Sequencer>.GetProcessor<SequencerProcessor>(owner);
 					Action<Sequencer> onPlay = delegate (Sequencer sequencer)
 					{
