@@ -437,9 +437,9 @@ namespace GALNELOR
         /// </summary>
         public bool CompareAngle(Vector2 sponsor, Vector2 target,float angle)
         {
-            Vector2 direction = sponsor - target;
-            Vector2 witchDirection = (transform.localScale.x > 0) ? Vector2.left : Vector2.right;
-            return Vector3.Angle(witchDirection, direction.normalized) <= angle;
+            Vector2 direction = target - sponsor;
+            Vector2 witchDirection = _v2WitchDirection;
+            return Vector3.Angle(witchDirection, direction.normalized) <= Mathf.Abs(angle);
         }
 
         private void SetFace(bool isRight)
@@ -533,7 +533,7 @@ namespace GALNELOR
         private void LaserShowed()
         {
             float currentDir = _transform.localScale.x;
-            RaycastHit2D hit = UtilityFunction.PhysicsRayCast(_transform.position + Vector3.up * 50, currentDir * _v2WitchDirection * -1, laserLenth, PlatformMask, true, Color.red);
+            RaycastHit2D hit = UtilityFunction.PhysicsRayCast(_transform.position + Vector3.up * 50, _v2WitchDirection, laserLenth, PlatformMask, true, Color.red);
             if (hit.distance > 0)
             {
                 headEffect.gameObject.SetActive(true);

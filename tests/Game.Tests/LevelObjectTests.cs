@@ -609,6 +609,30 @@ public class LevelObjectTests
         }
     }
 
+    // Coming at the hero who waits in her arena, the witch strikes him with her wand: her attack's kill-hero event.
+    [Fact]
+    public void TheWitchsWandStrikesTheHeroSheComesAt()
+    {
+        HeroObject hero = TestGame.EnterLevel(7, 202, new int[] { 1010, 1007, 1008 });
+        int struck = 0;
+        Callback<HeroObject> onKillHero = h => struck++;
+        Messenger.AddListener<HeroObject>(onKillHero, SystemEventType.EN_KILL_HERO);
+        try
+        {
+            EnemyObject witch = ISingleton<GameObjectManager>.Instance().FindEnemyObjectById(10);
+            Hold(KeyCode.RightArrow, true);
+            TestGame.Until(() => X(hero) > 250f, 2f);
+            Hold(KeyCode.RightArrow, false);
+            WalkIntoTheArena(hero, witch);
+            Assert.True(TestGame.Until(() => struck > 0, 15f));
+        }
+        finally
+        {
+            Messenger.RemoveListener<HeroObject>(onKillHero, SystemEventType.EN_KILL_HERO);
+            TestGame.LeaveLevel();
+        }
+    }
+
     [Fact]
     public void TheWitchFliesInAttacksWithInkAndHerWandAndFallsWhenTheHeroBreaksHerCrystals()
     {
