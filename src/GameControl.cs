@@ -1229,7 +1229,7 @@ public class GameControl : ISingleton<GameControl>
 
     public void ResetHeroPos()
     {
-        ISingleton<GameDataManager>.Instance().Hero.ChangeHeroPosition(bInstance ? new Vector3(v3InstanceStartPoint.x, v3InstanceStartPoint.y, ISingleton<GameDataManager>.Instance().Hero.Obj.transform.localPosition.y) + v3Delta : v3LevelStartPoint);
+        ISingleton<GameDataManager>.Instance().Hero.ChangeHeroPosition(bInstance ? new Vector3(v3InstanceStartPoint.x, v3InstanceStartPoint.y, ISingleton<GameDataManager>.Instance().Hero.Obj.transform.localPosition.z) + v3Delta : v3LevelStartPoint);
     }
 
     private void ReleaseInstance()
