@@ -156,7 +156,7 @@ public class GameObjectManager:ISingleton<GameObjectManager> {
     {
         for (var i = 0; i < ObjList_.Count; i++)
         {
-            if (ObjList_[i] is HeroObject)
+            if (!ObjList_[i].IsDelete && ObjList_[i] is HeroObject)
             {
                 HeroObject hero = (HeroObject)ObjList_[i] as HeroObject;
 
