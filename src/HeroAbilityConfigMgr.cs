@@ -45,6 +45,7 @@ public class HeroAbilityConfigMgr : ISingleton<HeroAbilityConfigMgr>
         if (asset == null || reuslt != DownLoadResult.EN_DOWNLOAD_SUCCESS)
             return;
         _table.Clear();
+        _heroAbilityConfigByHeroIDDict.Clear();
         TextAsset text = asset as TextAsset;
         MemoryStream sm = new MemoryStream(text.bytes);
         StreamReader sr = new StreamReader(sm, System.Text.Encoding.UTF8);
@@ -94,6 +95,7 @@ public class HeroAbilityConfigMgr : ISingleton<HeroAbilityConfigMgr>
 		if (asset == null || reuslt != DownLoadResult.EN_DOWNLOAD_SUCCESS)
 			return;
 		_table.Clear();
+		_heroAbilityConfigByHeroIDDict.Clear();
 		TextAsset text = asset.LoadAsset(_strAssetPath, typeof(TextAsset)) as TextAsset;
 		MemoryStream sm = new MemoryStream(text.bytes);
 		StreamReader sr = new StreamReader(sm, System.Text.Encoding.UTF8);
