@@ -126,7 +126,7 @@ public class HeroObject : BaseObject, GameInterface, TriggerEnter2DInterface
             }
 
             Vector2 trampledHeight = BoxColliderObj.bounds.center - collider.bounds.center;
-            if (trampledHeight.y > (collider.bounds.size.y / 2f + BoxColliderObj.bounds.size.y / 2f - LossLenth) && enemyObj.IsCanStepOnDead)//踩怪
+            if (trampledHeight.y > (collider.bounds.size.y / 2f + BoxColliderObj.bounds.size.y / 2f - LossLenth) && enemyObj != null && enemyObj.IsCanStepOnDead)//踩怪
             {
                 enemyObj.IsStepOnDead = true;
                 Messenger.Broadcast<EnemyObject, GameObject, OperationStateCode>(SystemEventType.EN_KILL_ENEMY, enemyObj, Obj_, OperationStateCode.ScJumpEnemy);
