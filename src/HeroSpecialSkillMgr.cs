@@ -107,6 +107,9 @@ public class HeroSpecialSkillMgr : MonoSingleton<HeroSpecialSkillMgr>
     }
     public void OnLeftGameScene()
     {
+        bHeroLightGodSkill = false;
+        bHeroChristmasSpriteSkill = false;
+        bHeroTroubleBearSkill = false;
         if (bHeroPeterPanSkill)
         {
             bHeroPeterPanSkill = false;

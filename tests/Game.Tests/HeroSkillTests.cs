@@ -326,6 +326,20 @@ public class HeroSkillTests
         Assert.Equal(0, ISingleton<UserInfoMgr>.Instance().GetPropInfo((int)PropType.kRevive).nNum);
     }
 
+    // The next game with the same team gets Light God's life and diamonds again.
+    [Fact]
+    public void TheTeamsBonusesComeAgainInTheNextGame()
+    {
+        StartLevel(MushroomLevel, 1007, 1002, 1003);
+        Assert.Equal(4, ISingleton<GameDataManager>.Instance().GetBlood());
+        TestGame.LeaveLevel();
+
+        ISingleton<GameControl>.Instance().LoadLevel(2, MushroomLevel);
+        EngineHost.Run(2f);
+        Assert.Equal(4, ISingleton<GameDataManager>.Instance().GetBlood());
+        Assert.Equal(2, ISingleton<GameDataManager>.Instance().GetHeroDiamond());
+    }
+
     // Touching an enemy from the side costs a life and gives a short invincibility; landing on it kills it and
     // bounces the hero up.
     [Fact]
