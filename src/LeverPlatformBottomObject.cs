@@ -7,15 +7,18 @@ public class LeverPlatformBottomObject : MonoBehaviour
 {
     public LeverPlatformType type;
     public LeverObject leverObject;
+    private int blockingCount;
 
     void OnTriggerEnter2D(Collider2D collider)
     {
         if (collider.CompareTag("Hero"))
         {
+            blockingCount++;
             leverObject.SetMoveDirection(type, 2);
         }
         else if (collider.gameObject.layer == LayerMask.NameToLayer("NatureCan") || collider.transform.CompareTag("Box"))
         {
+            blockingCount++;
             leverObject.SetMoveDirection(type, 2);
         }
     }
@@ -24,11 +27,15 @@ public class LeverPlatformBottomObject : MonoBehaviour
     {
         if (collider.CompareTag("Hero"))
         {
-            leverObject.SetMoveDirection(type, 0);
+            blockingCount = Mathf.Max(0, blockingCount - 1);
+            if (blockingCount == 0)
+                leverObject.SetMoveDirection(type, 0);
         }
         else if (collider.gameObject.layer == LayerMask.NameToLayer("NatureCan") || collider.transform.CompareTag("Box"))
         {
-            leverObject.SetMoveDirection(type, 0);
+            blockingCount = Mathf.Max(0, blockingCount - 1);
+            if (blockingCount == 0)
+                leverObject.SetMoveDirection(type, 0);
         }
     }
 
@@ -36,6 +43,7 @@ public class LeverPlatformBottomObject : MonoBehaviour
     {
         if (collision.gameObject.layer == LayerMask.NameToLayer("NatureCan"))
         {
+            blockingCount++;
             leverObject.SetMoveDirection(type, 2);
         }
     }
@@ -44,7 +52,9 @@ public class LeverPlatformBottomObject : MonoBehaviour
     {
         if (collision.gameObject.layer == LayerMask.NameToLayer("NatureCan"))
         {
-            leverObject.SetMoveDirection(type, 0);
+            blockingCount = Mathf.Max(0, blockingCount - 1);
+            if (blockingCount == 0)
+                leverObject.SetMoveDirection(type, 0);
         }
     }
 }
