@@ -244,6 +244,11 @@ public class LeverPlatformObject : MonoBehaviour
                     _dictRigidbody2DNoTouchPlatform.Remove(sourceKey);
                 }
             }
+            else if (leverPlatformCollisionItem == null &&
+                _dictRigidbody2DNoTouchPlatform.ContainsKey(sourceKey))
+            {
+                _dictRigidbody2DNoTouchPlatform.Remove(sourceKey);
+            }
         }
     }
 
