@@ -102,6 +102,12 @@ public class LightGodSkill : MonoBehaviour
         if (AttackCoroutine_ != null)
         {
             StopCoroutine(AttackCoroutine_);
+            if (!IsIdleAttack && ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.SkillDashing)
+            {
+                ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.SkillDashing = false;
+                ISingleton<GameDataManager>.Instance().Hero.Controller.OtherSpeed = Vector2.zero;
+            }
+            IsIdleAttack = false;
         }
 
         colider_.enabled = false;
