@@ -7,14 +7,20 @@ public class LineManager : ISingleton<LineManager>
     public LineManager()
     {
         LineRdObject = null;
-        LineRdObject = GameObject.Find("LineTool").GetComponent<LineRenderer>();
+        LineRdObject = FindLineTool();
+    }
+
+    private static LineRenderer FindLineTool()
+    {
+        GameObject go = GameObject.Find("LineTool");
+        return go == null ? null : go.GetComponent<LineRenderer>();
     }
 
     public void SetLineRendererAndActivety(int lenth, float width)
     {
         if (LineRdObject == null)
         {
-            LineRdObject = GameObject.Find("LineTool").GetComponent<LineRenderer>();
+            LineRdObject = FindLineTool();
         }
 
         if(LineRdObject == null)
@@ -30,7 +36,7 @@ public class LineManager : ISingleton<LineManager>
     {
         if (LineRdObject == null)
         {
-            LineRdObject = GameObject.Find("LineTool").GetComponent<LineRenderer>();
+            LineRdObject = FindLineTool();
         }
 
         if (LineRdObject == null)
