@@ -28,6 +28,7 @@ public class LittleRedCapSkill : MonoBehaviour {
 		if (null != Projectile)
 		{
 			Projectile.OnGameObjectDisable();
+			Destroy(Projectile.gameObject);
 		}
 		Projectile = null;
 	}
