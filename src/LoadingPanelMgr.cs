@@ -112,7 +112,9 @@ public class LoadingPanelMgr : ISingleton<LoadingPanelMgr>
 
         if (_nCurrNumber > _nMaxNumber)
         {
+            _bAutoFinish = false;
             LoadCompleted();
+            return;
         }
         else
         {
