@@ -115,6 +115,7 @@ public class LoginPanel : BaseWindow
             labTips.text = strTips;
         }
 
+        CancelInvoke("Attenuation");
         Invoke("Attenuation", 2.0f);
     }
 
