@@ -153,6 +153,7 @@ public class LoginRewardPanel : BaseWindow
     void GetData()
     {
         NGUITools.DestroyChildren(goGrid.transform);
+        _nSignDay = 0;
         //添加8天登录奖励
         for (int i = 0; i < 8; i++)
         {
