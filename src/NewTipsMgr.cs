@@ -31,6 +31,7 @@ public class NewTipsMgr :  ISingleton<NewTipsMgr>
     /// <param name="bShowTips"></param>
     public void UpdateNewTips(NewTipsType tipsType, bool bShowTips)
     {
+        GetNewTipsState(tipsType);
         bool bChange = false;
         if(!_table.ContainsKey(tipsType))
         {
