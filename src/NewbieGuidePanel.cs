@@ -402,6 +402,7 @@ public class NewbieGuidePanel : BaseWindow
         sprRopeFinger.transform.DOKill();
         sprMagicFinger.transform.DOKill();
         sprChangeHeroFinger.transform.DOKill();
+        DG.Tweening.DOTween.Kill(1, false);
 
     }
     #endregion
