@@ -41,6 +41,7 @@ public class NewbieGuideUIPanel : BaseWindow
     void OnDisable()
     {
         RemoveListener();
+        DOTween.Kill(this);
 
         if (SDKController.GetSingleton().bEnableKTPlay)
         {
@@ -116,6 +117,7 @@ public class NewbieGuideUIPanel : BaseWindow
             return;
         }
         ISingleton<NewbieGuideUIPanelMgr>.Instance().Index = nIndex;
+        DOTween.Kill(this);
 
         for (int i = 0; i < listNewbieGuideUI.Count; ++i )
         {
@@ -146,7 +148,7 @@ public class NewbieGuideUIPanel : BaseWindow
                     {
                         UISprite sprFinger = fingerTransform.GetComponent<UISprite>();
                         fingerTransform.localPosition = new Vector3(levelBtn.localPosition.x + sprFinger.localSize.x/2, levelBtn.localPosition.y - sprFinger.localSize.y/2, levelBtn.localPosition.z);
-                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true);
+                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true).SetId(this);
                     }
 
                     levelBtn.gameObject.SetActive(true);
@@ -176,7 +178,7 @@ public class NewbieGuideUIPanel : BaseWindow
                     {
                         UISprite sprFinger = fingerTransform.GetComponent<UISprite>();
                         fingerTransform.localPosition = new Vector3(toggleHeroBtn.localPosition.x + sprFinger.localSize.x/2, toggleHeroBtn.localPosition.y - sprFinger.localSize.y/2, toggleHeroBtn.localPosition.z);
-                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true);
+                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true).SetId(this);
                     }
 
                     toggleHeroBtn.gameObject.SetActive(true);
@@ -203,7 +205,7 @@ public class NewbieGuideUIPanel : BaseWindow
                     {
                         UISprite sprFinger = fingerTransform.GetComponent<UISprite>();
                         fingerTransform.localPosition = new Vector3(remoteUse.localPosition.x + sprFinger.localSize.x/2, remoteUse.localPosition.y - sprFinger.localSize.y/2, remoteUse.localPosition.z);
-                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true);
+                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true).SetId(this);
                     }
 
                     remoteUse.gameObject.SetActive(true);
@@ -241,7 +243,7 @@ public class NewbieGuideUIPanel : BaseWindow
                     {
                         UISprite sprFinger = fingerTransform.GetComponent<UISprite>();
                         fingerTransform.localPosition = new Vector3(sampleMofan.localPosition.x + sprFinger.localSize.x/2, sampleMofan.localPosition.y - sprFinger.localSize.y/2, sampleMofan.localPosition.z);
-                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true);
+                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true).SetId(this);
                     }
 
                     sampleMofan.gameObject.SetActive(true);
@@ -260,7 +262,7 @@ public class NewbieGuideUIPanel : BaseWindow
                 {
                     UISprite sprFinger = fingerTransform.GetComponent<UISprite>();
                     fingerTransform.localPosition = new Vector3(sampleMofan.localPosition.x + sprFinger.localSize.x/2, sampleMofan.localPosition.y - sprFinger.localSize.y/2-80, sampleMofan.localPosition.z);
-                    DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true);
+                    DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true).SetId(this);
                 }
             }
         }
@@ -284,7 +286,7 @@ public class NewbieGuideUIPanel : BaseWindow
                     {
                         UISprite sprFinger = fingerTransform.GetComponent<UISprite>();
                         fingerTransform.localPosition = new Vector3(togSelectLevel.localPosition.x + sprFinger.localSize.x/2, togSelectLevel.localPosition.y - sprFinger.localSize.y/2, togSelectLevel.localPosition.z);
-                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true);
+                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true).SetId(this);
                     }
 
                     togSelectLevel.gameObject.SetActive(true);
@@ -315,7 +317,7 @@ public class NewbieGuideUIPanel : BaseWindow
                     {
                         UISprite sprFinger = fingerTransform.GetComponent<UISprite>();
                         fingerTransform.localPosition = new Vector3(levelBtn.localPosition.x + sprFinger.localSize.x / 2, levelBtn.localPosition.y - sprFinger.localSize.y / 2, levelBtn.localPosition.z);
-                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true);
+                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true).SetId(this);
                     }
 
                     levelBtn.gameObject.SetActive(true);
@@ -346,7 +348,7 @@ public class NewbieGuideUIPanel : BaseWindow
                     {
                         UISprite sprFinger = fingerTransform.GetComponent<UISprite>();
                         fingerTransform.localPosition = new Vector3(toggleHeroBtn.localPosition.x + sprFinger.localSize.x / 2, toggleHeroBtn.localPosition.y - sprFinger.localSize.y / 2, toggleHeroBtn.localPosition.z);
-                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true);
+                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true).SetId(this);
                     }
 
                     toggleHeroBtn.gameObject.SetActive(true);
@@ -373,7 +375,7 @@ public class NewbieGuideUIPanel : BaseWindow
                     {
                         UISprite sprFinger = fingerTransform.GetComponent<UISprite>();
                         fingerTransform.localPosition = new Vector3(remoteUse.localPosition.x + sprFinger.localSize.x / 2, remoteUse.localPosition.y - sprFinger.localSize.y / 2, remoteUse.localPosition.z);
-                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true);
+                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true).SetId(this);
                     }
 
                     remoteUse.gameObject.SetActive(true);
@@ -411,7 +413,7 @@ public class NewbieGuideUIPanel : BaseWindow
                     {
                         UISprite sprFinger = fingerTransform.GetComponent<UISprite>();
                         fingerTransform.localPosition = new Vector3(sampleMofan.localPosition.x + sprFinger.localSize.x/2, sampleMofan.localPosition.y - sprFinger.localSize.y/2, sampleMofan.localPosition.z);
-                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true);
+                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true).SetId(this);
                     }
 
                     sampleMofan.gameObject.SetActive(true);
@@ -430,7 +432,7 @@ public class NewbieGuideUIPanel : BaseWindow
                 {
                     UISprite sprFinger = fingerTransform.GetComponent<UISprite>();
                     fingerTransform.localPosition = new Vector3(sampleMofan.localPosition.x + sprFinger.localSize.x/2, sampleMofan.localPosition.y - sprFinger.localSize.y/2-80, sampleMofan.localPosition.z);
-                    DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true);
+                    DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true).SetId(this);
                 }
             }
         }
@@ -454,7 +456,7 @@ public class NewbieGuideUIPanel : BaseWindow
                     {
                         UISprite sprFinger = fingerTransform.GetComponent<UISprite>();
                         fingerTransform.localPosition = new Vector3(togSelectLevel.localPosition.x + sprFinger.localSize.x/2, togSelectLevel.localPosition.y - sprFinger.localSize.y/2, togSelectLevel.localPosition.z);
-                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true);
+                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true).SetId(this);
                     }
 
                     togSelectLevel.gameObject.SetActive(true);
@@ -485,7 +487,7 @@ public class NewbieGuideUIPanel : BaseWindow
                     {
                         UISprite sprFinger = fingerTransform.GetComponent<UISprite>();
                         fingerTransform.localPosition = new Vector3(levelBtn.localPosition.x + sprFinger.localSize.x / 2, levelBtn.localPosition.y - sprFinger.localSize.y / 2, levelBtn.localPosition.z);
-                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true);
+                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true).SetId(this);
                     }
 
                     levelBtn.gameObject.SetActive(true);
@@ -517,7 +519,7 @@ public class NewbieGuideUIPanel : BaseWindow
                     {
                         UISprite sprFinger = fingerTransform.GetComponent<UISprite>();
                         fingerTransform.localPosition = new Vector3(levelBtn.localPosition.x + sprFinger.localSize.x / 2, levelBtn.localPosition.y - sprFinger.localSize.y / 2, levelBtn.localPosition.z);
-                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true);
+                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true).SetId(this);
                     }
 
                     levelBtn.gameObject.SetActive(true);
@@ -548,7 +550,7 @@ public class NewbieGuideUIPanel : BaseWindow
                     {
                         UISprite sprFinger = fingerTransform.GetComponent<UISprite>();
                         fingerTransform.localPosition = new Vector3(togSelectHero.localPosition.x + sprFinger.localSize.x / 2, togSelectHero.localPosition.y - sprFinger.localSize.y / 2, togSelectHero.localPosition.z);
-                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true);
+                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true).SetId(this);
                     }
 
                     togSelectHero.gameObject.SetActive(true);
@@ -581,7 +583,7 @@ public class NewbieGuideUIPanel : BaseWindow
                     {
                         UISprite sprFinger = fingerTransform.GetComponent<UISprite>();
                         fingerTransform.localPosition = new Vector3(sampleMofan.localPosition.x + sprFinger.localSize.x / 2, sampleMofan.localPosition.y - sprFinger.localSize.y / 2, sampleMofan.localPosition.z);
-                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true);
+                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true).SetId(this);
                     }
 
                     sampleMofan.gameObject.SetActive(true);
@@ -613,19 +615,19 @@ public class NewbieGuideUIPanel : BaseWindow
                 }
             }
 
-            UITable uItable = sampleMofan.parent.GetComponent<UITable>();
+            UITable uItable = null != sampleMofan ? sampleMofan.parent.GetComponent<UITable>() : null;
             if (null != uItable)
             {
                 uItable.Reposition();
             }
 
-            UIScrollBar uiScrollBar = sampleMofan.parent.parent.parent.FindChild("Scrollbar").GetComponent<UIScrollBar>();
+            UIScrollBar uiScrollBar = null != sampleMofan ? sampleMofan.parent.parent.parent.FindChild("Scrollbar").GetComponent<UIScrollBar>() : null;
             if (null != uiScrollBar)
             {
                 uiScrollBar.value = 1;
             }
 
-            UIScrollView uiScrollView = sampleMofan.parent.parent.GetComponent<UIScrollView>();
+            UIScrollView uiScrollView = null != sampleMofan ? sampleMofan.parent.parent.GetComponent<UIScrollView>() : null;
             if (null != uiScrollView)
             {
                 uiScrollView.UpdatePosition();
@@ -650,7 +652,7 @@ public class NewbieGuideUIPanel : BaseWindow
                     {
                         UISprite sprFinger = fingerTransform.GetComponent<UISprite>();
                         fingerTransform.localPosition = new Vector3(originTransform.localPosition.x + sprFinger.localSize.x/2, originTransform.localPosition.y - sprFinger.localSize.y/2 - 100, originTransform.localPosition.z);
-                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true);
+                        DOTween.To(value => { sprFinger.spriteName = value > 0.5f ? "newbieguide_finger_1" : "newbieguide_finger_2"; }, 1f, 0f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true).SetId(this);
                     }
 
                     transformDemo.gameObject.SetActive(true);

@@ -44,6 +44,13 @@ namespace DG.Tweening
 			return t;
 		}
 
+		// An id DOTween.Kill finds the tween by, beside its target.
+		public static T SetId<T>(this T t, object id) where T : Tween
+		{
+			t.id = id;
+			return t;
+		}
+
 		public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
 		{
 			t.onComplete = action;
