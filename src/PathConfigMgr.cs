@@ -59,6 +59,7 @@ public class PathConfigMgr : ISingleton<PathConfigMgr>
         }
 
         _table.Clear();
+        _dictPath.Clear();
         TextAsset ta = asset as TextAsset;
         MemoryStream stream = new MemoryStream(ta.bytes);
         StreamReader reader = new StreamReader(stream, Encoding.UTF8);
