@@ -29,6 +29,7 @@ public class PathController : MonoBehaviour {
 			return;
 		}
 		//初始化
+		_nCurrPathIndex = 0;
 		transform.localPosition = new Vector3(_pathItemInfoList[0].px , _pathItemInfoList[0].py, _pathItemInfoList[0].pz);
 		//启动移动
 		StartMove();
