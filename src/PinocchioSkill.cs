@@ -66,6 +66,7 @@ public class PinocchioSkill : MonoBehaviour
         {
             StopCoroutine(AttackCoroutine_);
         }
+        IsIdleAttack = false;
         colider_.enabled = false;
         if (Mathf.Abs(ISingleton<GameDataManager>.Instance().Hero.Controller.Speed.x)<200 && ISingleton<GameDataManager>.Instance().Hero.Controller.State.IsGrounded)
         {
