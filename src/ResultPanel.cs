@@ -191,11 +191,17 @@ public class ResultPanel : BaseWindow {
         }
         Time.timeScale = 1.0F;
         PropInfo propInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo(3);
-        propInfo.nNum--;
-        ISingleton<UserInfoMgr>.Instance().SetPropInfo(3, propInfo);
+        bool bUseDiamond = propInfo.nNum <= 0;
+        if (bUseDiamond) {
+            ISingleton<UserInfoMgr>.Instance().Diamond--;
+        } else {
+            propInfo.nNum--;
+            ISingleton<UserInfoMgr>.Instance().SetPropInfo(3, propInfo);
+        }
         GALNELOR.MonoSingleton<HeroSpecialSkillMgr>.GetSingleton().OnCheckUsingProp(PropType.kInvincible);
 
-        GALNELOR.MonoSingleton<SDKController>.GetSingleton().LostDiamondDataEye("存档复活", 1, ISingleton<UserInfoMgr>.Instance().Diamond);
+        if (bUseDiamond)
+            GALNELOR.MonoSingleton<SDKController>.GetSingleton().LostDiamondDataEye("存档复活", 1, ISingleton<UserInfoMgr>.Instance().Diamond);
         ISingleton<GameControl>.Instance().Reset();
         ISingleton<GameDataManager>.Instance().Revive();
         ISingleton<GameDataManager>.Instance().AddBlood(3);
@@ -213,9 +219,9 @@ public class ResultPanel : BaseWindow {
         Time.timeScale = 1.0F;
         if (ISingleton<UserInfoMgr>.Instance().CurrLevelID != 2001 && ISingleton<UserInfoMgr>.Instance().CurrLevelID != 2002 && ISingleton<UserInfoMgr>.Instance().CurrLevelID != 2003) {
             ISingleton<UserInfoMgr>.Instance().Power--;
+            GALNELOR.MonoSingleton<SDKController>.GetSingleton().LostPowerDataEye("重开", 1, ISingleton<UserInfoMgr>.Instance().Power);
         }
 
-        GALNELOR.MonoSingleton<SDKController>.GetSingleton().LostPowerDataEye("重开", 1, ISingleton<UserInfoMgr>.Instance().Power);
         _bNeedRestart = true;
         ISingleton<LoadingPanelMgr>.Instance().StartLoading(100, delegate() {
                 ISingleton<GameControl>.Instance().ClearData();

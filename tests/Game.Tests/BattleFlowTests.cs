@@ -248,6 +248,20 @@ public class BattleFlowTests
         Assert.Contains("window SelectLevelPanel(Clone)", screen);
         Assert.Null(Hero);
     }
+
+    // Without a revive prop the revive costs a diamond; the prop count stays at 0.
+    [Fact]
+    public void ReviveWithoutARevivePropTakesADiamond()
+    {
+        Enter(1);
+        User.Diamond = 5;
+        Lose();
+        TestGame.Click("goLose/btnResurgence");
+        TestGame.Wait(1f);
+        Assert.DoesNotContain("window ResultPanel(Clone)", TestGame.Screen());
+        Assert.Equal(4, User.Diamond);
+        Assert.Equal(0, User.GetPropInfo((int)PropType.kRevive).nNum);
+    }
     [Fact]
     public void TheHeroScreensTryButtonPlaysTheTrialLevelWithThatHeroAndSavesNothing()
     {
