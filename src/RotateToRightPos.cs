@@ -19,7 +19,7 @@ public class RotateToRightPos : MonoBehaviour {
 	}
 
 	public bool Check() {
-		if(transform.localEulerAngles.z >= TargetRotateAngle) {
+		if(transform.localEulerAngles.z >= TargetRotateAngle - 1) {
 			return true;
 		} else {
 			return false;
