@@ -472,9 +472,8 @@ public class SDKController : GALNELOR.MonoSingleton<SDKController> {
 
 		if(bEnableYiJieSDK) {
 			string tempPayId = payId.ToString();
-			if(!_listYiJiePayDelegate.Contains(callback)) {
-				_listYiJiePayDelegate.Add(callback);
-			}
+			_listYiJiePayDelegate.Remove(callback);
+			_listYiJiePayDelegate.Add(callback);
 			FYDebug.Log("调用易接的支付SDK，产品ID为：" + yiJiePayId + "。");
 			using (var unityPlayer = new AndroidJavaClass ("com.unity3d.player.UnityPlayer")) {
 				using (AndroidJavaObject curActivity = unityPlayer.GetStatic<AndroidJavaObject> ("currentActivity")) {
@@ -657,9 +656,8 @@ public class SDKController : GALNELOR.MonoSingleton<SDKController> {
 		
 		if(bEnableLenovoSDK) {
 			Debug.Log("调用联想的支付SDK，产品ID为：" + lenovoPayId + "。");
-			if(!_listLenovoPayDelegate.Contains(callback)) {
-				_listLenovoPayDelegate.Add(callback);
-			}
+			_listLenovoPayDelegate.Remove(callback);
+			_listLenovoPayDelegate.Add(callback);
 			using (var unityPlayer = new AndroidJavaClass ("com.unity3d.player.UnityPlayer")) {
 				using (AndroidJavaObject curActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity")) {
 					curActivity.Call("onPay",lenovoPayId);
@@ -751,9 +749,8 @@ public class SDKController : GALNELOR.MonoSingleton<SDKController> {
 		}
 		
 		if(bEnableMiGuSDK) {
-			if(!_listMiGuPayDelegate.Contains(callback)) {
-				_listMiGuPayDelegate.Add(callback);
-			}
+			_listMiGuPayDelegate.Remove(callback);
+			_listMiGuPayDelegate.Add(callback);
 			FYDebug.Log("调用咪咕的支付SDK，产品ID为：" + lenovoPayId + "。");
 			
 			using (var unityPlayer = new AndroidJavaClass ("com.unity3d.player.UnityPlayer")) {
@@ -849,9 +846,8 @@ public class SDKController : GALNELOR.MonoSingleton<SDKController> {
 		}
 		
 		if(bEnableHuaWeiSDK) {
-			if(!_listHuaWeiPayDelegate.Contains(callback)) {
-				_listHuaWeiPayDelegate.Add(callback);
-			}
+			_listHuaWeiPayDelegate.Remove(callback);
+			_listHuaWeiPayDelegate.Add(callback);
 			FYDebug.Log("调用华为的支付SDK，产品ID为：" + huaWeiPayId + "。");
 			using (var unityPlayer = new AndroidJavaClass ("com.unity3d.player.UnityPlayer")) {
 				using (AndroidJavaObject curActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity")) {
@@ -973,9 +969,8 @@ public class SDKController : GALNELOR.MonoSingleton<SDKController> {
 			string json = JsonMapper.ToJson(payInfo);
 			
 			if(bEnableSDK) {
-				if(!_listSDKPayDelegate.Contains(callback)) {
-					_listSDKPayDelegate.Add(callback);
-				}
+				_listSDKPayDelegate.Remove(callback);
+				_listSDKPayDelegate.Add(callback);
 				FYDebug.Log("调用支付SDK，产品信息为：" + json + "。");
 				using (var unityPlayer = new AndroidJavaClass ("com.unity3d.player.UnityPlayer")) {
 					using (AndroidJavaObject curActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity")) {

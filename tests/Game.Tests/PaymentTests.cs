@@ -77,6 +77,25 @@ public class PaymentTests : IDisposable
         Assert.Equal(diamonds + 780, User.Diamond);
     }
 
+    // A pack asked for again after other unpaid orders: the paid answer credits the pack asked for last.
+    [Fact]
+    public void APaidYiJieAnswerCreditsTheLastPackAskedFor()
+    {
+        TestGame.Boot(channel: "YiJie", age: 20);
+        OpenDiamondShop();
+        int diamonds = User.Diamond;
+        TestGame.Click("btnBuy#3");
+        TestGame.Wait(1f);
+        TestGame.Click("btnBuy#1");
+        TestGame.Wait(1f);
+        TestGame.Click("btnBuy#3");
+        TestGame.Wait(1f);
+
+        GameObject.Find("AllScene").SendMessage("onPayResult", "{\"result\":\"0\",\"customParams\":\"\"}");
+        TestGame.Wait(1f);
+        Assert.Equal(diamonds + 780, User.Diamond);
+    }
+
     [Fact]
     public void BuyingAHeroWithMoneyEndsUnpaidAndOnlyAPaidAnswerGivesTheHero()
     {
