@@ -103,6 +103,12 @@ public class SelectBossLevelItem : MonoBehaviour
         {
             PlayNewLevelTween();
         }
+        else
+        {
+            sprNew.transform.DORewind();
+            sprNew.transform.DOKill();
+            sprNew.gameObject.SetActive(false);
+        }
     }
 
     void OnClickBtnSlideDragStart(GameObject go)
@@ -118,6 +124,8 @@ public class SelectBossLevelItem : MonoBehaviour
     void PlayNewLevelTween()
     {
         sprNew.gameObject.SetActive(true);
+        sprNew.transform.DORewind();
+        sprNew.transform.DOKill();
         sprNew.transform.DOLocalMoveY(80f, 1f).SetLoops(-1, LoopType.Yoyo);
     }
 }

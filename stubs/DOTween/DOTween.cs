@@ -70,6 +70,21 @@ namespace DG.Tweening
 			return t;
 		}
 
+		// Rewinds the tweens with this target or id; returns how many.
+		internal static int Rewind(object targetOrId)
+		{
+			int n = 0;
+			foreach (Tween t in sTweens.ToArray())
+			{
+				if (t.active && t.IsTargetOrId(targetOrId))
+				{
+					t.Rewind();
+					++n;
+				}
+			}
+			return n;
+		}
+
 		// Kills the tweens with this target or id; returns how many.
 		public static int Kill(object targetOrId, bool complete = false)
 		{

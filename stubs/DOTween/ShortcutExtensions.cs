@@ -169,6 +169,12 @@ namespace DG.Tweening
 			return Rotate(target, true, endValue, duration, mode);
 		}
 
+		// Rewinds the tweens whose target is this component (back to their start values, paused); returns how many.
+		public static int DORewind(this Component target)
+		{
+			return DOTween.Rewind(target);
+		}
+
 		// ---- kill ----
 		// Kills the tweens whose target is this component; returns how many.
 		public static int DOKill(this Component target, bool complete = false)

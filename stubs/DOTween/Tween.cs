@@ -118,6 +118,18 @@ namespace DG.Tweening
 			Goto(Math.Max(loops, 1) * Math.Max(duration, 0f));
 		}
 
+		// Goes back to the start value and pauses.
+		internal void Rewind()
+		{
+			if (!active) return;
+			if (startedUp) Apply(EaseCurves.Evaluate(easeType, 0f), 0);
+			elapsedDelay = 0f;
+			position = 0f;
+			completedLoops = 0;
+			isComplete = false;
+			isPlaying = false;
+		}
+
 		internal void Kill(bool complete)
 		{
 			if (!active) return;
