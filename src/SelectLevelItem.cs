@@ -197,6 +197,12 @@ public class SelectLevelItem : MonoBehaviour
         {
             PlayNewLevelTween();
         }
+        else
+        {
+            sprNew.transform.DORewind();
+            sprNew.transform.DOKill();
+            sprNew.gameObject.SetActive(false);
+        }
 
         PlayLevelLines();
     }
@@ -263,8 +269,8 @@ public class SelectLevelItem : MonoBehaviour
         }
         else if (_itemInfo.nStarNum == 2)
         {
-            sprStarArray[0].gameObject.SetActive(2 == nScore);
-            sprStarArray[2].gameObject.SetActive(2 == nScore);
+            sprStarArray[0].gameObject.SetActive(nScore >= 1);
+            sprStarArray[2].gameObject.SetActive(nScore >= 2);
         }
         else
         {
@@ -289,6 +295,8 @@ public class SelectLevelItem : MonoBehaviour
         if (_itemInfo.eType == LevelType.kNormal)
         {
             sprNew.gameObject.SetActive(true);
+            sprNew.transform.DORewind();
+            sprNew.transform.DOKill();
             sprNew.transform.DOLocalMoveY(80f, 1f).SetLoops(-1, LoopType.Yoyo);
         }
 	}
