@@ -120,6 +120,10 @@ public class SelectLevelPanelDeveloper : MonoBehaviour
     public void SaveLevelPathData()
     {
         Dictionary<int, List<LevelPathItemInfo>> _listLevelItemData = new Dictionary<int, List<LevelPathItemInfo>>();
+        while (itemPointParent.transform.childCount != 0)
+        {
+            GameObject.DestroyImmediate(itemPointParent.transform.GetChild(0).gameObject);
+        }
         foreach (KeyValuePair<int, Dictionary<int, GameObject>> kvpLevelItem in _LevelItems)
         {
             Dictionary<int, GameObject> dicLevelPath = kvpLevelItem.Value;
