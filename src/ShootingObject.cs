@@ -34,6 +34,7 @@ public class ShootingObject : MonoBehaviour {
 	private bool IsCanShoot_ = true;
 
 	private Vector3 LastPointPos = Vector3.zero;
+	private bool HasLastPointPos_ = false;
 
 	void Start () {
 		InitPosition_ = transform.position;
@@ -64,9 +65,10 @@ public class ShootingObject : MonoBehaviour {
 			return;
 		}
 
-		if(LastPointPos == Vector3.zero)
+		if(!HasLastPointPos_)
 		{
 			LastPointPos = ColliderFollowPoint.transform.position;
+			HasLastPointPos_ = true;
 		}
 		MyCollider_.offset += new Vector2((ColliderFollowPoint.transform.position.x - LastPointPos.x) / transform.localScale.x, (ColliderFollowPoint.transform.position.y - LastPointPos.y) / transform.localScale.y);
 		LastPointPos = ColliderFollowPoint.transform.position;
