@@ -130,6 +130,10 @@ public class SimpleDialog : BaseWindow
             UIEventListener.Get(button02_).onClick -= OnClickCallBack;
             UIEventListener.Get(button02_).onPress -= OnPressHandleEvent;
         }
+        if (BackGround != null)
+        {
+            UIEventListener.Get(BackGround).onClick -= OnClickCallBack;
+        }
     }
 
 	public void SetButtonContent(string strButton01)
@@ -205,6 +209,7 @@ public class SimpleDialog : BaseWindow
             {
                 delegate_(0);
             }
+            return;
         }
         
 
