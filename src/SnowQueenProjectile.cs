@@ -61,9 +61,9 @@ public class SnowQueenProjectile : MonoBehaviour
         if (bCanAchievement && !ISingleton<GameDataManager>.Instance().Hero.Controller.State.IsGrounded && Owner != null)
         {
             Debug.Log("珍妮初始位置" + posYStart);
-            // Example: start 100, owner at 620, distance 520 ≥ 500. Because of Abs, a 500 drop
-            // also counts; the state is set on every frame the check passes.
-            float dis = Mathf.Abs(Owner.transform.localPosition.y - posYStart);
+            // Example: start 100, owner at 620, distance 520 ≥ 500. Only upward movement
+            // counts; the state is set on every frame the check passes.
+            float dis = Owner.transform.localPosition.y - posYStart;
             if (dis >= 500 && ISingleton<UserInfoMgr>.Instance().CurrLevelID != 2001 && ISingleton<UserInfoMgr>.Instance().CurrLevelID != 2002 && ISingleton<UserInfoMgr>.Instance().CurrLevelID != 2003)
             {
                 ISingleton<UserInfoMgr>.Instance().SetAchievementState(43, AchievementGetType.kCanGet);
