@@ -62,7 +62,8 @@ public class SoundManager : ISingleton<SoundManager>
 
 			if (audio == null) return;
 			
-			audio.PlayOneShot(clip, _fEffectVolume);
+			audio.volume = _fEffectVolume;
+			audio.PlayOneShot(clip);
 		}
 
         // 专门播放场景，转场的背景音乐，记录当前播放的背景音乐
