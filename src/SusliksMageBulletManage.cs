@@ -38,7 +38,7 @@ public class SusliksMageBulletManage : MonoBehaviour
                         item.gameObject.SetActive(false);
                         GameTimerScheduler<GameTimerScheduler>.Start(item.startTime, () =>
                         {
-                            item.gameObject.SetActive(true);
+                            if (item != null) item.gameObject.SetActive(true);
                         });
                     }
                 }
