@@ -17,6 +17,7 @@ class SusliksShooterBullet : MonoBehaviour
 
     float dTime;
     float cost;
+    bool destroyed;
 
     public void Initialize(SusliksShooterSkill owner, Vector2 direction)
     {
@@ -65,6 +66,11 @@ class SusliksShooterBullet : MonoBehaviour
 
     void DestroyProjectile()
     {
+        if (destroyed)
+        {
+            return;
+        }
+        destroyed = true;
         if (DestroyedEffect != null)
         {
             GameObject bomb = Instantiate(DestroyedEffect, transform.position, transform.rotation) as GameObject;
