@@ -203,7 +203,8 @@ class SusliksWarriorSkill : SusliksSkill
             DrillIn(moveDistance);
 
             SelfActive = true;
-            state = SusliksState.Out;
+            SuccessfulAttack = true;
+            state = SusliksState.Skill;
 
             Reset();
         };
