@@ -299,7 +299,8 @@ public class SystemBattleUIManager : BaseWindow
     void StartTimer()
     {
         labTimer.gameObject.SetActive(true);
-        InvokeRepeating("CountDown", 0, 1);
+        labTimer.text = _fCurrTime.ToString();
+        InvokeRepeating("CountDown", 1, 1);
     }
 
     void CountDown()
@@ -357,6 +358,7 @@ public class SystemBattleUIManager : BaseWindow
             labBossTips.text = strTips;
         }
         
+        CancelInvoke("Attenuation");
         if (nRecoverTime > 0)
         {
             Invoke("Attenuation", nRecoverTime);

@@ -344,6 +344,19 @@ public class BattleFlowTests
     }
 
     [Fact]
+    public void TheBonusRoomsTimerStartsAtTheRoomsFullTimeAndRunsItOut()
+    {
+        Enter(4);
+        GameControl control = ISingleton<GameControl>.Instance();
+        Assert.True(TestGame.RunRight(() => control.bInstance, 20f, EndPoint - 300f));
+        // Room 101 lasts 30 seconds (InstanceConfig): the timer shows 30 first and the room is left after 30, not 29.
+        Assert.True(TestGame.Until(() => GameScene.FindActive("TopRight/Timer") != null, 1f));
+        Assert.Equal("30", Label("TopRight/Timer"));
+        TestGame.Wait(29.5f);
+        Assert.True(control.bInstance);
+    }
+
+    [Fact]
     public void TheCameraFollowsTheHeroAndTheBackgroundScrollsBehind()
     {
         Enter(4);
