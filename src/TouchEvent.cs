@@ -143,6 +143,10 @@ public class TouchEvent : MonoBehaviour {
 			// 双点触控
             if (Input.touchCount > 1)
 			{
+				if(Input.GetTouch(0).phase == TouchPhase.Began || Input.GetTouch(1).phase == TouchPhase.Began)
+				{
+					lastdistance_ = Mathf.Abs(Vector2.Distance(Input.GetTouch(0).position, Input.GetTouch(1).position));
+				}
 				if(Input.GetTouch(1).phase == TouchPhase.Moved)
 				{
 					// Only the second finger's movement triggers an update, so the distance is
@@ -255,8 +259,12 @@ public class TouchEvent : MonoBehaviour {
 					}
 					else
 					{
-						// Pointing at anything else clears the flags without resetting horizontal
-						// move, so a later release will not stop the hero.
+						// Pointing at anything else stops a button-driven move and clears the flags.
+						if (isTouchLeftBtn_ || isTouchRightBtn_)
+						{
+							ISingleton<GameDataManager>.Instance().Hero.Player.SetHorizontalMove(0f);
+							ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.IsPush = false;
+						}
 						isTouchLeftBtn_ = false;
 						isTouchRightBtn_ = false;
 					}
