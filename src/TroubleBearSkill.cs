@@ -27,6 +27,7 @@ public class TroubleBearSkill : MonoBehaviour
 
     private float fEscapeTime = 0;
     private bool bIsHeroFacingRight = true;
+    private bool bIsEffectPointFlipped = false;
 
     void OnEnable()
     {
@@ -61,7 +62,7 @@ public class TroubleBearSkill : MonoBehaviour
             Transform pointEffect = Owner.transform.FindChild("Point/EffectPoint");
             if (pointEffect != null)
             {
-                if (Owner.transform.localScale.x < 0f)
+                if (Owner.transform.localScale.x < 0f && !bIsEffectPointFlipped)
                 {
                     Transform[] trans = pointEffect.GetComponentsInChildren<Transform>();
                     for (int i = 0; i < trans.Length; i++)
@@ -72,6 +73,7 @@ public class TroubleBearSkill : MonoBehaviour
                         }
                         trans[i].localPosition = new Vector3(trans[i].localPosition.x, trans[i].localPosition.y, -trans[i].localPosition.z);
                     }
+                    bIsEffectPointFlipped = true;
                 }
             }
         }
@@ -104,6 +106,7 @@ public class TroubleBearSkill : MonoBehaviour
         {
             StopCoroutine(AttackCoroutine_);
         }
+        IsIdleAttack = false;
 
         colider_.enabled = false;
         if (Mathf.Abs(ISingleton<GameDataManager>.Instance().Hero.Controller.Speed.x) < 100f && !ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.SkillingDashingCanJumpOrMove)
