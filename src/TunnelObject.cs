@@ -56,7 +56,7 @@ public class TunnelObject : MonoBehaviour {
 			{
 				line.SetPosition(0, new Vector3(0, 0f, -200));
 				line.SetPosition(1, new Vector3(0, hit.distance + offset, -200));
-				tailEffect.position = new Vector2(0, transform.position.y + hit.distance);		// Set the position of the tailEffect to the point the laser hit
+				tailEffect.position = new Vector2(transform.position.x, transform.position.y + offset + hit.distance);		// Set the position of the tailEffect to the point the laser hit
 				
 				tailEffect.gameObject.SetActive(true);
 				
@@ -72,6 +72,7 @@ public class TunnelObject : MonoBehaviour {
 			{
 				line.SetPosition(0, new Vector3(0, 0f, -200));
 				line.SetPosition(1, new Vector3(0, laserLenth + offset, -200));
+				tailEffect.gameObject.SetActive(false);
 			}
 		}
 	}
@@ -84,6 +85,7 @@ public class TunnelObject : MonoBehaviour {
 	public void LaserOff()
 	{
 		_bOpenLaser = false;
+		tailEffect.gameObject.SetActive(false);
 		line.SetPosition(0, new Vector3(0, 0f, -200));
 		line.SetPosition(1, new Vector3(0, 0, -200));
 	}
