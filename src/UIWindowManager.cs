@@ -318,7 +318,14 @@ public class UIWindowManager : ISingleton<UIWindowManager>
             if (ISingleton<GameResourceManager>.Instance().GetUIAssetBundleObj(windowsPathDict_[windowID]) == null)
             {
                 DownLoadResources.Instance().ResourcesDownload("Prefabs/UI/",
-                    windowsPathDict_[windowID], count, ADDDownLoadCallBack);
+                    windowsPathDict_[windowID], count, (obj, result, param) =>
+                    {
+                        if (obj != null && result == DownLoadResult.DOWNLOAD_SUCCESS)
+                        {
+                            ISingleton<GameResourceManager>.Instance().AddUIAssetBundle(obj.name, obj);
+                            ADDDownLoadCallBack(obj, (int)param, bUIHigh);
+                        }
+                    });
             }
             else
             {
