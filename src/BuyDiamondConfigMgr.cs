@@ -8,6 +8,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using UnityEngine;
@@ -84,7 +85,7 @@ public class BuyDiamondConfigMgr : ISingleton<BuyDiamondConfigMgr>
             config.nGive = int.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]));
             config.fCost = float.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]));
             config.strImage = UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]);
-            config.fGivePercent = float.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]));
+            config.fGivePercent = float.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]), CultureInfo.InvariantCulture);
 
             // A repeated ID throws from Add, and a non-numeric field throws from Parse above.
             // Either one aborts the load with _table partly filled and no broadcast.
@@ -131,7 +132,7 @@ public class BuyDiamondConfigMgr : ISingleton<BuyDiamondConfigMgr>
             config.nGive = int.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]));
             config.fCost = int.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]));
             config.strImage = UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]);
-            config.fGivePercent = float.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]));
+            config.fGivePercent = float.Parse(UtilityFunction.StringIsNullOrEmpty(lineSplit[pos++]), CultureInfo.InvariantCulture);
 
             _table.Add(config.nID, config);
         }
