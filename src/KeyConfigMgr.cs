@@ -8,6 +8,7 @@ using System;
 using System.IO;
 using System.Text;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using LitJson;
 
@@ -61,7 +62,7 @@ public class KeyConfigMgr : ISingleton<KeyConfigMgr>
             KeyConfig config = new KeyConfig();
             config.nID = int.Parse(UtilityFunction.StringIsNullOrEmpty(strs[i++]));
             config.nNum = int.Parse(UtilityFunction.StringIsNullOrEmpty(strs[i++]));
-            config.fProbability = float.Parse(UtilityFunction.StringIsNullOrEmpty(strs[i++]));
+            config.fProbability = float.Parse(UtilityFunction.StringIsNullOrEmpty(strs[i++]), CultureInfo.InvariantCulture);
             _table.Add(config.nID, config);
         }
         Messenger.Broadcast<object>(SystemEventType.EN_CONFIG_COMPLETE, this);
@@ -88,7 +89,7 @@ public class KeyConfigMgr : ISingleton<KeyConfigMgr>
             KeyConfig config = new KeyConfig();
             config.nID = int.Parse(UtilityFunction.StringIsNullOrEmpty(strs[i++]));
             config.nNum = int.Parse(UtilityFunction.StringIsNullOrEmpty(strs[i++]));
-            config.fProbability = float.Parse(UtilityFunction.StringIsNullOrEmpty(strs[i++]));
+            config.fProbability = float.Parse(UtilityFunction.StringIsNullOrEmpty(strs[i++]), CultureInfo.InvariantCulture);
             _table.Add(config.nID, config);
         }
         // Unloading with true destroys the text asset, so it follows the parse.
