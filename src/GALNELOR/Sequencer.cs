@@ -55,10 +55,10 @@ namespace GALNELOR
                             owner_.actor.StopAction();
                             owner_.actor.CrossFade(step[1], 0f);
                         }
-                        wait = step.Length > 2 ? float.Parse(step[2]) : 0f;
+                        wait = step.Length > 2 ? float.Parse(step[2], System.Globalization.CultureInfo.InvariantCulture) : 0f;
                         break;
                     case "wait":
-                        wait = float.Parse(step[1]);
+                        wait = float.Parse(step[1], System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     case "event":
                         posted_.Add(step);

@@ -7,6 +7,7 @@
 //   1-2: a spray and a dropper; 1-3: an achievement star on the ledge (both placed in the level prefabs).
 // The layouts are those of Prefabs/Level/Level<n>: the spawn point at x 0 on ground whose top is y 0, a gap from x 300
 // to 450, the second spawn point (the boss lock in the arenas) at x 600 or 700.
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 using static TestGame;
@@ -512,6 +513,27 @@ public class LevelObjectTests
         finally
         {
             TestGame.LeaveLevel();
+        }
+    }
+
+    // On a device whose locale writes decimals with a comma the bear keeps its timing (the sequence data writes its
+    // seconds with a dot): it comes out and throws its first bone within seconds, as elsewhere.
+    [Fact]
+    public void UnderACommaDecimalLocaleTheBearComesOutAndThrowsInTime()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            HeroObject hero = TestGame.EnterLevel(7, 201);
+            EnemyObject bear = ISingleton<GameObjectManager>.Instance().FindEnemyObjectById(1);
+            WalkIntoTheArena(hero, bear);
+            Assert.True(TestGame.Until(() => GameObject.Find("BearLollipop(Clone)") != null, 5f));
+        }
+        finally
+        {
+            TestGame.LeaveLevel();
+            CultureInfo.CurrentCulture = culture;
         }
     }
 
