@@ -39,6 +39,7 @@ public class OrganKeyObject : MonoBehaviour
     private Collider2D MyCollider_;
     public GameObject ColliderFollowPoint;
     private Vector3 LastPointPos = Vector3.zero;
+    private bool HasLastPointPos_ = false;
     private Collider2D ButtleCollider_;
     private bool IsTriggerButtle_ = false;
     private int UpdateNumber_ = 0;
@@ -125,12 +126,13 @@ public class OrganKeyObject : MonoBehaviour
         {
             return;
         }
-        if (LastPointPos == Vector3.zero)
+        if (!HasLastPointPos_)
         {
             LastPointPos = ColliderFollowPoint.transform.position;
+            HasLastPointPos_ = true;
         }
         Vector2 TDif = (ColliderFollowPoint.transform.position - LastPointPos);
-        if (Mathf.Abs(transform.localEulerAngles.z) < 10)
+        if (Mathf.Abs(Mathf.DeltaAngle(transform.localEulerAngles.z, 0.0f)) < 10)
         {
             MyCollider_.offset += new Vector2(0, TDif.y / transform.localScale.y);
         }
