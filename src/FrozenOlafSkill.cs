@@ -32,6 +32,7 @@ public class FrozenOlafSkill : MonoBehaviour
         if (null != Projectile)
         {
             Projectile.OnGameObjectDisable();
+            Destroy(Projectile.gameObject);
         }
         Projectile = null;
     }
