@@ -103,8 +103,8 @@ public class PausePanel : BaseWindow
             if (ISingleton<UserInfoMgr>.Instance().CurrLevelID != 2001 && ISingleton<UserInfoMgr>.Instance().CurrLevelID != 2002 && ISingleton<UserInfoMgr>.Instance().CurrLevelID != 2003)
             {
                 --ISingleton<UserInfoMgr>.Instance().Power;
+                SDKController.GetSingleton().LostPowerDataEye("重开", 1, ISingleton<UserInfoMgr>.Instance().Power);
             }
-            SDKController.GetSingleton().LostPowerDataEye("重开", 1, ISingleton<UserInfoMgr>.Instance().Power);
             _bNeedRestart = true;
             ISingleton<LoadingPanelMgr>.Instance().StartLoading(100, delegate()
             {
