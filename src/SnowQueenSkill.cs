@@ -26,7 +26,10 @@ public class SnowQueenSkill : MonoBehaviour
     {
         Messenger.RemoveListener(Attack, SystemEventType.EN_HERO_ATTACK);
         if (null != ProjectileObj)
+        {
             ProjectileObj.MyDestroy();
+            Destroy(ProjectileObj.gameObject);
+        }
 
         ProjectileObj = null;
     }
