@@ -27,7 +27,7 @@ public class ChristmasSpriteSkill : MonoBehaviour
     }
     private void ShootOnce()
     {
-        ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = 3;
+        ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = PlayerFiringDirection.MIDLLE;
         StartCoroutine(AttackEnd());
         ISingleton<SoundManager>.Instance().PlayAudio("effect_peterpan_attack");
     }
@@ -48,7 +48,7 @@ public class ChristmasSpriteSkill : MonoBehaviour
     }
     private void ShootStop()
     {   
-        ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = 3;
+        ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = PlayerFiringDirection.MIDLLE;
     }
 
 
@@ -81,23 +81,23 @@ public class ChristmasSpriteSkill : MonoBehaviour
         }
         if (Mathf.Abs(horizontalMove) < 0.1f && verticalMove > 0.1f)
         {
-            ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = 1;
+            ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = PlayerFiringDirection.UP;
         }
         if (Mathf.Abs(horizontalMove) > 0.1f && verticalMove > 0.1f)
         {
-            ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = 2;
+            ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = PlayerFiringDirection.RIGHTUP;
         }
         if (Mathf.Abs(horizontalMove) > 0.1f && verticalMove < -0.1f)
         {
-            ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = 4;
+            ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = PlayerFiringDirection.RIGHTDOWN;
         }
         if (Mathf.Abs(horizontalMove) < 0.1f && verticalMove < -0.1f)
         {
-            ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = 5;
+            ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = PlayerFiringDirection.DOWN;
         }
         if (Mathf.Abs(verticalMove) < 0.1f)
         {
-            ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = 3;
+            ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = PlayerFiringDirection.MIDLLE;
         }
         bool isFacingRight1 = (this.transform.parent.localScale.x > 0f);
         float directionFlip1 = isFacingRight1 ? 1 : -1;

@@ -30,7 +30,7 @@ public class NinjaFrogSkill : MonoBehaviour {
 
     void ShootOnce()
     {
-        ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = 3;
+        ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = PlayerFiringDirection.MIDLLE;
         StartCoroutine(AttackEnd());
         ISingleton<SoundManager>.Instance().PlayAudio("effect_peterpan_attack", false, true);
     }
@@ -48,7 +48,7 @@ public class NinjaFrogSkill : MonoBehaviour {
     
     void ShootStop()
     {
-        ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = 3;
+        ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = PlayerFiringDirection.MIDLLE;
     }
 
     private void FireProjectile()
@@ -85,30 +85,30 @@ public class NinjaFrogSkill : MonoBehaviour {
         //向上射击
         if (horizontalMove > -0.1f && horizontalMove < 0.1f && verticalMove > 0.1f)
         {
-            ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = 1;
+            ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = PlayerFiringDirection.UP;
         }
 
         //斜上射击
         if (Mathf.Abs(horizontalMove) > 0.1f && verticalMove > 0.1f)
         {
-            ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = 2;
+            ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = PlayerFiringDirection.RIGHTUP;
         }
 
         //斜下射击
         if (Mathf.Abs(horizontalMove) > 0.1f && verticalMove < -0.1f)
         {
-            ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = 4;
+            ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = PlayerFiringDirection.RIGHTDOWN;
         }
         //向下射击
         if (horizontalMove > -0.1f && horizontalMove < 0.1f && verticalMove < -0.1f)
         {
-            ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = 5;
+            ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = PlayerFiringDirection.DOWN;
         }
         
         //左右射击
         if (verticalMove > -0.1f && verticalMove < 0.1f)
         {
-            ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = 3;
+            ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = PlayerFiringDirection.MIDLLE;
         }
 
         bool HeroDirection = transform.parent.localScale.x > 0;

@@ -1,6 +1,5 @@
 /*
- * The directions a hero fires in. They are plain ints because the same BehaviorState.FiringDirection
- * field is also set with the literal numbers.
+ * The directions a hero fires in, the values of BehaviorState.FiringDirection.
  */
 public static class PlayerFiringDirection
 {
