@@ -20,16 +20,16 @@ public class HeroSpecialSkillMgr : MonoSingleton<HeroSpecialSkillMgr>
         if (!bHeroPeterPanSkill && Array.IndexOf(usingHeroArray, 1005) != -1)//彼得潘 补充1个磁铁
         {
             bHeroPeterPanSkill = true;
-            var usingProInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo(2);
+            var usingProInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo((int)PropType.kMagnet);
             usingProInfo.nNum = usingProInfo.nNum + 1;
-            ISingleton<UserInfoMgr>.Instance().SetPropInfo(2, usingProInfo);
+            ISingleton<UserInfoMgr>.Instance().SetPropInfo((int)PropType.kMagnet, usingProInfo);
         }
         if (!bHeroCandyAnnieSkill && Array.IndexOf(usingHeroArray, 1004) != -1)//糖果安妮 补充1个无敌药剂
         {
             bHeroCandyAnnieSkill = true;
-            var usingProInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo(4);
+            var usingProInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo((int)PropType.kInvincible);
             usingProInfo.nNum = usingProInfo.nNum + 1;
-            ISingleton<UserInfoMgr>.Instance().SetPropInfo(4, usingProInfo);
+            ISingleton<UserInfoMgr>.Instance().SetPropInfo((int)PropType.kInvincible, usingProInfo);
         }
         if (!bHeroLightGodSkill && Array.IndexOf(usingHeroArray, 1007) != -1)//光明神 补充1个生命和2钻石
         {
@@ -41,9 +41,9 @@ public class HeroSpecialSkillMgr : MonoSingleton<HeroSpecialSkillMgr>
         {
             bHeroFrozenOlafSkill = true;
             ISingleton<GameDataManager>.Instance().AddHeroDiamond(1);
-            var usingProInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo(4);
+            var usingProInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo((int)PropType.kInvincible);
             usingProInfo.nNum = usingProInfo.nNum + 1;
-            ISingleton<UserInfoMgr>.Instance().SetPropInfo(4, usingProInfo);
+            ISingleton<UserInfoMgr>.Instance().SetPropInfo((int)PropType.kInvincible, usingProInfo);
         }
         if (!bHeroChristmasSpriteSkill && Array.IndexOf(usingHeroArray, 1008) != -1)//圣诞精灵，补充1个生命和2钻石
         {
@@ -54,9 +54,9 @@ public class HeroSpecialSkillMgr : MonoSingleton<HeroSpecialSkillMgr>
         if (!bHeroSnowQueenSkill && Array.IndexOf(usingHeroArray, 1006) != -1)//雪Queen,补充1个磁铁
         {
             bHeroSnowQueenSkill = true;
-            var usingProInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo(2);
+            var usingProInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo((int)PropType.kMagnet);
             usingProInfo.nNum = usingProInfo.nNum + 1;
-            ISingleton<UserInfoMgr>.Instance().SetPropInfo(2, usingProInfo);
+            ISingleton<UserInfoMgr>.Instance().SetPropInfo((int)PropType.kMagnet, usingProInfo);
         }
         if (!bHeroTroubleBearSkill && Array.IndexOf(usingHeroArray, 1010) != -1)//麻烦熊,补充2个生命和2钻石
         {
@@ -68,9 +68,9 @@ public class HeroSpecialSkillMgr : MonoSingleton<HeroSpecialSkillMgr>
         {
             bHeroAladdinSkill = true;
             ISingleton<GameDataManager>.Instance().AddHeroDiamond(4);
-            var usingProInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo(3);
+            var usingProInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo((int)PropType.kRevive);
             usingProInfo.nNum = usingProInfo.nNum + 1;
-            ISingleton<UserInfoMgr>.Instance().SetPropInfo(3, usingProInfo);
+            ISingleton<UserInfoMgr>.Instance().SetPropInfo((int)PropType.kRevive, usingProInfo);
         }
     }
     public void OnCheckUsingProp(PropType propType)
@@ -113,37 +113,37 @@ public class HeroSpecialSkillMgr : MonoSingleton<HeroSpecialSkillMgr>
         if (bHeroPeterPanSkill)
         {
             bHeroPeterPanSkill = false;
-            var usingProInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo(2);
+            var usingProInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo((int)PropType.kMagnet);
             usingProInfo.nNum = usingProInfo.nNum - 1;
-            ISingleton<UserInfoMgr>.Instance().SetPropInfo(2, usingProInfo);
+            ISingleton<UserInfoMgr>.Instance().SetPropInfo((int)PropType.kMagnet, usingProInfo);
         }
         if (bHeroCandyAnnieSkill)
         {
             bHeroCandyAnnieSkill = false;
-            var usingProInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo(4);
+            var usingProInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo((int)PropType.kInvincible);
             usingProInfo.nNum = usingProInfo.nNum - 1;
-            ISingleton<UserInfoMgr>.Instance().SetPropInfo(4, usingProInfo);
+            ISingleton<UserInfoMgr>.Instance().SetPropInfo((int)PropType.kInvincible, usingProInfo);
         }
         if (bHeroFrozenOlafSkill)
         {
             bHeroFrozenOlafSkill = false;
-            var usingProInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo(4);
+            var usingProInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo((int)PropType.kInvincible);
             usingProInfo.nNum = usingProInfo.nNum - 1;
-            ISingleton<UserInfoMgr>.Instance().SetPropInfo(4, usingProInfo);
+            ISingleton<UserInfoMgr>.Instance().SetPropInfo((int)PropType.kInvincible, usingProInfo);
         }
         if (bHeroSnowQueenSkill)
         {
             bHeroSnowQueenSkill = false;
-            var usingProInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo(2);
+            var usingProInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo((int)PropType.kMagnet);
             usingProInfo.nNum = usingProInfo.nNum - 1;
-            ISingleton<UserInfoMgr>.Instance().SetPropInfo(2, usingProInfo);
+            ISingleton<UserInfoMgr>.Instance().SetPropInfo((int)PropType.kMagnet, usingProInfo);
         }
         if (bHeroAladdinSkill)
         {
             bHeroAladdinSkill = false;
-            var usingProInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo(3);
+            var usingProInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo((int)PropType.kRevive);
             usingProInfo.nNum = usingProInfo.nNum - 1;
-            ISingleton<UserInfoMgr>.Instance().SetPropInfo(3, usingProInfo);
+            ISingleton<UserInfoMgr>.Instance().SetPropInfo((int)PropType.kRevive, usingProInfo);
         }
     }
 }

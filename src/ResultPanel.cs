@@ -190,13 +190,13 @@ public class ResultPanel : BaseWindow {
             return;
         }
         Time.timeScale = 1.0F;
-        PropInfo propInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo(3);
+        PropInfo propInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo((int)PropType.kRevive);
         bool bUseDiamond = propInfo.nNum <= 0;
         if (bUseDiamond) {
             ISingleton<UserInfoMgr>.Instance().Diamond--;
         } else {
             propInfo.nNum--;
-            ISingleton<UserInfoMgr>.Instance().SetPropInfo(3, propInfo);
+            ISingleton<UserInfoMgr>.Instance().SetPropInfo((int)PropType.kRevive, propInfo);
         }
         GALNELOR.MonoSingleton<HeroSpecialSkillMgr>.GetSingleton().OnCheckUsingProp(PropType.kInvincible);
 
