@@ -86,7 +86,7 @@ public class BaseWindow : MonoBehaviour
         }
       
         TweenScale tweenScale = this.gameObject.GetComponent<TweenScale>();
-        if (tweenScale == null) tweenScale = this.gameObject.AddComponent<TweenScale>() as TweenScale; //把脚本名字  改成你需要执行窗口动画的名字TweenScale 
+        if (tweenScale == null) tweenScale = this.gameObject.AddComponent<TweenScale>(); //把脚本名字  改成你需要执行窗口动画的名字TweenScale 
         tweenScale.from = new Vector3(0, 0, 0);
         tweenScale.to = new Vector3(1, 1, 1);
         tweenScale.duration = 0.3f;
@@ -110,7 +110,7 @@ public class BaseWindow : MonoBehaviour
             BeiYing_.SetActive(false);
         }
         TweenScale tweenScale = this.gameObject.GetComponent<TweenScale>();
-        if (tweenScale == null) tweenScale = this.gameObject.AddComponent<TweenScale>() as TweenScale; //把脚本名字  改成你需要执行窗口动画的名字TweenScale 
+        if (tweenScale == null) tweenScale = this.gameObject.AddComponent<TweenScale>(); //把脚本名字  改成你需要执行窗口动画的名字TweenScale 
         tweenScale.from = new Vector3(1, 1, 1);
         tweenScale.to = new Vector3(0, 0, 0);
         tweenScale.duration = 0.3f;

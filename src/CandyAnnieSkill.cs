@@ -222,7 +222,7 @@ public class CandyAnnieSkill : MonoBehaviour
         for (i = 0; i < rayNum; i++)
         {
             Vector2 origin = Vector2.Lerp(leftPoint, rightPoint, (float)i / (rayNum - 1));
-            hitDown[i] = UtilityFunction.PhysicsRayCast(origin, Vector2.up, distance, (LayerMask)1860096, true, Color.yellow);
+            hitDown[i] = UtilityFunction.PhysicsRayCast(origin, Vector2.up, distance, 1860096, true, Color.yellow);
             if (hitDown[i] && hitDown[i].collider != null)
                 return false;
         }

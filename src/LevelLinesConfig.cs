@@ -94,8 +94,7 @@ public class LevelLinesConfig : ISingleton<LevelLinesConfig>
     {
         if (_dictPath.ContainsKey(nLevel))
         {
-            Dictionary<int, List<LevelPathItemInfo>> _mapInfo = _dictPath[nLevel];
-            return _mapInfo;
+            return _dictPath[nLevel];
         }
 
         return null;

@@ -133,7 +133,7 @@ public class PeterPanSkill : MonoBehaviour
 
         if (horizontalMove > -0.1f && horizontalMove < 0.1f && verticalMove > -0.1f && verticalMove < 0.1f)
         {
-            bool facingRight = transform.parent.localScale.x > 0.0f ? true : false;
+            bool facingRight = transform.parent.localScale.x > 0.0f;
             angle = facingRight ? 90.0f : -90.0f;
         }
 
@@ -162,7 +162,7 @@ public class PeterPanSkill : MonoBehaviour
             ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = PlayerFiringDirection.MIDLLE;
         }
 
-        bool flag = transform.parent.localScale.x > 0.0f ? true : false;
+        bool flag = transform.parent.localScale.x > 0.0f;
         float heroFaceDir = flag ? 1 : -1;
 
         forceVector = (Vector2)(Quaternion.Euler(0, 0, -angle) * forceVector);

@@ -82,7 +82,7 @@ public class PussInBootsSkill : MonoBehaviour
 
         if (horizontalMove > -0.1f && horizontalMove < 0.1f && verticalMove > -0.1f && verticalMove < 0.1f)
         {
-            bool facingRight = transform.parent.localScale.x > 0.0f ? true : false;
+            bool facingRight = transform.parent.localScale.x > 0.0f;
             angle = facingRight ? 90.0f : -90.0f;
         }
 
@@ -111,11 +111,11 @@ public class PussInBootsSkill : MonoBehaviour
             ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = PlayerFiringDirection.MIDLLE;
         }
 
-        bool flag = transform.parent.localScale.x > 0.0f ? true : false;
+        bool flag = transform.parent.localScale.x > 0.0f;
         float heroFaceDir = flag ? 1 : -1;
 
         forceVector = (Vector2)(Quaternion.Euler(0, 0, -angle) * forceVector);
-        GunRotationCenter.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, -angle * heroFaceDir + 90.0f * 1f));
+        GunRotationCenter.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, -angle * heroFaceDir + 90.0f));
         PussInBootsProjectile projectile = (PussInBootsProjectile)Instantiate(Projectile, ProjectileLocation.position, ProjectileLocation.rotation);
         projectile.Initialize(this.gameObject, forceVector, ISingleton<GameDataManager>.Instance().Hero.Controller.Speed);
     }

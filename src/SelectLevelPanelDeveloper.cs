@@ -54,7 +54,7 @@ public class SelectLevelPanelDeveloper : MonoBehaviour
             selectLevelConfig.nStarNum = int.Parse(UtilityFunction.StringIsNullOrEmpty(strArrayCopy[nIndex++]));
             if (selectLevelConfig.nCID == nChapterId)
             {
-                GameObject newItem = (GameObject)Instantiate(Item);
+                GameObject newItem = Instantiate(Item);
                 newItem.transform.parent = ItemParent.transform;
                 newItem.transform.localPosition = new Vector3(selectLevelConfig.nPosX, selectLevelConfig.nPosY);
                 newItem.transform.FindChild("labLevel").GetComponent<UILabel>().text = selectLevelConfig.nID.ToString();
@@ -149,7 +149,7 @@ public class SelectLevelPanelDeveloper : MonoBehaviour
                         levelItemInfoList.Add(levelItemInfo);
                         if (nChapterID == kvpLevelItem.Key)
                         {
-                            GameObject newItem = (GameObject)Instantiate(itemPoint);
+                            GameObject newItem = Instantiate(itemPoint);
                             Debug.Log("点位置X" + levelItemInfo.px + "点位置Y" + levelItemInfo.py);
                             newItem.transform.parent = itemPointParent.transform;
                             newItem.transform.localPosition = new Vector3(levelItemInfo.px, levelItemInfo.py, 0);

@@ -151,7 +151,7 @@ public static class UtilityFunction
         {
             return null;
         }
-        GameObject go = GameObject.Instantiate(prefab) as GameObject;
+        GameObject go = GameObject.Instantiate(prefab);
         if (go != null && parent != null)
         {
             Transform t = go.transform;

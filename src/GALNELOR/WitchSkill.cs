@@ -426,8 +426,8 @@ namespace GALNELOR
         /// </summary>
         private bool CheckAttack()
         {
-            Vector2 pointA = (Vector2)(transform.position);
-            Vector2 pointB = (Vector2)(ISingleton<GameDataManager>.Instance().Hero.Obj.transform.position);
+            Vector2 pointA = transform.position;
+            Vector2 pointB = ISingleton<GameDataManager>.Instance().Hero.Obj.transform.position;
 
             return ((pointA - pointB).sqrMagnitude <= (attackDistance + attackIncrement * attackCount) * (attackDistance + attackIncrement * attackCount) && CompareAngle(pointA, pointB, attackAngle));
         }
@@ -438,8 +438,7 @@ namespace GALNELOR
         public bool CompareAngle(Vector2 sponsor, Vector2 target,float angle)
         {
             Vector2 direction = target - sponsor;
-            Vector2 witchDirection = _v2WitchDirection;
-            return Vector3.Angle(witchDirection, direction.normalized) <= Mathf.Abs(angle);
+            return Vector3.Angle(_v2WitchDirection, direction.normalized) <= Mathf.Abs(angle);
         }
 
         private void SetFace(bool isRight)
