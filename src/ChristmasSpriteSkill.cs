@@ -99,10 +99,10 @@ public class ChristmasSpriteSkill : MonoBehaviour
         {
             ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = PlayerFiringDirection.MIDLLE;
         }
-        bool isFacingRight1 = (this.transform.parent.localScale.x > 0f);
-        float directionFlip1 = isFacingRight1 ? 1 : -1;
+        bool facingRight = (this.transform.parent.localScale.x > 0f);
+        float directionFlip = facingRight ? 1 : -1;
         firingDirection = Quaternion.Euler(0, 0, -angle) * firingDirection;
-        GunRotationCenter.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, -angle * directionFlip1+90f));
+        GunRotationCenter.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, -angle * directionFlip+90f));
 
         ChristmasSpriteProjectile projectileObj = (ChristmasSpriteProjectile)Instantiate(Projectile, ProjectileLocation.position, ProjectileLocation.rotation);
 

@@ -654,9 +654,9 @@ public class GameControl : ISingleton<GameControl>
         if (this.NatureResourceCount < this.NatureResourceList_.Count)
         {
             NatureModel model = ISingleton<NatureConfig>.Instance().GetNatureByItemID(this.NatureResourceList_[this.NatureResourceCount]);
-            DownLoadResources.Instance().ResourcesDownload("Prefabs/AI/Nature/", model.PrefabName, (UnityEngine.Object obj, DownLoadResult result1) =>
+            DownLoadResources.Instance().ResourcesDownload("Prefabs/AI/Nature/", model.PrefabName, (UnityEngine.Object obj, DownLoadResult result) =>
             {
-                if (obj != null && result1 == DownLoadResult.SUCCESS)
+                if (obj != null && result == DownLoadResult.SUCCESS)
                 {
                     Logger.Info("Name " + model.PrefabName);
                     ISingleton<GameResourceManager>.Instance().AddAssetBundle(model.PrefabName, obj);
@@ -712,9 +712,9 @@ public class GameControl : ISingleton<GameControl>
     {
         Dictionary<int, EffectModel> dict = ISingleton<EffectConfig>.Instance().GetEffectTable();
         Logger.Info("Effect");
-        DownLoadResources.Instance().ResourcesDownload("Prefabs/Effect/", (UnityEngine.Object[] objArray, DownLoadResult result1) =>
+        DownLoadResources.Instance().ResourcesDownload("Prefabs/Effect/", (UnityEngine.Object[] objArray, DownLoadResult result) =>
         {
-            if (objArray != null && result1 == DownLoadResult.SUCCESS)
+            if (objArray != null && result == DownLoadResult.SUCCESS)
             {
                 Dictionary<string, UnityEngine.Object> objDict = new Dictionary<string, UnityEngine.Object>();
                 for (int i = 0; i < objArray.Length; i++)

@@ -83,8 +83,8 @@ public class HeroConfig : ISingleton<HeroConfig>
                 // skipped. A code repeated within one row makes Dictionary.Add throw.
                 if (strKeyPairStr.Length == 2)
                 {
-                    OperationStateCode pair1 = (OperationStateCode)(int.Parse(strKeyPairStr[0]));
-                    dictEffectFXs.Add(pair1, (int.Parse(strKeyPairStr[1])));
+                    OperationStateCode stateCode = (OperationStateCode)(int.Parse(strKeyPairStr[0]));
+                    dictEffectFXs.Add(stateCode, (int.Parse(strKeyPairStr[1])));
                 }
             }
             hero.effectFXs = dictEffectFXs;
@@ -132,8 +132,8 @@ public class HeroConfig : ISingleton<HeroConfig>
                 string[] strKeyPairStr = strEffectFXArray[j].Split(':');
                 if (strKeyPairStr.Length == 2)
                 {
-                    OperationStateCode pair1 = (OperationStateCode)(int.Parse(strKeyPairStr[0]));
-                    dictEffectFXs.Add(pair1, (int.Parse(strKeyPairStr[1])));
+                    OperationStateCode stateCode = (OperationStateCode)(int.Parse(strKeyPairStr[0]));
+                    dictEffectFXs.Add(stateCode, (int.Parse(strKeyPairStr[1])));
                 }
             }
             hero.effectFXs = dictEffectFXs;

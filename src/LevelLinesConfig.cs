@@ -48,14 +48,14 @@ public class LevelLinesConfig : ISingleton<LevelLinesConfig>
                 int nLevel = int.Parse(key.Key);
                 if (key.Key == null || nLevel == 0)
                     continue;
-                JsonData data2 = JsonMapper.ToObject(UtilityFunction.StringIsNullOrEmpty(key.Value.ToString()));
+                JsonData levelLines = JsonMapper.ToObject(UtilityFunction.StringIsNullOrEmpty(key.Value.ToString()));
                 Dictionary<int, List<LevelPathItemInfo>> dictPath = new Dictionary<int, List<LevelPathItemInfo>>();
                 // For example a value of [{type:1},{type:2},{type:1}] gives type 1 the first and
                 // third items and type 2 the second, in file order.
-                for (int i = 0; i < data2.Count; i++)
+                for (int i = 0; i < levelLines.Count; i++)
                 {
                     List<LevelPathItemInfo> listPath = new List<LevelPathItemInfo>();
-                    LevelPathItemInfo _config = JsonMapper.ToObject<LevelPathItemInfo>(data2[i].ToJson());
+                    LevelPathItemInfo _config = JsonMapper.ToObject<LevelPathItemInfo>(levelLines[i].ToJson());
                     if (!dictPath.ContainsKey(_config.type))
                     {
                         dictPath.Add(_config.type, listPath);

@@ -162,8 +162,8 @@ public class PeterPanSkill : MonoBehaviour
             ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.FiringDirection = PlayerFiringDirection.MIDLLE;
         }
 
-        bool flag = transform.parent.localScale.x > 0.0f;
-        float heroFaceDir = flag ? 1 : -1;
+        bool isFacingRight = transform.parent.localScale.x > 0.0f;
+        float heroFaceDir = isFacingRight ? 1 : -1;
 
         forceVector = (Vector2)(Quaternion.Euler(0, 0, -angle) * forceVector);
         GunRotationCenter.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, -angle * heroFaceDir + 90.0f));

@@ -25,10 +25,10 @@ class SusliksShooterBullet : MonoBehaviour
         gameObject.SetActive(true);
         Vector2 curPosition = transform.position;
         Vector2 dis = curPosition - direction;
-        float dis2 = (float)Math.Sqrt(dis.sqrMagnitude);
-        cost = dis2 / speed;
-        int flag = dis.x > 0 ? -1 : 1;
-        speedVector2 = new Vector2(speed * flag, -0.5f * Gravity * cost);
+        float distance = (float)Math.Sqrt(dis.sqrMagnitude);
+        cost = distance / speed;
+        int xDirection = dis.x > 0 ? -1 : 1;
+        speedVector2 = new Vector2(speed * xDirection, -0.5f * Gravity * cost);
     }
 
     void FixedUpdate()
