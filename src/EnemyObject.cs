@@ -89,7 +89,7 @@ public class EnemyObject : BaseObject , AnimationOverInterface
     {
         _model = model;
 		/// 僵尸是不可以被踩死的
-		if (model.Type == 3)
+		if ((AI_Enemy)model.Type == AI_Enemy.ENEMY_SPIKE)
 		{
 			IsCanStepOnDead = false;
 		}
@@ -182,7 +182,7 @@ public class EnemyObject : BaseObject , AnimationOverInterface
 		if (arg1 != this)
 			return;
 		/// 如果踩不死怪的话，那么判定在前方才可以踩死
-		if (Model.Type == 4 && PlayerIsOnEnemyFront(player) && IsStepOnDead == false)
+		if ((AI_Enemy)Model.Type == AI_Enemy.ENEMY_PARRY && PlayerIsOnEnemyFront(player) && IsStepOnDead == false)
 		{
 			return;
 		}
