@@ -1,4 +1,4 @@
-// Stand-in for DOTween's DOTween class: creates virtual tweens (To), kills tweens by target or id, and keeps every
+// Stand-in for DOTween's DOTween class: creates virtual tweens (To), rewinds and kills tweens by target or id, and keeps every
 // live tween. A hidden "[DOTween]" GameObject with a DOTweenComponent advances them on each engine frame.
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for DOTween's ShortcutExtensions: tweens of a Transform's position, scale and rotation, with the
-// transform as their target, and DOKill. The start value is read when the tween starts (after its delay);
+// transform as their target, DORewind and DOKill. The start value is read when the tween starts (after its delay);
 // single-axis tweens leave the other axes as they are then.
 using System;
 using DG.Tweening.Core;
