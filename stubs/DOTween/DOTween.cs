@@ -73,27 +73,23 @@ namespace DG.Tweening
 		// Rewinds the tweens with this target or id; returns how many.
 		internal static int Rewind(object targetOrId)
 		{
-			int n = 0;
-			foreach (Tween t in sTweens.ToArray())
-			{
-				if (t.active && t.IsTargetOrId(targetOrId))
-				{
-					t.Rewind();
-					++n;
-				}
-			}
-			return n;
+			return ForEach(targetOrId, t => t.Rewind());
 		}
 
 		// Kills the tweens with this target or id; returns how many.
 		public static int Kill(object targetOrId, bool complete = false)
+		{
+			return ForEach(targetOrId, t => t.Kill(complete));
+		}
+
+		static int ForEach(object targetOrId, Action<Tween> action)
 		{
 			int n = 0;
 			foreach (Tween t in sTweens.ToArray())
 			{
 				if (t.active && t.IsTargetOrId(targetOrId))
 				{
-					t.Kill(complete);
+					action(t);
 					++n;
 				}
 			}

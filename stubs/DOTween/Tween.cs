@@ -30,7 +30,6 @@ namespace DG.Tweening
 		internal bool isComplete;
 		float elapsedDelay;
 		float position;						// seconds played after the delay, over all loops
-		int completedLoops;
 
 		// Takes the start value (when the delay is over).
 		internal abstract void Startup();
@@ -95,7 +94,6 @@ namespace DG.Tweening
 			bool backwards = loopType == LoopType.Yoyo && loopIndex % 2 == 1;
 			float t = backwards ? 1f - part : part;
 			Apply(EaseCurves.Evaluate(easeType, t), loopType == LoopType.Incremental ? loopIndex : 0);
-			completedLoops = loopsDone;
 			if (finished && !isComplete)
 			{
 				isComplete = true;
@@ -125,7 +123,6 @@ namespace DG.Tweening
 			if (startedUp) Apply(EaseCurves.Evaluate(easeType, 0f), 0);
 			elapsedDelay = 0f;
 			position = 0f;
-			completedLoops = 0;
 			isComplete = false;
 			isPlaying = false;
 		}
