@@ -47,7 +47,7 @@ class BearObject : EnemyObject
         bearSkill = Obj.transform.Find("Attack").GetComponent<BearSkill>();
         if (bearSkill != null)
         {
-            bearSkill.Init(this, initPosition, initRotation, initScale);
+            bearSkill.Init(this, Root_.TransformPoint(initPosition), initRotation, initScale);
             if (bearSkill.conditions != null)
             {
                 // One life per condition; without conditions blood keeps its default 0 and the

@@ -117,7 +117,7 @@ public class EnemyPhysicsController : MonoBehaviour {
     {
         if (MoveLength != 0)
         {
-            if (_EnemyObject.initPosition.x - transform.position.x < -MoveLength && transform.localScale.x > 0f || _EnemyObject.initPosition.x - transform.position.x > MoveLength && transform.localScale.x < 0f)
+            if (_EnemyObject.initPosition.x - transform.localPosition.x < -MoveLength && transform.localScale.x > 0f || _EnemyObject.initPosition.x - transform.localPosition.x > MoveLength && transform.localScale.x < 0f)
             {
                 return true;
             }

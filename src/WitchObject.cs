@@ -33,7 +33,7 @@ public class WitchObject : EnemyObject
         // 初始化技能
         witchSkill = Obj.transform.Find("Attack").GetComponent<GALNELOR.WitchSkill>();
         if (witchSkill != null)
-            witchSkill.Init(this, initPosition, initRotation, initScale);
+            witchSkill.Init(this, Root_.TransformPoint(initPosition), initRotation, initScale);
 
         actor = Obj_.GetComponent<Actor>();
         if (actor == null)

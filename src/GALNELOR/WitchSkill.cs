@@ -280,7 +280,7 @@ namespace GALNELOR
         {
             if (ISingleton<GameDataManager>.Instance().Hero == null)
                 return Vector2.zero;
-            return ISingleton<GameDataManager>.Instance().Hero.Obj.transform.localPosition;
+            return ISingleton<GameDataManager>.Instance().Hero.Obj.transform.position;
         }
         
         private bool Offset(Vector3 target, float speed)

@@ -69,6 +69,73 @@ public class LevelObjectTests
         }
     }
 
+    // The level entered with the game's root (and so the whole level and the hero) 1000 to the right.
+    static void EnterShiftedLevel(int chapter, int level, int[] team = null)
+    {
+        TestGame.Boot();
+        GameObject.Find("GameRoot").transform.position = new Vector3(1000f, 0f, 0f);
+        if (team != null)
+            ISingleton<UserInfoMgr>.Instance().SetUsingHeroArray(team);
+        ISingleton<GameControl>.Instance().LoadLevel(chapter, level);
+    }
+
+    [Fact]
+    public void EnemiesAndBossesKeepToTheirPlacesWhereverTheGameRootStands()
+    {
+        EnterShiftedLevel(2, 9);
+        try
+        {
+            // The mushroom still walks its 100 from x 1150 before it turns.
+            EnemyObject mushroom = null;
+            Assert.True(TestGame.Until(() => (mushroom = ISingleton<GameObjectManager>.Instance().FindEnemyObjectById(2)) != null
+                && mushroom.Obj != null && mushroom.Obj.transform.localScale.x < 0f, 5f));
+            Assert.InRange(X(mushroom), 1240f, 1300f);
+        }
+        finally
+        {
+            TestGame.LeaveLevel();
+        }
+
+        EnterShiftedLevel(7, 201);
+        try
+        {
+            // The bear comes out where it was placed, at x 1900.
+            EngineHost.Run(2f);
+            EnemyObject bear = ISingleton<GameObjectManager>.Instance().FindEnemyObjectById(1);
+            Hold(KeyCode.RightArrow, true);
+            Assert.True(TestGame.Until(() => bear.Obj.activeSelf, 3f));
+            Hold(KeyCode.RightArrow, false);
+            EngineHost.Run(2f);
+            Assert.Equal(1900f, X(bear), 1);
+        }
+        finally
+        {
+            TestGame.LeaveLevel();
+        }
+
+        EnterShiftedLevel(7, 202, new int[] { 1010, 1007, 1008 });
+        int struck = 0;
+        Callback<HeroObject> onKillHero = h => struck++;
+        Messenger.AddListener<HeroObject>(onKillHero, SystemEventType.EN_KILL_HERO);
+        try
+        {
+            // The witch is born at her place (x 1900), comes at the hero and strikes him with her wand.
+            EngineHost.Run(2f);
+            EnemyObject witch = ISingleton<GameObjectManager>.Instance().FindEnemyObjectById(10);
+            Hold(KeyCode.RightArrow, true);
+            Assert.True(TestGame.Until(() => witch.Obj.activeSelf, 3f));
+            Hold(KeyCode.RightArrow, false);
+            EngineHost.Frame();
+            Assert.InRange(X(witch), 1900f, 1950f);
+            Assert.True(TestGame.Until(() => struck > 0, 15f));
+        }
+        finally
+        {
+            Messenger.RemoveListener<HeroObject>(onKillHero, SystemEventType.EN_KILL_HERO);
+            TestGame.LeaveLevel();
+        }
+    }
+
     [Fact]
     public void WalkingPicksUpTheGoodsAndCollectiblesAndTheEndPointOpensTheChestToTheWin()
     {
