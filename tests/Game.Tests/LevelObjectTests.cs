@@ -79,6 +79,17 @@ public class LevelObjectTests
         ISingleton<GameControl>.Instance().LoadLevel(chapter, level);
     }
 
+    // The hero walks right until the boss with this id comes out.
+    static EnemyObject WalkUntilTheBossComesOut(int id)
+    {
+        EngineHost.Run(2f);
+        EnemyObject boss = ISingleton<GameObjectManager>.Instance().FindEnemyObjectById(id);
+        Hold(KeyCode.RightArrow, true);
+        Assert.True(TestGame.Until(() => boss.Obj.activeSelf, 3f));
+        Hold(KeyCode.RightArrow, false);
+        return boss;
+    }
+
     [Fact]
     public void EnemiesAndBossesKeepToTheirPlacesWhereverTheGameRootStands()
     {
@@ -100,11 +111,7 @@ public class LevelObjectTests
         try
         {
             // The bear comes out where it was placed, at x 1900.
-            EngineHost.Run(2f);
-            EnemyObject bear = ISingleton<GameObjectManager>.Instance().FindEnemyObjectById(1);
-            Hold(KeyCode.RightArrow, true);
-            Assert.True(TestGame.Until(() => bear.Obj.activeSelf, 3f));
-            Hold(KeyCode.RightArrow, false);
+            EnemyObject bear = WalkUntilTheBossComesOut(1);
             EngineHost.Run(2f);
             Assert.Equal(1900f, X(bear), 1);
         }
@@ -120,11 +127,7 @@ public class LevelObjectTests
         try
         {
             // The witch is born at her place (x 1900), comes at the hero and strikes him with her wand.
-            EngineHost.Run(2f);
-            EnemyObject witch = ISingleton<GameObjectManager>.Instance().FindEnemyObjectById(10);
-            Hold(KeyCode.RightArrow, true);
-            Assert.True(TestGame.Until(() => witch.Obj.activeSelf, 3f));
-            Hold(KeyCode.RightArrow, false);
+            EnemyObject witch = WalkUntilTheBossComesOut(10);
             EngineHost.Frame();
             Assert.InRange(X(witch), 1900f, 1950f);
             Assert.True(TestGame.Until(() => struck > 0, 15f));
